@@ -1,0 +1,41 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace IxtaDex.Models;
+
+public class CountryModel : INotifyPropertyChanged
+{
+    private string? _flagUrl;
+
+    private string? _countryName;
+
+    private string? _countryCode;
+
+    /// <summary>
+    /// Setting these fields never calls OnPropertyChanged, so bound views do not refresh.
+    /// </summary>
+    public string? FlagUrl
+    {
+        set => _flagUrl = value;
+    }
+
+    public string? CountryName
+    {
+        set => _countryName = value;
+    }
+
+    public string? CountryCode
+    {
+        set => _countryCode = value;
+    }
+
+    public event PropertyChangedEventHandler? PropertyChanged;
+
+    /// <summary>
+    /// CallerMemberName fills in the calling property's name when none is passed.
+    /// </summary>
+    protected void OnPropertyChanged([CallerMemberName] string propertyName = "")
+    {
+        this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using IxtaDex.Views.PopupPages;
+using IxtaDex.ViewModels;
+using IxtaDex.Services;
+
+namespace IxtaDex.Views
+{
+    public partial class SettingsPage : ContentPage
+    {
+        GeneralViewModel Model { set; get; }
+        bool PageLoaded { set; get; }
+
+        /// <summary>
+        /// Only builds the layout; Model and PageLoaded are never assigned here.
+        /// </summary>
+        public SettingsPage()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+        }
+        /// <summary>
+        /// Returns to the previous page on the navigation stack.
+        /// </summary>
+        void backImageButton_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PopAsync();
+        }
+
+        private void EditImageTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+
+namespace IxtaDex.Shared.Entities
+{
+    /// <summary>
+    /// Holds one service location with its working hours. It has the same write-only pattern as
+    /// MobmDivision.
+    /// </summary>
+    public class MobmLocation
+    {
+        private string fbLocActiveYn;
+        private string fbLocAddr1;
+        private string fbLocAddr1L2;
+        private string fbLocAddr2;
+        private string fbLocAddr2L2;
+        private string fbLocAddr3;
+        private string fbLocAddr3L2;
+        private string fbLocCode;
+        private string fbLocCrBy;
+        private Nullable<DateTime> fbLocCrDt;
+        /// <summary>
+        /// The display order is a nullable double. Null means no order was given, and fractional
+        /// values are accepted.
+        /// </summary>
+        private Nullable<double> fbLocDispOrder;
+        private string fbLocEmail;
+        private string fbLocFax;
+        private string fbLocLatitude;
+        private string fbLocLongitude;
+        private string fbLocMobile1;
+        private string fbLocMobile2;
+        private string fbLocName;
+        private string fbLocNameL2;
+        private string fbLocPhone;
+        private string fbLocProvider;
+        private string fbLocTitle;
+        private string fbLocTitleL2;
+        private string fbLocTollFree;
+        private string fbLocType;
+        private string fbLocUpBy;
+        private Nullable<DateTime> fbLocUpDt;
+        private string fbLocWebsite;
+        private string fbLocWorkingTime;
+        /// <summary>
+        /// These get-only auto-properties are not assigned by any constructor or member. They
+        /// therefore always hold false, whatever address, fax or coordinates are set below.
+        /// </summary>
+        public bool HasLocation { get; }
+        public bool HasLocAddr1 { get; }
+        public bool HasLocAddr2 { get; }
+        public bool HasLocAddr3 { get; }
+        public bool HasLocFax { get; }
+        /// <summary>
+        /// Shares fbLocActiveYn with LocActiveYn, so the later of the two setters decides the
+        /// value. True stores "Y" and false stores "N".
+        /// </summary>
+        public bool IsLocActive { set => fbLocActiveYn = value ? "Y" : "N"; }
+        /// <summary>
+        /// Stores the string unchanged, including null or values other than "Y" and "N".
+        /// </summary>
+        public string LocActiveYn { set => fbLocActiveYn = value; }
+        public string LocAddr1 { set => fbLocAddr1 = value; }
+        public string LocAddr1L2 { set => fbLocAddr1L2 = value; }
+        public string LocAddr2 { set => fbLocAddr2 = value; }
+        public string LocAddr2L2 { set => fbLocAddr2L2 = value; }
+        public string LocAddr3 { set => fbLocAddr3 = value; }
+        public string LocAddr3L2 { set => fbLocAddr3L2 = value; }
+        public string LocCode { set => fbLocCode = value; }
+        public string LocCrBy { set => fbLocCrBy = value; }
+        public Nullable<DateTime> LocCrDt { set => fbLocCrDt = value; }
+        public Nullable<double> LocDispOrder { set => fbLocDispOrder = value; }
+        public string LocEmail { set => fbLocEmail = value; }
+        public string LocFax { set => fbLocFax = value; }
+        /// <summary>
+        /// Coordinates stay as unparsed strings, so an empty or malformed value is stored as given.
+        /// </summary>
+        public string LocLatitude { set => fbLocLatitude = value; }
+        public string LocLongitude { set => fbLocLongitude = value; }
+        public string LocMobile1 { set => fbLocMobile1 = value; }
+        public string LocMobile2 { set => fbLocMobile2 = value; }
+        public string LocName { set => fbLocName = value; }
+        public string LocNameL2 { set => fbLocNameL2 = value; }
+        public string LocPhone { set => fbLocPhone = value; }
+        public string LocProvider { set => fbLocProvider = value; }
+        public string LocTitle { set => fbLocTitle = value; }
+        public string LocTitleL2 { set => fbLocTitleL2 = value; }
+        public string LocTollFree { set => fbLocTollFree = value; }
+        public string LocType { set => fbLocType = value; }
+        public string LocUpBy { set => fbLocUpBy = value; }
+        public Nullable<DateTime> LocUpDt { set => fbLocUpDt = value; }
+        public string LocWebsite { set => fbLocWebsite = value; }
+        /// <summary>
+        /// Working hours are one free-form string. No format is enforced here.
+        /// </summary>
+        public string LocWorkingTime { set => fbLocWorkingTime = value; }
+    }
+}
