@@ -9,8 +9,6 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.Helpers;
-using Plugin.Media;
-using Plugin.Media.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static IxtaDex.App.Drarovio.Localization.AppResources;

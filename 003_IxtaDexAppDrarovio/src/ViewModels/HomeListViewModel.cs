@@ -1,7 +1,6 @@
 using IxtaDex.App.Drarovio.CustomClasses;
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.Helpers;
-using IxtaDex.Services;
 using IxtaDex.Shared.AppEntities;
 using IxtaDex.Shared.Models;
 using System;

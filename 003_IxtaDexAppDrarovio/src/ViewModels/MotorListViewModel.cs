@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using IxtaDex.App.Drarovio.CustomClasses;
-using IxtaDex.App.Drarovio.CustomValidationRules;
 using IxtaDex.App.Drarovio.Views.General;
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.Helpers;

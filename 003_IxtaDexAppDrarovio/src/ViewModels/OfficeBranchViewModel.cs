@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using IxtaDex.App.Drarovio.CustomClasses;
 using IxtaDex.Helpers;
 using IxtaDex.Shared.AppEntities;

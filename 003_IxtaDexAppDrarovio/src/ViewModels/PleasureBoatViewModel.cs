@@ -14,7 +14,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using ApplicationSettings = IxtaDex.App.Drarovio.Constants.ApplicationSettings;
 using IxtaDex.App.Drarovio.CustomClasses;
 
 namespace IxtaDex.App.Drarovio.ViewModels

@@ -10,10 +10,8 @@ using IxtaDex.Shared.Models;
 
 using System.Linq;
 using Acr.UserDialogs;
-using IxtaDex.Models;
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.App.Drarovio.Views.General;
-using IxtaDex.App.Drarovio.Views.MotorSmart;
 using Xamarin.Essentials;
 
 namespace IxtaDex.App.Drarovio.ViewModels

@@ -1,12 +1,8 @@
-using Abs.Logging;
 using Abs.Validations;
 using IxtaDex.App.InheritedEntity;
-using IxtaDex.App.Drarovio.AppData;
 using IxtaDex.App.Drarovio.CustomClasses;
 using IxtaDex.App.Drarovio.Helpers;
-using IxtaDex.App.Drarovio.Services.CrmServices.Abstraction;
 using IxtaDex.App.Drarovio.Views.Transactions;
-using IxtaDex.Parsers.Enums;
 using IxtaDex.Shared.AppEntities;
 using IxtaDex.Shared.Models;
 using Newtonsoft.Json;

@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Acr.UserDialogs;
 using IxtaDex.App.Drarovio.CustomClasses;
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.Helpers;

@@ -1,7 +1,5 @@
 using Xamarin.Forms;
-using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
-using Sharpnado.Shades;
 using Abs.Controls;
 using IxtaDex.App.Drarovio.Views;
 using IxtaDex.App.Drarovio.PartialViews;
@@ -13,6 +11,8 @@ namespace IxtaDex.App.Drarovio.Views.Account
     {
         private sealed partial class ff
         {
+            internal DashboardPage root;
+
             /// <summary>
             /// Builds a fresh view tree per call, so each templated item gets its own card and
             /// bindings resolve against that item's BindingContext.

@@ -1,22 +1,14 @@
 using System;
 using System.Net.Http;
-using IxtaDex.App.Drarovio.Model;
-using IxtaDex.App.Drarovio.Model.Account;
-using IxtaDex.App.Drarovio.Resources;
 using IxtaDex.App.Drarovio.ViewModels;
-using IxtaDex.App.Drarovio.Views.Dialogs;
 using Newtonsoft.Json;
-using Plugin.Media;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
-using IxtaDex.App.Drarovio.Services;
-using IxtaDex.App.Drarovio.Controls;
 using IxtaDex.App.Drarovio.Helpers;
 
 namespace IxtaDex.App.Drarovio.Views.Account
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
         private DataTemplate CreateImageItemTemplate()

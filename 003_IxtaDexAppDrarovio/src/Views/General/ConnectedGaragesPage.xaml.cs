@@ -3,12 +3,10 @@ using Abs.Controls;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.Shared.AppEntities;
-using Sharpnado.Shades;
 using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
-using Xamarin.Forms.OpenWhatsApp;
 using Xamarin.Forms.Xaml;
 using Page = Xamarin.Forms.Page;
 

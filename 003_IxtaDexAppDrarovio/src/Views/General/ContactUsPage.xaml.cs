@@ -2,13 +2,11 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxtaDex.App.Drarovio.ViewModels;
-using IxtaDex.App.Drarovio.ServiceLayer;
 using System.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IxtaDex.App.Drarovio.Models;
 using Xamarin.Essentials;
-using Xamarin.Forms.OpenWhatsApp;
 
 namespace IxtaDex.App.Drarovio.Views.General
 {

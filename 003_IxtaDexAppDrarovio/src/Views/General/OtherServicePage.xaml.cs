@@ -1,17 +1,13 @@
-using Plugin.Share;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 
 using IxtaDex.Shared;
-using Plugin.Media;
-using Plugin.Media.Abstractions;
 
 
 using System.Net.Http;
 using System.Net.Http.Headers;
-using Acr.UserDialogs;
 
 namespace IxtaDex.App.Drarovio.Views.General
 {

@@ -1,5 +1,4 @@
 using IxtaDex.App.Drarovio.PartialViews;
-using IxtaDex.App.Drarovio.Utilities.Constants;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using Abs.Controls;
 using IxtaDex.App.Drarovio.Helpers;
-using IxtaDex.App.Drarovio.Managers;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.Shared.AppEntities;
 using System;

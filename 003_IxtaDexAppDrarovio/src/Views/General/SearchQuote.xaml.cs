@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxtaDex.App.Drarovio.ViewModels;
-using Acr.UserDialogs;
-using IxtaDex.App.Drarovio.Resources;
 
 namespace IxtaDex.App.Drarovio.Views.General
 {	

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using UserD = Acr.UserDialogs;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.App.Drarovio.PartialViews;

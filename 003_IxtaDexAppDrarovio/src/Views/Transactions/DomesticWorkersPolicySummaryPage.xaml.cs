@@ -1,10 +1,6 @@
 using IxtaDex.App.Drarovio.Helpers;
-using IxtaDex.App.Drarovio.Services;
-using IxtaDex.App.Drarovio.Shared.DataContracts;
-using IxtaDex.App.Drarovio.Shared.DataContracts.Transaction;
 using IxtaDex.App.Drarovio.ViewModels;
 using Newtonsoft.Json;
-using Shared.DataContracts.MedicalPolicy;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -2,8 +2,6 @@ using System;
 using System.Net.Http;
 using System.Linq;
 
-using Acr.UserDialogs;
-using Plugin.Media;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,17 +12,18 @@ using IxtaDex.App.Drarovio.Models;
 using IxtaDex.App.Drarovio.PartialViews;
 using IxtaDex.Shared.Models;
 using IxtaDex.App.Drarovio.ViewModels;
-using Plugin.Share;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DomesticWorkersStep3Page : ContentPage
     {
-        public DomesticWorkersStep3Page()
-        {
-            InitializeComponent();
-        }
+        private FlexEntry FullName;
+        private FlexEntry MobileNo;
+        private FlexEntry PObox;
+        private FlexEntry Email;
+        private FlexEntry Address;
+        private FlexEntry feNation;
+        private FlexEntry feProffesion;
 
         /// <summary>
         /// Builds the whole page in code. The binding paths (PolicyInfo.*, PolFmDt, PolToDt,

@@ -1,10 +1,9 @@
 using Abs.Controls;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.PartialViews;
-using IxtaDex.App.Drarovio.Resx;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.App.Drarovio.Views.General;
-using IxtaDex.Shared.Models;using IxtaDex.Shared.Services;
+using IxtaDex.Shared.Models;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Shared = IxtaDex.Shared;
-using Res = IxtaDex.App.Drarovio.AppResources;
 using System.Linq;
 using IxtaDex.App.Drarovio.ViewModels;
 using System.Collections.Generic;

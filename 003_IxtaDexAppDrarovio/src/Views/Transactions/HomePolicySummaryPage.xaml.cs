@@ -1,11 +1,7 @@
-using IxtaDex.App.Drarovio.Services;
 using IxtaDex.App.Drarovio.ViewModels;
-using Plugin.Media;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxtaDex.App.Drarovio.Constants;
-using Acr.UserDialogs;
 using System.Net.Http;
 using Newtonsoft.Json;
 using IxtaDex.App.Drarovio.Helpers;

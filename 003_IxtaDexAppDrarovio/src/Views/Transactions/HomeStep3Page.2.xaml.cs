@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeStep3Page : ContentPage
     {
         private FlexEntry FullName;
@@ -18,29 +17,6 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         private FlexEntry Address;
         private FlexEntry feNation;
         private FlexEntry feProffesion;
-
-        public HomeStep3Page()
-        {
-            // Builds the layout in code; bindings resolve against whatever BindingContext the
-            // caller sets.
-            InitializeComponent();
-        }
-
-        private void feNation_Focused(object sender, FocusEventArgs e)
-        {
-            // The selection page is told which field opened it through this value, so the string
-            // must match the field name expected on return.
-            NavigationState.Lastscreen = "feNation";
-            // Opening on focus means the entry is never typed in; the result arrives through the
-            // bound SelectedNationality.Text.
-            Application.Current.MainPage.Navigation.PushAsync(new htmlSelectionPage(1));
-        }
-
-        private void feProffesion_Focused(object sender, FocusEventArgs e)
-        {
-            NavigationState.Lastscreen = "feProffesion";
-            Application.Current.MainPage.Navigation.PushAsync(new htmlSelectionPage(2));
-        }
 
         private void InitializeComponent()
         {

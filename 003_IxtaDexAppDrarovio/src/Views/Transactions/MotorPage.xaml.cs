@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using IxtaDex.App.Drarovio.Services;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.App.Drarovio.Views.General;
 using IxtaDex.Shared.Models;

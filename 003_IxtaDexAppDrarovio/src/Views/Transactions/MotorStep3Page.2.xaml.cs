@@ -6,13 +6,16 @@ using Xamarin.Forms.Xaml;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MotorStep3Page : ContentPage
     {
-        public MotorStep3Page()
-        {
-            InitializeComponent();
-        }
+        private FlexEntry FullName;
+        private FlexEntry MobileNo;
+        private FlexEntry PObox;
+        private FlexEntry Email;
+        private FlexEntry Address;
+        private FlexEntry feNation;
+        private FlexEntry feProffesion;
+        private FlexEntry Remarks;
 
         /// <summary>
         /// Layout is built in code rather than XAML; bindings use property paths on the page's

@@ -1,9 +1,7 @@
 using System.Text.RegularExpressions;
-using IxtaDex.App.Drarovio.CustomControls;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.PartialViews;
 using IxtaDex.App.Drarovio.ViewModels;
-using Plugin.Media;
 using Plugin.Media.Abstractions;
 using IxtaDex.Shared.Models;
 using Xamarin.Forms;

@@ -8,18 +8,12 @@ using IxtaDex.App.Drarovio.PartialViews;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MotorSummaryPage : ContentPage
 	{
 		/// <summary>
 		/// Kept as a field because the item template loader receives it among its parent values.
 		/// </summary>
 		private CollectionView ClvQuoteSummary;
-
-		public MotorSummaryPage()
-		{
-			InitializeComponent();
-		}
 
 		private void InitializeComponent()
 		{
@@ -361,6 +355,17 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 		{
 			// Throws if the font key is missing from the application resources.
 			return (string)Application.Current.Resources[key];
+		}
+
+		private sealed class QuoteSummaryItemTemplate
+		{
+			internal MotorSummaryPage root;
+			internal object[] parentValues;
+
+			internal object LoadDataTemplate()
+			{
+				return root.LoadQuoteSectionView();
+			}
 		}
 
 		private static IEnumerable<Shade> CreateShade(double opacity)

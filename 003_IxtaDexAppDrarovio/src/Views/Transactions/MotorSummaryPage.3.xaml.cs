@@ -61,8 +61,8 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
             // Each row binds to an item of the section's Summary collection; an empty collection
             // shows no rows.
             summaryLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Summary", BindingMode.TwoWay);
-            // LoadQuoteSummaryItemView draws each summary row.
-            BindableLayout.SetItemTemplate(summaryLayout, new DataTemplate(LoadQuoteSummaryItemView));
+            // LoadSummaryItemTemplate draws each summary row.
+            BindableLayout.SetItemTemplate(summaryLayout, new DataTemplate(LoadSummaryItemTemplate));
 
             var containerLayout = new StackLayout
             {

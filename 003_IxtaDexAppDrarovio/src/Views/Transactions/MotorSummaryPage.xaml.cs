@@ -1,17 +1,10 @@
-using IxtaDex.App.Drarovio.Controls;
-using IxtaDex.App.Drarovio.Shared.Managers;
 using IxtaDex.App.Drarovio.ViewModels;
-using IxtaDex.App.Drarovio.Views.ModalPages;
-using IxtaDex.App.Drarovio.Views.Profile;
-using IxtaDex.App.Drarovio.Models.EmailSenderResponse;
-using IxtaDex.App.Drarovio.Models.MotorTransactionSummary;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxtaDex.App.Drarovio.Models.SendSMSResponse;
 using Xamarin.Essentials;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions

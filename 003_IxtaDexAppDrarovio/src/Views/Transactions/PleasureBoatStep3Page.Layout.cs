@@ -7,6 +7,12 @@ using Xamarin.Forms.Xaml;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions {
     public partial class PleasureBoatStep3Page : ContentPage {
+        private FlexEntry FullName;
+        private FlexEntry MobileNo;
+        private FlexEntry PObox;
+        private FlexEntry Email;
+        private FlexEntry feNation;
+        private FlexEntry feProffesion;
 
         /// <summary>
         /// Controls are created and registered in the name scope before layout so named fields

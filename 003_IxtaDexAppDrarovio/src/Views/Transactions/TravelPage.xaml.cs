@@ -1,7 +1,5 @@
 using Abs.Controls;
 using Acr.UserDialogs;
-using IxtaDex.App.Drarovio.Services;
-using IxtaDex.App.Drarovio.Utility;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.Shared.Models;
 using System;
@@ -9,8 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxtaDex.App.Drarovio.Views.General;
 using Xamarin.Essentials;
-using Plugin.Share;
-using Xamarin.Forms.Maps;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Shapes;
 using IxtaDex.App.Drarovio.PartialViews;

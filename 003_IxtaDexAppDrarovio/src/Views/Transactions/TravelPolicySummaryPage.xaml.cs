@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using IxtaDex.App.Drarovio.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -11,6 +11,9 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
   {
     private sealed partial class ck
     {
+      internal TravelStep2Page root;
+      internal object[] parentValues;
+
       /// <summary>
       /// Builds the visual tree for one product card. The DataTemplate calls this once per bound
       /// item, so every call must return a new set of views that share no instances with other
@@ -287,6 +290,29 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         container.Children.Add(outerGrid);
         return container;
       }
+    }
+
+    private sealed class cl
+    {
+      internal TravelStep2Page root;
+      internal object[] parentValues;
+
+      internal object LoadDataTemplate()
+      {
+        return root.CreateCoverCell();
+      }
+    }
+
+    /// <summary>
+    /// The product card of ck, with its select box and cover list, as the item template of the
+    /// products list.
+    /// </summary>
+    private DataTemplate LoadProductTemplate()
+    {
+      var loader = new ck { root = this };
+      var template = new DataTemplate(loader.LoadDataTemplate);
+      loader.parentValues = new object[] { template, ClvSchemeProducts, this };
+      return template;
     }
   }
 }

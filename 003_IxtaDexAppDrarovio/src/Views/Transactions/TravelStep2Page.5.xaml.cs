@@ -1,20 +1,12 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxtaDex.App.Drarovio.Models;
-using IxtaDex.App.Drarovio.Services;
-using Xamarin.Forms.Maps;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.Shared.Models;
 namespace IxtaDex.App.Drarovio.Views.Transactions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TravelStep2Page : ContentPage
     {
-        public TravelStep2Page()
-        {
-            InitializeComponent();
-        }
-
         private object FindStaticResource(string key)
         {
             // Page resources win over application resources. If the key is in neither, null comes

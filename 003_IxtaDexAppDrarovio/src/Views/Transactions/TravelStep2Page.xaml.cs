@@ -16,11 +16,13 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         public TravelStep2Page()
         {
             InitializeComponent();
+            ClvSchemeProducts.ItemTemplate = LoadProductTemplate();
         }
 
         public TravelStep2Page(TransTravelViewModel viewModel)
         {
             InitializeComponent();
+            ClvSchemeProducts.ItemTemplate = LoadProductTemplate();
             BindingContext = viewModel;
         }
 

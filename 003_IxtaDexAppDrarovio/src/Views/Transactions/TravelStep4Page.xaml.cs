@@ -1,11 +1,27 @@
 using Xamarin.Forms;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.PartialViews;
+using IxtaDex.App.Drarovio.ViewModels;
 
 namespace IxtaDex.App.Drarovio.Views.Transactions
 {
     public partial class TravelStep4Page : ContentPage
     {
+        private TravelStep4Page PassengerPg;
+        private CarouselView cvPassengerDetails;
+        private IndicatorView indicatorView;
+
+        public TravelStep4Page(TransTravelViewModel viewModel)
+        {
+            InitializeComponent();
+            BindingContext = viewModel;
+        }
+
+        private object LoadPassengerTemplate()
+        {
+            return new PassengerItemTemplate().LoadDataTemplate();
+        }
+
         /// <summary>
         /// Builds the page in code; names registered here are what the partial class fields and
         /// x:Name lookups resolve to.
