@@ -1,8 +1,5 @@
 using Acr.UserDialogs;
 using IxtaDex.Shared.Entities;
-using IxtaDex.Shared.Helper;
-using IxtaDex.Shared.Model;
-using IxtaDex.Shared.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Windows.Input;
-using Acr.UserDialogs;
 using IxtaDex.Shared.Entities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,32 +1,15 @@
-using Acr.UserDialogs;
-using IxtaDex.Constants;
 using IxtaDex.CustomControls;
-using IxtaDex.DependencyServices;
-using IxtaDex.Extensions;
 using IxtaDex.LanguageResource;
 using IxtaDex.Models;
 using IxtaDex.Services;
 using IxtaDex.SignalR;
 using IxtaDex.Utilities;
 using IxtaDex.Views;
-using IxtaDex.Views.AppSettingsView;
-using IxtaDex.Views.AppSettingsView.AppView.MasterView;
-using IxtaDex.Views.AppSettingsView.PersonalInformationsButonsView;
-using IxtaDex.Views.HomeView;
-using IxtaDex.Views.VisitorView;
-using IxtaDex.ViewModels.ViewModels;
-using IxtaDex.ViewModels.ViewModels.AppSettingsPageViewModels;
-using IxtaDex.ViewModels.ViewModels.AppSettingsPageViewModels.PersonalInformationsButonsViewModels;
-using IxtaDex.ViewModels.ViewModels.VisitorViewViewModels;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using IxtaDex.Views.HomeView.MenuItemsViews.DriverViews;
 using Newtonsoft.Json;
-using PhoneNumbers;
-using Plugin.Media;
 using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -37,11 +20,9 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
-using Plugin.Fingerprint.Abstractions;
 using Debug = System.Diagnostics.Debug;
 using Console = System.Console;
 using System.Collections.ObjectModel;
-using IxtaDex.Shared.Enums;
 
 namespace IxtaDex.ViewModels
 {

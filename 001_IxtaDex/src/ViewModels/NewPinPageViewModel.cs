@@ -5,7 +5,7 @@ using IxtaDex.Shared.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using IxtaDex.Helper;
+using IxtaDex.Helpers;
 using Xamarin.Forms;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -12,7 +11,6 @@ namespace IxtaDex.ViewModels
 {
     using IxtaDex.Models;
     using IxtaDex.Shared.Models;
-    using Microsoft.AspNetCore.SignalR.Client;
     using System.Net.Http.Formatting;
     using System.Resources;
     using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using FFImageLoading.Forms;
 using IxtaDex.MvvmHelpers;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.GeneralCode;
@@ -8,8 +7,6 @@ using IxtaDex.Shared.WrapEntities;
 using IxtaDex.Views;
 using IxtaDex.Views.OverlayPages;
 using Newtonsoft.Json;
-using Plugin.Fingerprint;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -24,7 +21,6 @@ using Xamarin.Forms.Xaml;
 namespace IxtaDex.ViewModels
 {
     using IxtaDex.Models;
-    using Microsoft.AspNetCore.SignalR.Client;
 
     /// <summary>
     /// Profile edit screen. The fields are write-only and push change notifications for binding;

@@ -15,9 +15,7 @@ using IxtaDex.Shared.Enums;
 using IxtaDex.Shared.Helpers;
 using Acr.UserDialogs;
 using IxtaDex.Shared.HelperClasses;
-using IxtaDex.Shared.HelperModels;
 using IxtaDex.Pages;
-using Rg.Plugins.Popup.Services;
 
 namespace IxtaDex.ViewModels
 {

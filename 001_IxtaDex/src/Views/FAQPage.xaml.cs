@@ -1,5 +1,4 @@
 using IxtaDex.Helpers;
-using IxtaDex.PopUps;
 using IxtaDex.ViewModels;
 using IxtaDex.Views;
 using System;

@@ -4,8 +4,6 @@ using IxtaDex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxtaDex.Helpers;
-using Plugin.Fingerprint;
-using Plugin.Fingerprint.Abstractions;
 
 namespace IxtaDex.Views
 {	

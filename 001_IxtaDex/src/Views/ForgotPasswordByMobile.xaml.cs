@@ -1,9 +1,6 @@
 using IxtaDex.Helpers;
-using IxtaDex.PopUps;
 using IxtaDex.Shared.Entities;
 using IxtaDex.ViewModels;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

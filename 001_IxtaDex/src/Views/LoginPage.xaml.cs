@@ -6,7 +6,6 @@ using IxtaDex.Helpers;
 using System.Linq;
 using IxtaDex.ViewModels;
 using IxtaDex.PopUps;
-using Acr.UserDialogs;
 using IxtaDex.Shared.Entities;
 using System.Collections.Generic;
 using IxtaDex.CustomControls;

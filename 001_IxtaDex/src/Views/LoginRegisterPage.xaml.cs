@@ -1,5 +1,3 @@
-using FFImageLoading.Forms;
-using FFImageLoading.Svg.Forms;
 using IxtaDex.CustomControls;
 using IxtaDex.Helpers;
 using IxtaDex.PopUps;

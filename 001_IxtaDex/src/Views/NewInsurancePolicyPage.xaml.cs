@@ -1,7 +1,4 @@
 using IxtaDex.Helpers;
-using IxtaDex.Resx;
-using IxtaDex.Services;
-using IxtaDex.Services.Interface;
 using IxtaDex.Shared;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Helpers;

@@ -1,5 +1,4 @@
 using IxtaDex.ViewModels;
-using IxtaDex.Services;
 using IxtaDex.Shared;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Views;

@@ -4,10 +4,7 @@ using Xamarin.Forms.Xaml;
 using IxtaDex.ViewModels;
 using IxtaDex.Models;
 
-using Plugin.Media;
-using Plugin.Media.Abstractions;
 using System.Windows.Input;
-using IxtaDex.Views.PopupPages;
 
 namespace IxtaDex.Views
 {

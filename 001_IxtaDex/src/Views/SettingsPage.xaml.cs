@@ -2,9 +2,7 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxtaDex.Views.PopupPages;
 using IxtaDex.ViewModels;
-using IxtaDex.Services;
 
 namespace IxtaDex.Views
 {

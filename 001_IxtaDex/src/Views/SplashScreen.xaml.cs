@@ -1,4 +1,3 @@
-using IxtaDex.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using IxtaDex.Models;
-using IxtaDex.Services;
 using IxtaDex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

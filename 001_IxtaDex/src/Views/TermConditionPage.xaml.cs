@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxtaDex.ViewModels;
-using IxtaDex.Services;
 
 namespace IxtaDex.Views
 {

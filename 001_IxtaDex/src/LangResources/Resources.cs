@@ -1,0 +1,7 @@
+namespace IxtaDex.LangResources
+{
+    public static class Resources
+    {
+        public static string DocumentExpired => "This document has expired. Please contact";
+    }
+}

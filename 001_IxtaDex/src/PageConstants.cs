@@ -1,0 +1,10 @@
+namespace IxtaDex
+{
+    /// <summary>
+    /// Route names of pages.
+    /// </summary>
+    public static class PageConstants
+    {
+        public const string SearchPolicyResultsPage = "SearchPolicyResultsPage";
+    }
+}
