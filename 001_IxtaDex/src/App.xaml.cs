@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Acr.UserDialogs;
 using IxtaDex.DI;
 using IxtaDex.Helpers;
 using IxtaDex.Models;
@@ -39,6 +40,13 @@ namespace IxtaDex
 
         public static string CurrentPagename { get; set; }
 
+        static readonly object toastSubscriber = new object();
+
+        static App()
+        {
+            SubscribeToToasts(UserDialogs.Instance);
+        }
+
         public App()
         {
             InitializeComponent();
@@ -52,6 +60,15 @@ namespace IxtaDex
             CHCEntities = new List<EntityInformation> { CurrentEntityInformation };
 
             MainPage = new SplashScreen();
+        }
+
+        /// <summary>
+        /// Shows the toasts view models ask for with MessagingCenter, sent by UserDialogs.Instance
+        /// under Constants.AppTostMessageNotification.
+        /// </summary>
+        static void SubscribeToToasts<TSender>(TSender dialogs) where TSender : class
+        {
+            MessagingCenter.Subscribe<TSender, string>(toastSubscriber, Constants.AppTostMessageNotification, (sender, message) => UserDialogs.Instance.Toast(message));
         }
 
         /// <summary>
