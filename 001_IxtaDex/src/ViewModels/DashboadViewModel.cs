@@ -8,6 +8,7 @@ using Acr.UserDialogs;
 using IxtaDex.Helper;
 using IxtaDex.Models;
 using IxtaDex.Services;
+using IxtaDex.Shared.Entities;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -4,7 +4,7 @@ namespace IxtaDex.Shared.Entities
 {
     /// <summary>
     /// Holds one service location with its working hours. It has the same write-only pattern as
-    /// MobmDivision.
+    /// MobmDivision, except for the fields the location pages show, which can be read back.
     /// </summary>
     public class MobmLocation
     {
@@ -59,39 +59,50 @@ namespace IxtaDex.Shared.Entities
         /// Stores the string unchanged, including null or values other than "Y" and "N".
         /// </summary>
         public string LocActiveYn { set => fbLocActiveYn = value; }
-        public string LocAddr1 { set => fbLocAddr1 = value; }
+        public string LocAddr1 { get => fbLocAddr1; set => fbLocAddr1 = value; }
         public string LocAddr1L2 { set => fbLocAddr1L2 = value; }
-        public string LocAddr2 { set => fbLocAddr2 = value; }
+        public string LocAddr2 { get => fbLocAddr2; set => fbLocAddr2 = value; }
         public string LocAddr2L2 { set => fbLocAddr2L2 = value; }
-        public string LocAddr3 { set => fbLocAddr3 = value; }
+        public string LocAddr3 { get => fbLocAddr3; set => fbLocAddr3 = value; }
         public string LocAddr3L2 { set => fbLocAddr3L2 = value; }
-        public string LocCode { set => fbLocCode = value; }
+        public string LocCode { get => fbLocCode; set => fbLocCode = value; }
         public string LocCrBy { set => fbLocCrBy = value; }
         public Nullable<DateTime> LocCrDt { set => fbLocCrDt = value; }
         public Nullable<double> LocDispOrder { set => fbLocDispOrder = value; }
-        public string LocEmail { set => fbLocEmail = value; }
-        public string LocFax { set => fbLocFax = value; }
+        public string LocEmail { get => fbLocEmail; set => fbLocEmail = value; }
+        public string LocFax { get => fbLocFax; set => fbLocFax = value; }
         /// <summary>
         /// Coordinates stay as unparsed strings, so an empty or malformed value is stored as given.
         /// </summary>
-        public string LocLatitude { set => fbLocLatitude = value; }
-        public string LocLongitude { set => fbLocLongitude = value; }
+        public string LocLatitude { get => fbLocLatitude; set => fbLocLatitude = value; }
+        public string LocLongitude { get => fbLocLongitude; set => fbLocLongitude = value; }
         public string LocMobile1 { set => fbLocMobile1 = value; }
         public string LocMobile2 { set => fbLocMobile2 = value; }
-        public string LocName { set => fbLocName = value; }
+        public string LocName { get => fbLocName; set => fbLocName = value; }
         public string LocNameL2 { set => fbLocNameL2 = value; }
-        public string LocPhone { set => fbLocPhone = value; }
+        public string LocPhone { get => fbLocPhone; set => fbLocPhone = value; }
         public string LocProvider { set => fbLocProvider = value; }
-        public string LocTitle { set => fbLocTitle = value; }
+        public string LocTitle { get => fbLocTitle; set => fbLocTitle = value; }
         public string LocTitleL2 { set => fbLocTitleL2 = value; }
         public string LocTollFree { set => fbLocTollFree = value; }
-        public string LocType { set => fbLocType = value; }
+        public string LocType { get => fbLocType; set => fbLocType = value; }
         public string LocUpBy { set => fbLocUpBy = value; }
         public Nullable<DateTime> LocUpDt { set => fbLocUpDt = value; }
         public string LocWebsite { set => fbLocWebsite = value; }
         /// <summary>
         /// Working hours are one free-form string. No format is enforced here.
         /// </summary>
-        public string LocWorkingTime { set => fbLocWorkingTime = value; }
+        public string LocWorkingTime { get => fbLocWorkingTime; set => fbLocWorkingTime = value; }
+        /// <summary>
+        /// Where the device is, from its position and the address found for it.
+        /// </summary>
+        public string MobAdminArea { get; set; }
+        public string MobCountryCode { get; set; }
+        public string MobCountryName { get; set; }
+        public string MobLocality { get; set; }
+        public string MobPostalCode { get; set; }
+        public string MobSubLocality { get; set; }
+        public double MobLatitude { get; set; }
+        public double MobLongitude { get; set; }
     }
 }

@@ -18,5 +18,10 @@ namespace IxtaDex.Shared.Entities
         public string ParaNotes { set; get; }
         public string ParaNotesL2 { set; get; }
         public string ParaModYn { set; get; }
+        /// <summary>
+        /// Code and value as the policy parameter service names them.
+        /// </summary>
+        public string PParaCode { set; get; }
+        public string PParaVal { set; get; }
     }
 }

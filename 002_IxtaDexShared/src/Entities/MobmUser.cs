@@ -57,5 +57,31 @@ namespace IxtaDex.Shared.Entities
         /// </summary>
         public string UsrMobileNoEn { set; get; }
         public string NotificationFlag { set; get; }
+        /// <summary>
+        /// The user as the log-in and profile services send it; UserId holds the civil ID.
+        /// </summary>
+        public string UserId { set; get; }
+        public string UserName { set; get; }
+        public string UserEmail { set; get; }
+        public string UserMobile { set; get; }
+        public string WhatsappNotfnYn { set; get; }
+        /// <summary>
+        /// Registration form fields; ConPersonEmail is the contact e-mail given at sign-up.
+        /// </summary>
+        public string FirstName { set; get; }
+        public string LastName { set; get; }
+        public string Email { set; get; }
+        public string ConPersonEmail { set; get; }
+        public string Nationality { set; get; }
+        public string DateOfBirth { set; get; }
+        public string GenderId { set; get; }
+        public string Mob_Num { set; get; }
+        /// <summary>
+        /// Reply of the OTP log-in: the mobile number the OTP goes to, the error text (empty on
+        /// success) and 1 when a second factor is required.
+        /// </summary>
+        public string Stkmno { set; get; }
+        public string Stkeerror { set; get; }
+        public int Intis2fauseryn { set; get; }
     }
 }

@@ -35,5 +35,6 @@ namespace IxtaDex.Shared.Entities
         public string Language { set; get; }
         public string UserId { set; get; }
         public string PageMode { set; get; }
+        public string Nationality { set; get; }
     }
 }

@@ -1,14 +1,27 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO.Compression;
 using System.Security.Cryptography;
 
 namespace IxtaDex.Shared.Helpers
 {
     /// <summary>
-    /// Static class with no members yet.
+    /// Static helpers shared by the apps. StoredData keeps values that callers store under a key
+    /// for the life of the process.
     /// </summary>
     public static class GeneralHelper
     {
+        private static readonly ConcurrentDictionary<string, object> storedData = new ConcurrentDictionary<string, object>();
 
+        public static IReadOnlyDictionary<string, object> StoredData => storedData;
+
+        /// <summary>
+        /// Keeps the value under the key, replacing any value stored before under it.
+        /// </summary>
+        public static void StoreData(string key, object value)
+        {
+            storedData[key] = value;
+        }
 
     }
 

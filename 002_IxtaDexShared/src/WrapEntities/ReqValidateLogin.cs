@@ -14,6 +14,13 @@ namespace IxtaDex.Shared.WrapEntities
         public string Email { get; set; }
         public string Version { get; set; }
         public string Language { get; set; }
+        /// <summary>
+        /// Log-in by phone number: the number with its country code, the device type, and 1 in
+        /// IsSendWelcomeEmail to have the welcome e-mail sent.
+        /// </summary>
+        public string PhoneNo { get; set; }
+        public string Device { get; set; }
+        public int IsSendWelcomeEmail { get; set; }
 
     }
 }

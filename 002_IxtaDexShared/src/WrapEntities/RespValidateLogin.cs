@@ -9,5 +9,10 @@ namespace IxtaDex.Shared.WrapEntities
     {
         public MobmUser UserDetails { get; set; }
         public string AuthToken { get; set; }
+        /// <summary>
+        /// Token and account of a log-in by phone number.
+        /// </summary>
+        public string AccessToken { get; set; }
+        public ParentDetails ParentDetails { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using IxtaDex.App.Drarovio.CustomClasses;
 using IxtaDex.Helpers;
 using IxtaDex.Shared.AppEntities;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using Acr.UserDialogs;
 using IxtaDex.Helpers;
 using IxtaDex.Shared.AppEntities;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using Newtonsoft.Json;
 using System;

@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 using Newtonsoft.Json;
 using Abs.Validations;
 using IxtaDex.Shared.AppEntities;
-using IxtaDex.Shared.Common;
 using System;
 using System.Net;
 using System.Net.Http;

@@ -1,6 +1,7 @@
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.Helpers;
 using IxtaDex.Shared.AppEntities;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -6,6 +6,7 @@ using Xamarin.Forms;
 
 using IxtaDex.Helpers;
 using IxtaDex.Shared.AppEntities;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 
 using System.Linq;

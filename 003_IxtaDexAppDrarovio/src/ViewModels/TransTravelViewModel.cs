@@ -8,6 +8,7 @@ using IxtaDex.App.Drarovio.Services.CrmServices.Abstraction;
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.Parsers.Enums;
 using IxtaDex.Shared.AppEntities;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using Newtonsoft.Json;
 using System;

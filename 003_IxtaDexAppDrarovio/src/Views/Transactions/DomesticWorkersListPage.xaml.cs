@@ -2,7 +2,6 @@ using IxtaDex.App.Drarovio.CustomClasses;
 using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.Shared.AppEntities;
-using IxtaDex.Shared.Constants;
 using IxtaDex.Shared.Models;
 using System;
 using System.Collections.Generic;

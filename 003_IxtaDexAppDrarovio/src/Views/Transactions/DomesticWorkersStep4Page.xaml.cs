@@ -4,7 +4,7 @@ using IxtaDex.App.Drarovio.PartialViews;
 using IxtaDex.App.Drarovio.Resx;
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.App.Drarovio.Views.General;
-using IxtaDex.Shared.Models;using IxtaDex.Shared.Services;
+using IxtaDex.Shared.Models;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

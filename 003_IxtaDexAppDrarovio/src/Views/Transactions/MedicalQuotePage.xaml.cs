@@ -1,8 +1,6 @@
 using IxtaDex.App.Drarovio.AppSettings;
 using IxtaDex.App.Drarovio.Resources.Constants;
 using IxtaDex.App.Drarovio.ViewModels.Transactions;
-using IxtaDex.Shared.Others.Calculators;
-using IxtaDex.Shared.Service;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

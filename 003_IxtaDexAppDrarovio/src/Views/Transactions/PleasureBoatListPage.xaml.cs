@@ -1,7 +1,6 @@
 using IxtaDex.App.Drarovio.ViewModels;
 using IxtaDex.Shared.AppEntities;
 using IxtaDex.Shared.Models;
-using IxtaDex.Shared.Utilites;
 using System;
 using System.Collections.Generic;
 using System.Linq;

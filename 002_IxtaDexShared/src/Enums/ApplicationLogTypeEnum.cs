@@ -1,0 +1,10 @@
+namespace IxtaDex.Shared.Enums
+{
+    /// <summary>
+    /// Level of an application log entry.
+    /// </summary>
+    public enum ApplicationLogTypeEnum
+    {
+        Debug
+    }
+}
