@@ -7,6 +7,7 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using IxtaDex.Models;
 using IxtaDex.Services;
+using IxtaDex.Shared.Entities;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
