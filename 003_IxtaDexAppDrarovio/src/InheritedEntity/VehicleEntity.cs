@@ -1,3 +1,4 @@
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.AppEntities;
 using System.Linq;
 

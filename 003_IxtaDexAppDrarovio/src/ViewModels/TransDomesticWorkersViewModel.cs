@@ -4,6 +4,7 @@ using IxtaDex.App.Drarovio.Helpers;
 using IxtaDex.App.Drarovio.Views.Transactions;
 using IxtaDex.Helpers;
 using IxtaDex.Shared.AppEntities;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using System;
 using System.Collections.Generic;
