@@ -39,70 +39,84 @@ public class ComboboxItem
 
     public string? Code
     {
+        get => _code;
         set => _code = value;
     }
 
     public string? Text
     {
+        get => _text;
         set => _text = value;
     }
 
     public string? Value
     {
+        get => _value;
         set => _value = value;
     }
 
     public string? Type
     {
+        get => _type;
         set => _type = value;
     }
 
     public string? Flex01
     {
+        get => _flex01;
         set => _flex01 = value;
     }
 
     public string? Flex02
     {
+        get => _flex02;
         set => _flex02 = value;
     }
 
     public string? Flex03
     {
+        get => _flex03;
         set => _flex03 = value;
     }
 
     public string? Flex04
     {
+        get => _flex04;
         set => _flex04 = value;
     }
 
     public string? Flex05
     {
+        get => _flex05;
         set => _flex05 = value;
     }
 
     public string? Flex06
     {
+        get => _flex06;
         set => _flex06 = value;
     }
     public bool Checked
     {
+        get => _checked;
         set => _checked = value;
     }
 
     public bool IsEnabled
     {
+        get => _isEnabled;
         set => _isEnabled = value;
     }
 
     public object? Color
     {
+        get => _color;
         set => _color = value;
     }
 
     public string? ImgSource
     {
+        get => _imgSource;
         set => _imgSource = value;
     }
 

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace IxtaDex.Models;
 
-public class CountryModel : INotifyPropertyChanged
+public partial class CountryModel : INotifyPropertyChanged
 {
     private string? _flagUrl;
 
@@ -16,16 +16,19 @@ public class CountryModel : INotifyPropertyChanged
     /// </summary>
     public string? FlagUrl
     {
+        get => _flagUrl;
         set => _flagUrl = value;
     }
 
     public string? CountryName
     {
+        get => _countryName;
         set => _countryName = value;
     }
 
     public string? CountryCode
     {
+        get => _countryCode;
         set => _countryCode = value;
     }
 

@@ -40,7 +40,7 @@ namespace IxtaDex.ViewModels
         {
             
             this.polUid = polUid;
-            
+            DownloadCertificateClicked = new Command(ExecuteDownloadCertificateClicked);
         }
         public ICommand DownloadCertificateClicked { get => downloadCertificateClicked; set => SetProperty(ref downloadCertificateClicked, value); }
         /// <summary>

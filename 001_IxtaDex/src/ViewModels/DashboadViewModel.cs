@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
-using IxtaDex.Helper;
 using IxtaDex.Models;
 using IxtaDex.Services;
 using Rg.Plugins.Popup.Extensions;

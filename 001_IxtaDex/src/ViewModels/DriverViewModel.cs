@@ -1,32 +1,15 @@
-using Acr.UserDialogs;
-using IxtaDex.Constants;
 using IxtaDex.CustomControls;
-using IxtaDex.DependencyServices;
-using IxtaDex.Extensions;
 using IxtaDex.LanguageResource;
 using IxtaDex.Models;
 using IxtaDex.Services;
 using IxtaDex.SignalR;
 using IxtaDex.Utilities;
 using IxtaDex.Views;
-using IxtaDex.Views.AppSettingsView;
-using IxtaDex.Views.AppSettingsView.AppView.MasterView;
-using IxtaDex.Views.AppSettingsView.PersonalInformationsButonsView;
-using IxtaDex.Views.HomeView;
-using IxtaDex.Views.VisitorView;
-using IxtaDex.ViewModels.ViewModels;
-using IxtaDex.ViewModels.ViewModels.AppSettingsPageViewModels;
-using IxtaDex.ViewModels.ViewModels.AppSettingsPageViewModels.PersonalInformationsButonsViewModels;
-using IxtaDex.ViewModels.ViewModels.VisitorViewViewModels;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using IxtaDex.Views.HomeView.MenuItemsViews.DriverViews;
 using Newtonsoft.Json;
-using PhoneNumbers;
-using Plugin.Media;
 using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -37,11 +20,9 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
-using Plugin.Fingerprint.Abstractions;
 using Debug = System.Diagnostics.Debug;
 using Console = System.Console;
 using System.Collections.ObjectModel;
-using IxtaDex.Shared.Enums;
 
 namespace IxtaDex.ViewModels
 {
@@ -51,50 +32,50 @@ namespace IxtaDex.ViewModels
         #region Data elements
 
         private bool showAssrNationalityList;
-        public bool ShowAssrNationalityList { set { this.showAssrNationalityList = value; } }
+        public bool ShowAssrNationalityList { get { return this.showAssrNationalityList; } set { this.showAssrNationalityList = value; } }
 
         private int assrNationalityDownArrowRotation;
-        public int AssrNationalityDownArrowRotation { set { this.assrNationalityDownArrowRotation = value; } }
+        public int AssrNationalityDownArrowRotation { get { return this.assrNationalityDownArrowRotation; } set { this.assrNationalityDownArrowRotation = value; } }
 
         private string assrNationalityLbl;
-        public string AssrNationalityLbl { set { this.assrNationalityLbl = value; } }
+        public string AssrNationalityLbl { get { return this.assrNationalityLbl; } set { this.assrNationalityLbl = value; } }
 
         private string nationality;
-        public string AssrNationality { set { this.nationality = value; } }
+        public string AssrNationality { get { return this.nationality; } set { this.nationality = value; } }
 
         private bool chkMale;
-        public bool ChkMale { set { this.chkMale = value; } }
+        public bool ChkMale { get { return this.chkMale; } set { this.chkMale = value; } }
 
         private bool chkFemale;
-        public bool ChkFemale { set { this.chkFemale = value; } }
+        public bool ChkFemale { get { return this.chkFemale; } set { this.chkFemale = value; } }
 
 
         private bool gotoDriverList;
-        public bool GotoDriverList { set { this.gotoDriverList = value; } }
+        public bool GotoDriverList { get { return this.gotoDriverList; } set { this.gotoDriverList = value; } }
 
         private long srlNum;
-        public long SrlNo { set { this.srlNum = value; } }
+        public long SrlNo { get { return this.srlNum; } set { this.srlNum = value; } }
 
         private MobtDriver mobilityDriver;
-        public MobtDriver mobtDriver { set { this.mobilityDriver = value; } }
+        public MobtDriver mobtDriver { get { return this.mobilityDriver; } set { this.mobilityDriver = value; } }
 
         private DropDownListItem selDrvrNat;
-        public DropDownListItem DdliSelDrvrNation { set { this.selDrvrNat = value; } }
+        public DropDownListItem DdliSelDrvrNation { get { return this.selDrvrNat; } set { this.selDrvrNat = value; } }
 
         private DropDownListItem selMobCode;
-        public DropDownListItem DdliSelMobileCode { set { this.selMobCode = value; } }
+        public DropDownListItem DdliSelMobileCode { get { return this.selMobCode; } set { this.selMobCode = value; } }
 
         private List<DropDownListItem> listAssrNationality;
-        public List<DropDownListItem> ListAssrNationality { set { this.listAssrNationality = value; } }
+        public List<DropDownListItem> ListAssrNationality { get { return this.listAssrNationality; } set { this.listAssrNationality = value; } }
 
         private List<DropDownListItem> listMobileCode;
-        public List<DropDownListItem> ListMobileCode { set { this.listMobileCode = value; } }
+        public List<DropDownListItem> ListMobileCode { get { return this.listMobileCode; } set { this.listMobileCode = value; } }
 
         private CountryModel selectedCountry;
-        public CountryModel SelectedCountry { set { this.selectedCountry = value; } }
+        public CountryModel SelectedCountry { get { return this.selectedCountry; } set { this.selectedCountry = value; } }
 
         private ObservableCollection<ComboboxItem> driverList;
-        public ObservableCollection<ComboboxItem> DriverList { set { this.driverList = value; } }
+        public ObservableCollection<ComboboxItem> DriverList { get { return this.driverList; } set { this.driverList = value; } }
 
 
         #endregion
@@ -108,6 +89,15 @@ namespace IxtaDex.ViewModels
         /// </summary>
         public DriverViewModel(string pageType, long srlNo)
         {
+            this.CountrySelectedCommand = new Command(ExecuteCountrySelectedCommand);
+            this.CountryCodeSelectedCommand = new Command<CountryModel>(ExecuteCountryCodeSelectedCommand);
+            this.CountryCodeTapped = new Command(ExecuteCountryCodeTapped);
+            this.SaveClickedCommand = new Command(ExecuteSaveClickedCommand);
+            this.AddDriverClickedCommand = new Command(ExecuteAddDriverClickedCommand);
+            this.ViewDriverTappedCommand = new Command<string>(ExecuteViewDriverTappedCommand);
+            this.DeleteDriverCommand = new Command<string>(ExecuteDeleteDriverCommand);
+            this.ViewAssrNationalityTapCommand = new Command(ExecuteViewAssrNationalityTapCommand);
+            this.AssrNationalitySelectedCommand = new Command<DropDownListItem>(ExecuteAssrNationalitySelectedCommand);
            Task.Run(async () =>
                 {
                     this.SrlNo = srlNo;
@@ -151,9 +141,9 @@ namespace IxtaDex.ViewModels
         public ICommand MaleCheckedCommand { get; private set; }
         public ICommand FemaleCheckedCommand { get; private set; }
         private ICommand countryCodeTapped;
-        public ICommand CountryCodeTapped { set { this.countryCodeTapped = value; } }
+        public ICommand CountryCodeTapped { get { return this.countryCodeTapped; } set { this.countryCodeTapped = value; } }
         private ICommand saveClickedCommand;
-        public ICommand SaveClickedCommand { set { this.saveClickedCommand = value; } }
+        public ICommand SaveClickedCommand { get { return this.saveClickedCommand; } set { this.saveClickedCommand = value; } }
 
         #endregion
 

@@ -95,6 +95,25 @@ namespace IxtaDex.ViewModels
 
             ChkEnglish = (GlobalSettings.Language == "en" || string.IsNullOrWhiteSpace(GlobalSettings.Language)) ? true : false;
             ChkArabic = (GlobalSettings.Language == "ar") ? true : false;
+
+            ProfileTappedCommand = new Command(ExecuteProfileTappedCommand);
+            NotificationTappedCommand = new Command(ExecuteNotificationTappedCommand);
+            SecurityTappedCommand = new Command(ExecuteSecurityTappedCommand);
+            LanguageTappedCommand = new Command(ExecuteLanguageTappedCommand);
+            PrivacyPolicyTappedCommand = new Command(ExecutePrivacyPolicyTappedCommand);
+            LogoutTappedCommand = new Command(ExecuteLogoutTappedCommand);
+            GotoEndorsementTappedCommand = new Command(ExecuteGotoEndorsementTappedCommand);
+            GotoClaimIntimationTappedCommand = new Command(ExecuteGotoClaimIntimationTappedCommand);
+            GotoSettingsTappedCommand = new Command(ExecuteGotoSettingsTappedCommand);
+            TermsTappedCommand = new Command(ExecuteTermsTappedCommand);
+            ContactUsTappedCommand = new Command(ExecuteContactUsTappedCommand);
+            FAQTappedCommand = new Command(ExecuteFAQTappedCommand);
+            CloseMenuTappedCommand = new Command(ExecuteCloseMenuTappedCommand);
+            RememberMeToggledCommand = new Command(ExecuteRememberMeToggledCommand);
+            FingerPrintToggledCommand = new Command(ExecuteFingerPrintToggledCommand);
+            ChangePasswordClickedCommand = new Command(ExecuteChangePasswordClickedCommand);
+            LanguageCheckedCommand = new Command<string>(ExecuteLanguageCheckedCommand);
+            LogoutButtonClickedCommand = new Command(ExecuteLogoutButtonClickedCommand);
         }
 
         public ICommand ProfileTappedCommand { get; set; }
@@ -554,7 +573,7 @@ namespace IxtaDex.ViewModels
             await Task.Delay(1);
 
             AlertData alertdata = IxtaDex.Shared.XBaseCore.AlertSettings.LogoutAlert(GlobalSettings.Language);
-            bool answer = await Application.Current.MainPage.DisplayAlert(alertdata.Title, alertdata.Message, alertdata.Cancel, alertdata.Accept);
+            bool answer = await Application.Current.MainPage.DisplayAlert(alertdata.Title, alertdata.Message, alertdata.Accept, alertdata.Cancel);
 
             if (answer)
             {

@@ -1,4 +1,5 @@
 using Acr.UserDialogs;
+using IxtaDex.Helpers;
 using IxtaDex.Models;
 using IxtaDex.Resx;
 using IxtaDex.Shared;
@@ -6,6 +7,7 @@ using IxtaDex.Shared.Models;
 using IxtaDex.Shared.WrapEntities;
 using IxtaDex.Views;
 using IxtaDex.Views.DoctorPharmacies;
+using Microsoft.AspNetCore.SignalR.Client;
 using Newtonsoft.Json;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
@@ -21,28 +23,28 @@ using Xamarin.Forms.Xaml;
 
 namespace IxtaDex.ViewModels
 {
-    public class LoginViewModel : BaseViewModel
+    public partial class LoginViewModel : BaseViewModel
     {
         private CountryModel _selectedCountry;
-        public CountryModel SelectedCountry { set { _selectedCountry = value; } }
+        public CountryModel SelectedCountry { get { return _selectedCountry; } set { _selectedCountry = value; } }
 
 
         private DropDownListItem _ddliSelMobileCode;
-        public DropDownListItem DdliSelMobileCode { set { _ddliSelMobileCode = value; } }
+        public DropDownListItem DdliSelMobileCode { get { return _ddliSelMobileCode; } set { _ddliSelMobileCode = value; } }
 
 
         private string _txtMobileNo;
-        public string MobileNo { set { _txtMobileNo = value; } }
+        public string MobileNo { get { return _txtMobileNo; } set { _txtMobileNo = value; } }
 
 
         private string _txtPassword;
-        public string Password { set { _txtPassword = value; } }
+        public string Password { get { return _txtPassword; } set { _txtPassword = value; } }
 
         private bool _isRememberMe;
-        public bool IsRememberMe { set { _isRememberMe = value; } }
+        public bool IsRememberMe { get { return _isRememberMe; } set { _isRememberMe = value; } }
 
         private string _RememberMeImg;
-        public string RememberMeImg { set { _RememberMeImg = value; } }
+        public string RememberMeImg { get { return _RememberMeImg; } set { _RememberMeImg = value; } }
 
 
         public LoginViewModel()

@@ -2,10 +2,10 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
+using IxtaDex.Helpers;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using IxtaDex.Helper;
 using Xamarin.Forms;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -77,10 +77,10 @@ namespace IxtaDex.ViewModels
         public ICommand ResendOtpClickedCommand { private set; get; }
         public ICommand ContinueButtonClickCommand { private set; get; }
         public ICommand Pin1TextChangedCommand { private set; get; }
-        public ICommand Pin1FocusedCommand { private set; get; }
-        public ICommand Pin2FocusedCommand { private set; get; }
-        public ICommand Pin3FocusedCommand { private set; get; }
-        public ICommand Pin4FocusedCommand { private set; get; }
+        public ICommand Pin1FocusedCommand { set; get; }
+        public ICommand Pin2FocusedCommand { set; get; }
+        public ICommand Pin3FocusedCommand { set; get; }
+        public ICommand Pin4FocusedCommand { set; get; }
 
         #endregion
 

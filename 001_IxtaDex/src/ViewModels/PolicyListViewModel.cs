@@ -23,7 +23,7 @@ namespace IxtaDex.ViewModels
     /// Backs the policy list screen. It holds active, pending and expired policies in separate
     /// collections, and each command opens the details page for a tapped policy.
     /// </summary>
-    public class PolicyListViewModel : BaseViewModel
+    public partial class PolicyListViewModel : BaseViewModel
     {
         private ObservableCollection<MobPolicy> activePolicyList;
         private ObservableCollection<MobPolicy> pendingPolicyList;
@@ -70,6 +70,9 @@ namespace IxtaDex.ViewModels
 
         public PolicyListViewModel()
         {
+            this.ActiveListItemSelectedCommand = new Command<MobPolicy>(this.ExecuteActiveListItemSelectedCommand);
+            this.PendingListItemSelectedCommand = new Command<MobPolicy>(this.ExecutePendingListItemSelectedCommand);
+            this.RenewTappedCommand = new Command<MobPolicy>(this.ExecuteRenewTappedCommand);
         }
 
         public ICommand ActiveListItemSelectedCommand

@@ -11,11 +11,8 @@ using System.Threading.Tasks;
 using System.Net;
 using System.Linq;
 using Xamarin.Essentials;
-using Rg.Plugins.Popup.Services;
 using Newtonsoft.Json;
-using Plugin.Media;
 using Plugin.Media.Abstractions;
-using IxtaDex.View;
 using IxtaDex.Resx;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
@@ -23,7 +20,7 @@ using IxtaDex.Custom;
 
 namespace IxtaDex.ViewModels
 {
-    public class PolicyViewModel : BaseViewModel
+    public partial class PolicyViewModel : BaseViewModel
     {
         #region Private Variables
 
@@ -280,6 +277,36 @@ namespace IxtaDex.ViewModels
         {
             base.PageType = pPageType;
             this.PolUid = polUid;
+
+            BackButtonClickedCommand = new Command(ExecuteBackButtonClickedCommand);
+            ViewCarTappedCommand = new Command(ExecuteViewCarTappedCommand);
+            VehicleSelectedCommand = new Command<DropDownListItem>(ExecuteVehicleSelectedCommand);
+            ViewDriverTappedCommand = new Command(ExecuteViewDriverTappedCommand);
+            DriverSelectedCommand = new Command<DropDownListItem>(ExecuteDriverSelectedCommand);
+            ViewApplCountryTappedCommand = new Command(ExecuteViewApplCountryTappedCommand);
+            ApplCountrySelectedCommand = new Command<DropDownListItem>(ExecuteApplCountrySelectedCommand);
+            CancelCarClickedCommand = new Command(ExecuteCancelCarClickedCommand);
+            CancelDriverClickedCommand = new Command(ExecuteCancelDriverClickedCommand);
+            AddCarClickedCommand = new Command(ExecuteAddCarClickedCommand);
+            AddDriverClickedCommand = new Command(ExecuteAddDriverClickedCommand);
+            ContinueClickedCommand = new Command(ExecuteContinueClickedCommand);
+            RsaTappedCommand = new Command(ExecuteRsaTappedCommand);
+            RacTappedCommand = new Command(ExecuteRacTappedCommand);
+            PolicyTypeSelectedCommand = new Command<object>(item => { if (item is DropDownListItem policyTypeItem) ExecutePolicyTypeSelectedCommand(policyTypeItem); else ExecutePolicyTypeSelectedCommand(); });
+            VehicleValueChangedCommand = new Command<object>(ExecuteVehicleValueChangedCommand);
+            VehicleValueUnfocusedCommand = new Command<object>(ExecuteVehicleValueUnfocusedCommand);
+            CloseApplCountryListCommand = new Command(ExecuteCloseApplCountryListCommand);
+            PeriodSelectedCommand = new Command(ExecutePeriodSelectedCommand);
+            PolicyStartChangedCommand = new Command(ExecutePolicyStartChangedCommand);
+            DeleteCarClickedCommand = new Command<string>(ExecuteDeleteCarClickedCommand);
+            ViewCarClickedCommand = new Command<string>(ExecuteViewCarClickedCommand);
+            DeleteDriverClickedCommand = new Command<string>(ExecuteDeleteDriverClickedCommand);
+            ViewDriverClickedCommand = new Command<string>(ExecuteViewDriverClickedCommand);
+            ViewDurationTapCommand = new Command(ExecuteViewDurationTapCommand);
+            ViewPolicyTypeTapCommand = new Command(ExecuteViewPolicyTypeTapCommand);
+            DurationSelectedCommand = new Command<DropDownListItem>(ExecuteDurationSelectedCommand);
+            UploadClickedCommand = new Command(ExecuteUploadClickedCommand);
+            DocumentTappedCommand = new Command<string>(ExecuteDocumentTappedCommand);
         }
         #endregion
 

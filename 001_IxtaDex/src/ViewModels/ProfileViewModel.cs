@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using FFImageLoading.Forms;
 using IxtaDex.MvvmHelpers;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.GeneralCode;
@@ -8,8 +7,6 @@ using IxtaDex.Shared.WrapEntities;
 using IxtaDex.Views;
 using IxtaDex.Views.OverlayPages;
 using Newtonsoft.Json;
-using Plugin.Fingerprint;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -24,10 +21,9 @@ using Xamarin.Forms.Xaml;
 namespace IxtaDex.ViewModels
 {
     using IxtaDex.Models;
-    using Microsoft.AspNetCore.SignalR.Client;
 
     /// <summary>
-    /// Profile edit screen. The fields are write-only and push change notifications for binding;
+    /// Profile edit screen. The fields push change notifications for binding;
     /// validation reads the backing fields.
     /// </summary>
     public class ProfileViewModel : BaseViewModel
@@ -35,46 +31,46 @@ namespace IxtaDex.ViewModels
         #region Properties
 
         bool showGenderList;
-        public bool ShowGenderList { set { showGenderList = value; NotifyPropertyChanged(); } }
+        public bool ShowGenderList { get => showGenderList; set { showGenderList = value; NotifyPropertyChanged(); } }
 
         int genderDownArrowRotation;
-        public int GenderDownArrowRotation { set { genderDownArrowRotation = value; NotifyPropertyChanged(); } }
+        public int GenderDownArrowRotation { get => genderDownArrowRotation; set { genderDownArrowRotation = value; NotifyPropertyChanged(); } }
 
         string gender;
-        public string Gender { set { gender = value; NotifyPropertyChanged(); } }
+        public string Gender { get => gender; set { gender = value; NotifyPropertyChanged(); } }
 
         string genderLbl;
-        public string GenderLbl { set { genderLbl = value; NotifyPropertyChanged(); } }
+        public string GenderLbl { get => genderLbl; set { genderLbl = value; NotifyPropertyChanged(); } }
 
         List<DropDownListItem> listMobileCode;
-        public List<DropDownListItem> ListMobileCode { set { listMobileCode = value; NotifyPropertyChanged(); } }
+        public List<DropDownListItem> ListMobileCode { get => listMobileCode; set { listMobileCode = value; NotifyPropertyChanged(); } }
 
         List<DropDownListItem> listGender;
-        public List<DropDownListItem> ListGender { set { listGender = value; NotifyPropertyChanged(); } }
+        public List<DropDownListItem> ListGender { get => listGender; set { listGender = value; NotifyPropertyChanged(); } }
 
         DropDownListItem ddliSelGender;
-        public DropDownListItem DdliSelGender { set { ddliSelGender = value; NotifyPropertyChanged(); } }
+        public DropDownListItem DdliSelGender { get => ddliSelGender; set { ddliSelGender = value; NotifyPropertyChanged(); } }
 
         DropDownListItem ddliSelMobileCode;
-        public DropDownListItem DdliSelMobileCode { set { ddliSelMobileCode = value; NotifyPropertyChanged(); } }
+        public DropDownListItem DdliSelMobileCode { get => ddliSelMobileCode; set { ddliSelMobileCode = value; NotifyPropertyChanged(); } }
 
         MobmUser user;
-        public MobmUser User { set { user = value; NotifyPropertyChanged(); } }
+        public MobmUser User { get => user; set { user = value; NotifyPropertyChanged(); } }
 
         string name;
-        public string Name { set { name = value; NotifyPropertyChanged(); } }
+        public string Name { get => name; set { name = value; NotifyPropertyChanged(); } }
 
         string mobileNumber;
-        public string MobileNumber { set { mobileNumber = value; NotifyPropertyChanged(); } }
+        public string MobileNumber { get => mobileNumber; set { mobileNumber = value; NotifyPropertyChanged(); } }
 
         string email;
-        public string Email { set { email = value; NotifyPropertyChanged(); } }
+        public string Email { get => email; set { email = value; NotifyPropertyChanged(); } }
 
         string idNumber;
-        public string IdNumber { set { idNumber = value; NotifyPropertyChanged(); } }
+        public string IdNumber { get => idNumber; set { idNumber = value; NotifyPropertyChanged(); } }
 
         CountryModel selectedCountry;
-        public CountryModel SelectedCountry { set { selectedCountry = value; NotifyPropertyChanged(); } }
+        public CountryModel SelectedCountry { get => selectedCountry; set { selectedCountry = value; NotifyPropertyChanged(); } }
 
         #endregion
 
@@ -82,6 +78,11 @@ namespace IxtaDex.ViewModels
 
         public ProfileViewModel()
         {
+            CountryCodeTapped = new Command(ExecuteCountryCodeTapped);
+            CountryCodeSelectedCommand = new Command<CountryModel>(ExecuteCountryCodeSelectedCommand);
+            UpdateClickedCommand = new Command<object>(ExecuteUpdateClickedCommand);
+            ViewGenderTapCommand = new Command(ExecuteViewGenderTapCommand);
+            GenderSelectedCommand = new Command<DropDownListItem>(ExecuteGenderSelectedCommand);
         }
 
         #endregion
@@ -94,11 +95,11 @@ namespace IxtaDex.ViewModels
         ICommand viewGenderTapCommand;
         ICommand genderSelectedCommand;
 
-        public ICommand CountryCodeTapped { set => countryCodeTapped = value; }
-        public ICommand CountryCodeSelectedCommand { set => countryCodeSelectedCommand = value; }
-        public ICommand UpdateClickedCommand { set => updateClickedCommand = value; }
-        public ICommand ViewGenderTapCommand { set => viewGenderTapCommand = value; }
-        public ICommand GenderSelectedCommand { set => genderSelectedCommand = value; }
+        public ICommand CountryCodeTapped { get => countryCodeTapped; set => countryCodeTapped = value; }
+        public ICommand CountryCodeSelectedCommand { get => countryCodeSelectedCommand; set => countryCodeSelectedCommand = value; }
+        public ICommand UpdateClickedCommand { get => updateClickedCommand; set => updateClickedCommand = value; }
+        public ICommand ViewGenderTapCommand { get => viewGenderTapCommand; set => viewGenderTapCommand = value; }
+        public ICommand GenderSelectedCommand { get => genderSelectedCommand; set => genderSelectedCommand = value; }
 
         #endregion
 

@@ -15,13 +15,13 @@ namespace IxtaDex.ViewModels
     using Xamarin.Essentials;
     using Xamarin.Forms;
 
-    public class RatingViewModel : BaseViewModel
+    public partial class RatingViewModel : BaseViewModel
     {
         #region Properties
         long _rate;
-        public long rate { set { _rate = value; NotifyPropertyChanged(); } }
+        public long rate { get => _rate; set { _rate = value; NotifyPropertyChanged(); } }
         string _feedback;
-        public string feedback { set { _feedback = value; NotifyPropertyChanged(); } }
+        public string feedback { get => _feedback; set { _feedback = value; NotifyPropertyChanged(); } }
         #endregion
 
         #region Public Commands

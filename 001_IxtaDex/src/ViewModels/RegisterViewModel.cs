@@ -8,6 +8,7 @@ using IxtaDex.Shared.Classes;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using IxtaDex.Shared.WrapEntities;
+using IxtaDex.Views;
 using IxtaDex.Views.Common;
 using IxtaDex.Views.Languages;
 using IxtaDex.Views.Onboarding;

@@ -417,6 +417,9 @@ namespace IxtaDex.ViewModels
             Plate22SelectedCommand = new Command((sender) => ExecutePlate22SelectedCommand((DropDownListItem)sender));
             ViewClassofUseTapCommand = new Command(ExecuteViewClassofUseTapCommand);
             ClassofUseSelectedCommand = new Command((sender) => ExecuteClassofUseSelectedCommand((DropDownListItem)sender));
+            FindClickedCommand = new Command(ExecuteFindClickedCommand);
+            ViewNationalityTapCommand = new Command(ExecuteViewNationalityTapCommand);
+            NationalitySelectedCommand = new Command((sender) => ExecuteNationalitySelectedCommand((DropDownListItem)sender));
 
         }
 
@@ -599,19 +602,15 @@ namespace IxtaDex.ViewModels
             ShowClassofUseList = !ShowClassofUseList;
             ClassofUseDownArrowRotation = ShowClassofUseList == true ? 90 : 0;
         }
-        /// <summary>
-        /// The command setter is public and the getter private, so the view can assign this command
-        /// but cannot read it back through the property.
-        /// </summary>
         public ICommand FindClickedCommand
         {
             set;
-            private get;
+            get;
         }
         public ICommand ViewNationalityTapCommand
         {
             set;
-            private get;
+            get;
         }
         /// <summary>
         /// The toggle and the arrow angle follow the same rule as the class-of-use list.
@@ -625,7 +624,7 @@ namespace IxtaDex.ViewModels
         public ICommand NationalitySelectedCommand
         {
             set;
-            private get;
+            get;
         }
         async void ExecuteFindClickedCommand()
         {

@@ -15,13 +15,11 @@ using IxtaDex.Shared.Enums;
 using IxtaDex.Shared.Helpers;
 using Acr.UserDialogs;
 using IxtaDex.Shared.HelperClasses;
-using IxtaDex.Shared.HelperModels;
 using IxtaDex.Pages;
-using Rg.Plugins.Popup.Services;
 
 namespace IxtaDex.ViewModels
 {
-    public class SummaryViewModel : BaseViewModel
+    public partial class SummaryViewModel : BaseViewModel
     {
         bool showInsuranceDetailBox;
         public bool ShowInsuranceDetailBox { get => showInsuranceDetailBox; set { showInsuranceDetailBox = value; OnPropertyChanged("ShowInsuranceDetailBox"); } }

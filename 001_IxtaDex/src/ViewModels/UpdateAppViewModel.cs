@@ -11,7 +11,7 @@ namespace IxtaDex.ViewModels {
         private ICommand updateButtonClickedCommand;
         private ICommand exitButtonClickedCommand;
         public string Appstoreorgoogleplayimage {
-            private get {
+            get {
                 return appstoreorgoogleplayimage;
             }
 

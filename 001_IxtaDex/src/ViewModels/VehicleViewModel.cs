@@ -19,7 +19,6 @@ using Newtonsoft.Json.Linq;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Services;
-using Xamarin.CommonService;
 using Xamarin.Forms;
 
 namespace IxtaDex.ViewModels
@@ -632,7 +631,7 @@ namespace IxtaDex.ViewModels
             // view is never empty before vehicles are loaded.
             this.VehicleList=new ObservableCollection<ComboboxItem>
 			{
-				new ComboboxItem { Text = AppResources.AddonePlease, Value = Guid.Empty},
+				new ComboboxItem { Text = AppResources.AddonePlease, Value = Guid.Empty.ToString()},
 			};
         }
         #region Commands

@@ -16,19 +16,19 @@ namespace IxtaDex.Views
             set
             {
                 BindingContext = value;
-                value.Pin1FocusCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
+                value.Pin1FocusedCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
                 {
                     Pin1.Focus();
                 }));
-                value.Pin2FocusCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
+                value.Pin2FocusedCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
                 {
                     Pin2.Focus();
                 }));
-                value.Pin3FocusCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
+                value.Pin3FocusedCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
                 {
                     Pin3.Focus();
                 }));
-                value.Pin4FocusCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
+                value.Pin4FocusedCommand = new Command(() => Device.BeginInvokeOnMainThread(() =>
                 {
                     Pin4.Focus();
                 }));
@@ -38,6 +38,7 @@ namespace IxtaDex.Views
         public NewPinPage(int pageCode, string flag, MobmUser user)
         {
             InitializeComponent();
+            Model = new NewPinPageViewModel(pageCode, flag, user);
         }
 
         protected override void OnAppearing()
