@@ -26,7 +26,7 @@ namespace IxtaDex.ViewModels
     /// Profile edit screen. The fields push change notifications for binding;
     /// validation reads the backing fields.
     /// </summary>
-    public class ProfileViewModel : BaseViewModel
+    public partial class ProfileViewModel : BaseViewModel
     {
         #region Properties
 
