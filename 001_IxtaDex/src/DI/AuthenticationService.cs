@@ -1,6 +1,9 @@
 using System.Threading.Tasks;
+using IxtaDex.Helpers;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
+
+[assembly: Xamarin.Forms.Dependency(typeof(IxtaDex.DI.AuthenticationService))]
 
 namespace IxtaDex.DI
 {
@@ -12,8 +15,19 @@ namespace IxtaDex.DI
 
         public async Task<bool> BioLoginAsync()
         {
-            var request = new AuthenticationRequestConfiguration("Fingerprint Authentication", IsBioLogin ? "Log in with your fingerprint" : "Confirm your fingerprint");
+            if (!await CrossFingerprint.Current.IsAvailableAsync())
+                return false;
+
+            var request = new AuthenticationRequestConfiguration("Fingerprint Authentication", "Confirm it is you")
+            {
+                AllowAlternativeAuthentication = true
+            };
             var result = await CrossFingerprint.Current.AuthenticateAsync(request);
+
+            IsBioLogin = result.Authenticated;
+            if (result.Authenticated && !BioLoginSkipSigninUser)
+                Settings.UserLoggedYn = true;
+
             return result.Authenticated;
         }
     }

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace IxtaDex.Models;
 
-public class CountryModel : INotifyPropertyChanged
+public partial class CountryModel : INotifyPropertyChanged
 {
     private string? _flagUrl;
 

@@ -32,50 +32,50 @@ namespace IxtaDex.ViewModels
         #region Data elements
 
         private bool showAssrNationalityList;
-        public bool ShowAssrNationalityList { set { this.showAssrNationalityList = value; } }
+        public bool ShowAssrNationalityList { get { return this.showAssrNationalityList; } set { this.showAssrNationalityList = value; } }
 
         private int assrNationalityDownArrowRotation;
-        public int AssrNationalityDownArrowRotation { set { this.assrNationalityDownArrowRotation = value; } }
+        public int AssrNationalityDownArrowRotation { get { return this.assrNationalityDownArrowRotation; } set { this.assrNationalityDownArrowRotation = value; } }
 
         private string assrNationalityLbl;
-        public string AssrNationalityLbl { set { this.assrNationalityLbl = value; } }
+        public string AssrNationalityLbl { get { return this.assrNationalityLbl; } set { this.assrNationalityLbl = value; } }
 
         private string nationality;
-        public string AssrNationality { set { this.nationality = value; } }
+        public string AssrNationality { get { return this.nationality; } set { this.nationality = value; } }
 
         private bool chkMale;
-        public bool ChkMale { set { this.chkMale = value; } }
+        public bool ChkMale { get { return this.chkMale; } set { this.chkMale = value; } }
 
         private bool chkFemale;
-        public bool ChkFemale { set { this.chkFemale = value; } }
+        public bool ChkFemale { get { return this.chkFemale; } set { this.chkFemale = value; } }
 
 
         private bool gotoDriverList;
-        public bool GotoDriverList { set { this.gotoDriverList = value; } }
+        public bool GotoDriverList { get { return this.gotoDriverList; } set { this.gotoDriverList = value; } }
 
         private long srlNum;
-        public long SrlNo { set { this.srlNum = value; } }
+        public long SrlNo { get { return this.srlNum; } set { this.srlNum = value; } }
 
         private MobtDriver mobilityDriver;
-        public MobtDriver mobtDriver { set { this.mobilityDriver = value; } }
+        public MobtDriver mobtDriver { get { return this.mobilityDriver; } set { this.mobilityDriver = value; } }
 
         private DropDownListItem selDrvrNat;
-        public DropDownListItem DdliSelDrvrNation { set { this.selDrvrNat = value; } }
+        public DropDownListItem DdliSelDrvrNation { get { return this.selDrvrNat; } set { this.selDrvrNat = value; } }
 
         private DropDownListItem selMobCode;
-        public DropDownListItem DdliSelMobileCode { set { this.selMobCode = value; } }
+        public DropDownListItem DdliSelMobileCode { get { return this.selMobCode; } set { this.selMobCode = value; } }
 
         private List<DropDownListItem> listAssrNationality;
-        public List<DropDownListItem> ListAssrNationality { set { this.listAssrNationality = value; } }
+        public List<DropDownListItem> ListAssrNationality { get { return this.listAssrNationality; } set { this.listAssrNationality = value; } }
 
         private List<DropDownListItem> listMobileCode;
-        public List<DropDownListItem> ListMobileCode { set { this.listMobileCode = value; } }
+        public List<DropDownListItem> ListMobileCode { get { return this.listMobileCode; } set { this.listMobileCode = value; } }
 
         private CountryModel selectedCountry;
-        public CountryModel SelectedCountry { set { this.selectedCountry = value; } }
+        public CountryModel SelectedCountry { get { return this.selectedCountry; } set { this.selectedCountry = value; } }
 
         private ObservableCollection<ComboboxItem> driverList;
-        public ObservableCollection<ComboboxItem> DriverList { set { this.driverList = value; } }
+        public ObservableCollection<ComboboxItem> DriverList { get { return this.driverList; } set { this.driverList = value; } }
 
 
         #endregion
@@ -89,6 +89,15 @@ namespace IxtaDex.ViewModels
         /// </summary>
         public DriverViewModel(string pageType, long srlNo)
         {
+            this.CountrySelectedCommand = new Command(ExecuteCountrySelectedCommand);
+            this.CountryCodeSelectedCommand = new Command<CountryModel>(ExecuteCountryCodeSelectedCommand);
+            this.CountryCodeTapped = new Command(ExecuteCountryCodeTapped);
+            this.SaveClickedCommand = new Command(ExecuteSaveClickedCommand);
+            this.AddDriverClickedCommand = new Command(ExecuteAddDriverClickedCommand);
+            this.ViewDriverTappedCommand = new Command<string>(ExecuteViewDriverTappedCommand);
+            this.DeleteDriverCommand = new Command<string>(ExecuteDeleteDriverCommand);
+            this.ViewAssrNationalityTapCommand = new Command(ExecuteViewAssrNationalityTapCommand);
+            this.AssrNationalitySelectedCommand = new Command<DropDownListItem>(ExecuteAssrNationalitySelectedCommand);
            Task.Run(async () =>
                 {
                     this.SrlNo = srlNo;
@@ -132,9 +141,9 @@ namespace IxtaDex.ViewModels
         public ICommand MaleCheckedCommand { get; private set; }
         public ICommand FemaleCheckedCommand { get; private set; }
         private ICommand countryCodeTapped;
-        public ICommand CountryCodeTapped { set { this.countryCodeTapped = value; } }
+        public ICommand CountryCodeTapped { get { return this.countryCodeTapped; } set { this.countryCodeTapped = value; } }
         private ICommand saveClickedCommand;
-        public ICommand SaveClickedCommand { set { this.saveClickedCommand = value; } }
+        public ICommand SaveClickedCommand { get { return this.saveClickedCommand; } set { this.saveClickedCommand = value; } }
 
         #endregion
 

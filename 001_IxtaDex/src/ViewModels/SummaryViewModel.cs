@@ -19,7 +19,7 @@ using IxtaDex.Pages;
 
 namespace IxtaDex.ViewModels
 {
-    public class SummaryViewModel : BaseViewModel
+    public partial class SummaryViewModel : BaseViewModel
     {
         bool showInsuranceDetailBox;
         public bool ShowInsuranceDetailBox { get => showInsuranceDetailBox; set { showInsuranceDetailBox = value; OnPropertyChanged("ShowInsuranceDetailBox"); } }
