@@ -304,7 +304,7 @@ namespace IxtaDex.ViewModels
                     switch (((DropdownDM1)e.SelectedItem).Routine)
                     {
                         case "1":
-                            await Navigation.PushAsync(new Views.MyBoughtPolicyPage());
+                            await Navigation.PushAsync(new Views.PoliciesPage());
                             break;
                         case "2":
                             await Navigation.PushPopupAsync(new Views.AboutUsPage());
@@ -375,10 +375,10 @@ namespace IxtaDex.ViewModels
 
             try
             {
-                // The pause runs with the loader shown, and then the product catalogue is pushed
+                // The pause runs with the loader shown, and then the new-policy page is pushed
                 // onto the navigation stack.
                 await Task.Delay(250);
-                await Navigation.PushAsync(new Views.ProductsPage());
+                await Navigation.PushAsync(new Views.NewInsurancePolicyPage(0));
             }
             catch (System.Exception ex)
             {
@@ -403,7 +403,7 @@ namespace IxtaDex.ViewModels
                 await Task.Delay(250);
                 // This command opens the bought-policy page, which is the same page as menu
                 // routine "1".
-                await Navigation.PushAsync(new Views.MyBoughtPolicyPage());
+                await Navigation.PushAsync(new Views.PoliciesPage());
             }
             catch (System.Exception ex)
             {

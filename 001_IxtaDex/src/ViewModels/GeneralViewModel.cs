@@ -261,7 +261,7 @@ namespace IxtaDex.ViewModels
 
             await Task.Delay(1);
 
-            Application.Current.MainPage = new PageMain("Login");
+            Application.Current.MainPage = new NavigationPage(new LoginPage());
 
             await Task.Delay(800);
             progress.Dispose();
@@ -274,10 +274,8 @@ namespace IxtaDex.ViewModels
 
             CrossWorker.InitialiseEntity();
 
-            PageFAQ.FAQPageType PType;
-            PType = PageFAQ.FAQPageType.FrmGeneral;
             await Task.Delay(1);
-            Application.Current.MainPage = new PageFAQ(MobConstantConfigs.FrmStartUp, PType);
+            await Application.Current.MainPage.Navigation.PushAsync(new FAQPage());
 
             await Task.Delay(800);
             progress.Dispose();
@@ -654,14 +652,14 @@ namespace IxtaDex.ViewModels
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    MainPage.Current.ImageSource = imageSource;
+                    Application.Current.MainPage.BackgroundImageSource = imageSource;
                 });
 
 
                 await Task.Delay(800);
                 progress.Dispose();
 
-                Application.Current.MainPage = new PageMain("StartUp");
+                Application.Current.MainPage = new SplashScreen();
             }
         }
 

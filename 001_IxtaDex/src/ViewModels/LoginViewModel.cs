@@ -184,7 +184,7 @@ namespace IxtaDex.ViewModels
 
                 ForgetPasswordWhatsAppViewModel.CountryCodeWithMobileNo = null;
                 ForgetPasswordWhatsAppViewModel.MobileNo = null;
-                await _navigationService.NavigateAsync<ForgetPasswordWhatsAppPage>();
+                await _navigationService.NavigateAsync<ForgotPasswordByMobile>();
             });
             actionSheetConfig.Add("Email", async () =>
             {
@@ -198,7 +198,7 @@ namespace IxtaDex.ViewModels
                 ForgetPasswordViewModel.MobileCode = _ddliSelMobileCode;
                 DdliSelCountryModel.ddliSelMobileCode = _ddliSelMobileCode;
 
-                await _navigationService.NavigateAsync<ForgetPasswordPage>();
+                await Application.Current.MainPage.Navigation.PushAsync(new ForgotPasswordPage(_ddliSelMobileCode?.Value, _txtMobileNo, null));
                 UserDialogs.Instance.Loading().Hide();
                 LoadingInUtilised.Hide();
             });
@@ -217,7 +217,7 @@ namespace IxtaDex.ViewModels
         }
         private async void ExecuteCountryCodeTapped()
         {
-            await _navigationService.NavigateModalAsync<CountryListPage>();
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Views.OverlayPages.CountriesPage(ExecuteCountryCodeSelectedCommand));
         }
 
         private void ExecuteRememberMeCheckedCommand()
@@ -327,11 +327,11 @@ namespace IxtaDex.ViewModels
                 {
                     VerifyOTPViewModel.RetriveForgetOTP    = objResponse.Data;
                     VerifyOTPViewModel.OTPTime          = objResponse.TotalCount;
-                    ForgetPasswordPage.OTPMobileNo         = _txtMobileNo;
-                    ForgetPasswordPage.OTPMobileCode       = _ddliSelMobileCode;
-                    ForgetPasswordPage.CountryCodeName     = _selectedCountry.Country;
+                    ForgetPasswordViewModel.MobileNo       = _txtMobileNo;
+                    ForgetPasswordViewModel.MobileCode     = _ddliSelMobileCode;
+                    ForgetPasswordViewModel.CountryName    = _selectedCountry.Country;
                     VerifyOTPViewModel.OtpMsg           = IxtaDexResources.Use_OTP_To_Login_Message;
-                    await _navigationService.NavigateAsync<ForgetPasswordPage>();
+                    await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(1, CommonConstants.SMS, new Shared.Entities.MobmUser { Stkmno = sCountryCodeWithMobile }));
                     UserDialogs.Instance.Loading().Hide();
                     LoadingInUtilised.Hide();
                 }
@@ -341,7 +341,7 @@ namespace IxtaDex.ViewModels
         private async void ExecuteContinueToForgotPasswordClickedCommand()
         {
             IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
-            await _navigationService.NavigateAsync<ForgetPasswordPage>();
+            await Application.Current.MainPage.Navigation.PushAsync(new ForgotPasswordPage(_ddliSelMobileCode?.Value, _txtMobileNo, null));
             UserDialogs.Instance.Loading().Hide();
             LoadingInUtilised.Hide();
         }
@@ -364,7 +364,7 @@ namespace IxtaDex.ViewModels
             objMemberListWrapInfo.MemberType = 0;
             objMemberListWrapInfo.StoreData(AppConstant.MEMBER_INFO, objMemberListWrapInfo);
 
-            App.Current.MainPage = new NavigationPage(new MainPage(true));
+            App.Current.MainPage = new NavigationPage(new HomeTabbedPage());
             await _connection.GetConnection().InvokeAsync("SaveParent", Session.AccessToken, Session.ParentCode, Session.CorpCode);
             AppConstant.IS_REFRESH_PAGE_LIST = 0;
 

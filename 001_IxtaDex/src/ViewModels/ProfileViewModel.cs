@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using IxtaDex.MvvmHelpers;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.GeneralCode;
 using IxtaDex.Shared.Models;

@@ -7,7 +7,6 @@ using System.Windows.Input;
 namespace IxtaDex.ViewModels
 {
     using Acr.UserDialogs;
-    using IxtaDex.MvvmHelpers;
     using IxtaDex.Shared.GeneralCode;
     using IxtaDex.Shared.Models;
     using IxtaDex.Shared.WrapEntities;

@@ -9,7 +9,7 @@ using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using IxtaDex.Shared.WrapEntities;
 using IxtaDex.Views;
-using IxtaDex.Views.Common;
+using IxtaDex.Views.OverlayPages;
 using IxtaDex.Views.Onboarding;
 using Plugin.Fingerprint;
 using System;
@@ -294,7 +294,7 @@ namespace IxtaDex.ViewModels
                     {
                         await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                        await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage(this.CountryCode, this.MobileNo, this.Email));
+                        await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
                     }
                     else
                     {
@@ -310,7 +310,7 @@ namespace IxtaDex.ViewModels
 
                     await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                    await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage(this.CountryCode, this.MobileNo, this.Email));
+                    await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
                 }
 
                 UserDialogs.Instance.HideLoading();
@@ -368,7 +368,7 @@ namespace IxtaDex.ViewModels
                     {
                         await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                        await Application.Current.MainPage.Navigation.PushModalAsync(new OtpPage(this));
+                        await Application.Current.MainPage.Navigation.PushModalAsync(new NewPinPage(2, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
                     }
                     else
                     {
@@ -402,7 +402,7 @@ namespace IxtaDex.ViewModels
                         {
                             await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                            await Application.Current.MainPage.Navigation.PushModalAsync(new OtpPage(this));
+                            await Application.Current.MainPage.Navigation.PushModalAsync(new NewPinPage(2, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
                         }
                         else
                         {
@@ -437,7 +437,7 @@ namespace IxtaDex.ViewModels
                     if (result.HttpCode == 200)
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
-                        await Application.Current.MainPage.Navigation.PushAsync(new OtpPage(this));
+                        await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(2, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
                     }
                     else
                     {
@@ -471,7 +471,7 @@ namespace IxtaDex.ViewModels
                         {
                             await Application.Current.MainPage.Navigation.PopAsync();
 
-                            await Application.Current.MainPage.Navigation.PushAsync(new OtpPage(this));
+                            await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(2, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
                         }
                         else
                         {
@@ -508,7 +508,7 @@ namespace IxtaDex.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushModalAsync(new CountriesDialCodePage(from: "Register"));
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new CountriesPage(ExecuteCountryCodeSelectedCommand));
             }
             catch (Exception ex)
             {

@@ -4,6 +4,7 @@ using IxtaDex.Shared.Entities.MobClasses;
 using IxtaDex.Shared.Models;
 using IxtaDex.Shared.Repository;
 using IxtaDex.Shared.Services;
+using IxtaDex.Views;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

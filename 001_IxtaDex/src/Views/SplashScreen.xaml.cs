@@ -32,17 +32,17 @@ namespace IxtaDex.Views
 
                     if (IsFirstTimeuse)
                     {
-                        Application.Current.MainPage = new Walkthrough();
+                        Application.Current.MainPage = new Onboarding.SliderPage();
                     }
                     else if(IsValidUser)
                     {
-                       Application.Current.MainPage =new  Otpverify();
+                       Application.Current.MainPage =new  NavigationPage(new NewPinPage(1, Helpers.CommonConstants.SMS, new Shared.Entities.MobmUser { Stkmno = Helpers.Settings.UserPhoneNumber }));
                     }
                     else
                     {
 
                         // Wrapping login in a navigation page lets it push further pages.
-                        Application.Current.MainPage = new MainNavigationPage(new LoginPage());
+                        Application.Current.MainPage = new NavigationPage(new LoginPage());
                     }
                 });
             });
