@@ -3,7 +3,7 @@ namespace IxtaDex.App.Drarovio.Models
     public static class AppConstant
     {
         public const string GoogleMapsApiKey = "YOUR_GOOGLE_MAPS_API_KEY";
-        public const string ApiBaseUrl = "https://insure.contoso-takaful.example:91";
+        public static string ApiBaseUrl { get; set; } = "https://insure.contoso-takaful.example:91";
 
         public const string UnableConnectServerTitle = "Connection Failure";
 
@@ -39,21 +39,21 @@ namespace IxtaDex.App.Drarovio.Models
         /// Built from ApiBaseUrl, so these addresses follow any change to it; the caller appends
         /// the id after "id=".
         /// </summary>
-        public const string paymentGatewayurl = ApiBaseUrl + "/PAYMENT/PaymentProcess.aspx?id=";
-        public const string DefaultPortalRedirecturl = ApiBaseUrl + "/PAYMENT/PortalRedirect.aspx?page=";
+        public static string paymentGatewayurl => ApiBaseUrl + "/PAYMENT/PaymentProcess.aspx?id=";
+        public static string DefaultPortalRedirecturl => ApiBaseUrl + "/PAYMENT/PortalRedirect.aspx?page=";
         /// <summary>
         /// These two do not use ApiBaseUrl and carry no port, so a host change must be made here
         /// separately.
         /// </summary>
         public const string DefaultClaimRedirecturl = "https://insure.contoso-takaful.example/Home/SubmitClaimBot/";
         public const string DefaultPortalBenefitsurl = "https://insure.contoso-takaful.example/Content/Documents/";
-        public const string DashboardImageUrl = ApiBaseUrl + "/PAYMENT/Images/";
+        public static string DashboardImageUrl => ApiBaseUrl + "/PAYMENT/Images/";
 
         /// <summary>
         /// Payment return pages, with the id appended after "id=" like the payment gateway address.
         /// </summary>
-        public const string PaymentCancelbackURL = ApiBaseUrl + "/PAYMENT/PolicyCancel.aspx?id=";
-        public const string PaymentCallbackURL = ApiBaseUrl + "/PAYMENT/PolicySummary.aspx?id=";
+        public static string PaymentCancelbackURL => ApiBaseUrl + "/PAYMENT/PolicyCancel.aspx?id=";
+        public static string PaymentCallbackURL => ApiBaseUrl + "/PAYMENT/PolicySummary.aspx?id=";
 
 
         public const string MotorUploadUrl = @"D:/DORVARIO/ECRM_MVC_TEST_LIVE/Repository/Policy/Motor/";

@@ -105,7 +105,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
             _httpClient = new HttpClient
             {
-                BaseAddress = new Uri("https://insure.example:91"),
+                BaseAddress = new Uri(Models.AppConstant.ApiBaseUrl),
             };
             _httpClient.DefaultRequestHeaders.AcceptEncoding.Add(new System.Net.Http.Headers.StringWithQualityHeaderValue("gzip"));
 

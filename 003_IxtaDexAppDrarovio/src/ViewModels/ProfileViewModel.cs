@@ -68,7 +68,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             varFingerPrintIsEnabled = false;
             _httpClient = new HttpClient
             {
-                BaseAddress = new Uri("https://insure.example:91")
+                BaseAddress = new Uri(Models.AppConstant.ApiBaseUrl)
             };
             // The constructor does not return until both the profile and identity requests finish,
             // so UsrMyprofile and the date fields are already filled when the page binds to them.

@@ -1,0 +1,14 @@
+// The apps the Host can start: name -> (API base URL -> new App()). The app's API setting is pointed at the
+// local server before the app is created. Out of the build (Host.csproj) until 003's App class builds.
+extern alias Drarovio;
+extern alias IxtaDexApp;
+using Xamarin.Forms;
+
+partial class Program
+{
+    static partial void AddApps(Dictionary<string, Func<string, Application>> apps)
+    {
+        apps["drarovio"] = url => { Drarovio::IxtaDex.App.Drarovio.Models.AppConstant.ApiBaseUrl = url; return new Drarovio::IxtaDex.App.Drarovio.App(); };
+        // apps["ixtadex"] = url => { /* 001's base-URL setting */ = url; return new IxtaDexApp::IxtaDex.App(); };
+    }
+}
