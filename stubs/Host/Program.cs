@@ -1,5 +1,5 @@
 // The phone's part: `dotnet run --project stubs/Host -- drarovio` (or `-- ixtadex`) sets up the headless platform, starts
-// the back-end stand-in on a free 127.0.0.1 port, points the app at it, starts the app and reads commands (README).
+// the back-end stand-in on a free 127.0.0.1 port, points the app at it, starts the app and reads commands (Run, below).
 using System.Collections.Concurrent;
 using Backend;
 using Headless;
@@ -23,18 +23,23 @@ platform.Start(app);
 var commands = new BlockingCollection<string>();
 new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) commands.Add(l); commands.CompleteAdding(); }) { IsBackground = true }.Start();
 
-// The screen is printed when another page shows (once the app is quiet, or after a second); a command is taken when quiet.
+// The screen is printed when another page shows (once the app is quiet, or after a second). A command is taken when
+// the app is quiet (or 5 s after the last change, for pages that never stop animating), as a user waits for the screen.
 Page seen = null, shown = null;
-var seenAt = 0L;
+long seenAt = 0, lastCommand = 0;
+var webChecked = false;
 while (true)
 {
     platform.Pump();
-    if (screen.Page != seen) { seen = screen.Page; seenAt = Environment.TickCount64; }
-    var quiet = platform.IsQuiet();
-    if (quiet && screen.LoadWebViews()) continue;
-    if (seen != shown && (quiet || Environment.TickCount64 - seenAt > 1000)) { Console.Write(screen.Show()); shown = seen; }
-    if (!quiet || seen != shown) { Thread.Sleep(5); continue; }
+    var now = Environment.TickCount64;
+    if (screen.Page != seen) { seen = screen.Page; seenAt = now; }
+    var quiet = platform.IsQuiet() && now - lastCommand >= 300;
+    if (!quiet) webChecked = false;
+    else if (!webChecked && (webChecked = true) && screen.LoadWebViews()) continue;
+    if (seen != shown && (quiet || now - seenAt > 1000)) { Console.Write(screen.Show()); shown = seen; }
+    if (seen != shown || !quiet && now - Math.Max(seenAt, lastCommand) < 5000) { Thread.Sleep(5); continue; }
     if (!commands.TryTake(out var line, 5)) { if (commands.IsCompleted) break; continue; }
+    lastCommand = Environment.TickCount64;
     if (Console.IsInputRedirected) Console.WriteLine($"> {line}");
     try { if (!Run(line.Trim())) break; }
     catch (Screen.Miss miss) { Console.WriteLine($"? {miss.Message}"); }
