@@ -1,5 +1,5 @@
 // The apps the Host can start: name -> (API base URL -> new App()). The app's API setting is pointed at the
-// local server before the app is created. Out of the build (Host.csproj) until 003's App class builds.
+// local server before the app is created.
 extern alias Drarovio;
 extern alias IxtaDexApp;
 using Xamarin.Forms;
