@@ -1,4 +1,5 @@
 using IxtaDex.Custom;
+using IxtaDex.CustomControls;
 using IxtaDex.Services;
 using IxtaDex.SignalR;
 using Xamarin.Forms;
@@ -25,7 +26,7 @@ namespace IxtaDex.ViewModels
         /// The login page passes its password box along; the view model reads the password
         /// through its binding.
         /// </summary>
-        public LoginViewModel(INavigation navigation, Entry passwordEntry) : this(navigation)
+        public LoginViewModel(INavigation navigation, PasswordEntry passwordEntry) : this(navigation)
         {
         }
     }

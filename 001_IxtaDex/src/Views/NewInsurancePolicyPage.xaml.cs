@@ -15,6 +15,7 @@ namespace IxtaDex.Views
         public NewInsurancePolicyPage(long polUid)
         {
             InitializeComponent();
+            BindingContext = new PolicyViewModel(nameof(NewInsurancePolicyPage), polUid);
         }
 
         /// <summary>

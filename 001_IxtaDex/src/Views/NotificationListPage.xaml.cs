@@ -22,6 +22,7 @@ namespace IxtaDex.Views
         public NotificationListPage()
         {
             InitializeComponent();
+            Model = new GeneralViewModel(Navigation, false);
         }
 
         protected override void OnAppearing()

@@ -22,6 +22,7 @@ namespace IxtaDex.Views
         public OtpSendOptionPage(string countryCode, string phoneNo, string email)
         {
             InitializeComponent();
+            Model = new RegisterViewModel(Navigation, true);
         }
         protected override void OnAppearing()
         {

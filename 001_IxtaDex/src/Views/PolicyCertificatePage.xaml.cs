@@ -21,6 +21,7 @@ namespace IxtaDex.Views
         public PolicyCertificatePage(long polUid)
         {
             InitializeComponent();
+            Model = new CertificateViewModel(polUid);
            
         }
 

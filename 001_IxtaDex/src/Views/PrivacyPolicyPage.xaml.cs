@@ -19,6 +19,7 @@ namespace IxtaDex.Views
         public PrivacyPolicyPage()
         {
             InitializeComponent();
+            Model = new GeneralViewModel(Navigation, false);
         }
 
         protected override void OnAppearing()

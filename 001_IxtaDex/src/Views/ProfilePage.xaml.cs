@@ -10,6 +10,8 @@ namespace IxtaDex.Views
 {
     public partial class ProfilePage : ContentPage
     {
+        ProfileViewModel Model => (ProfileViewModel)BindingContext;
+
         public ProfilePage()
         {
             InitializeComponent();

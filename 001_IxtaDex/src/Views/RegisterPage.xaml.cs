@@ -11,6 +11,7 @@ namespace IxtaDex.Views
         public RegisterPage()
         {
             InitializeComponent();
+            BindingContext = new RegisterViewModel(Navigation, true);
         }
 
         bool PageLoaded { set; get; }

@@ -13,11 +13,12 @@ namespace IxtaDex.Views
             }
         }
         /// <summary>
-        /// Only builds the XAML layout; the Model setter stores nothing.
+        /// Builds the XAML layout and binds it to a new view model; the Model setter stores nothing.
         /// </summary>
         public Securitypage()
         {
             InitializeComponent();
+            BindingContext = new GeneralViewModel(Navigation, false);
         }
         /// <summary>
         /// Appearing runs only the base behaviour.

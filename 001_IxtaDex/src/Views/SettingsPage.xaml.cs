@@ -12,11 +12,12 @@ namespace IxtaDex.Views
         bool PageLoaded { set; get; }
 
         /// <summary>
-        /// Only builds the layout; Model and PageLoaded are never assigned here.
+        /// Builds the layout and binds it to a new Model; PageLoaded is never assigned here.
         /// </summary>
         public SettingsPage()
         {
             InitializeComponent();
+            BindingContext = Model = new GeneralViewModel(Navigation, false);
         }
 
         protected override void OnAppearing()

@@ -8,7 +8,7 @@ namespace IxtaDex.Views
     public partial class SummaryPage : ContentPage
     {
         /// <summary>
-        /// The policy uid, goto type and flag are accepted but not stored or used.
+        /// The policy uid, goto type and flag go to the page's SummaryViewModel.
         /// </summary>
         public SummaryPage(long pPolUid, string pGotoType, string pFlag)
         {
@@ -16,6 +16,7 @@ namespace IxtaDex.Views
 
 
             InitializeComponent();
+            BindingContext = new SummaryViewModel(pPolUid, pGotoType, pFlag);
         }
 
         protected override void OnAppearing()

@@ -9,11 +9,12 @@ namespace IxtaDex.Views
         public GeneralViewModel Model { set; get; }
 
         /// <summary>
-        /// Only builds the layout; Model is public so callers can assign it.
+        /// Builds the layout and binds it to a new Model; Model is public so callers can read it.
         /// </summary>
         public TermConditionPage()
         {
             InitializeComponent();
+            BindingContext = Model = new GeneralViewModel(Navigation, false);
         }
         protected override void OnAppearing()
         {

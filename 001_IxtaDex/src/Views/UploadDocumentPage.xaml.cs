@@ -11,11 +11,12 @@ namespace IxtaDex.Views
         bool PageLoaded { set; get; }
 
         /// <summary>
-        /// The policy uid is accepted but not stored; Model stays unassigned.
+        /// The policy uid goes to the page's Model, which the layout binds to.
         /// </summary>
         public UploadDocumentPage(long polUid)
         {
             InitializeComponent();
+            BindingContext = Model = new PolicyViewModel(nameof(UploadDocumentPage), polUid);
         }
 
 
