@@ -9,7 +9,7 @@ namespace IxtaDex.Views
         public GeneralViewModel Model { set; get; }
 
         /// <summary>
-        /// Builds the layout and binds it to a new Model; Model is public so callers can read it.
+        /// Builds the layout and binds it to a new Model; Model is public so callers can assign it.
         /// </summary>
         public TermConditionPage()
         {
