@@ -203,7 +203,7 @@ public sealed class HeadlessPlatform : IPlatformServices
         size switch { NamedSize.Micro => 10, NamedSize.Small => 12, NamedSize.Medium => 17, NamedSize.Large => 22, _ => 14 };
     public SizeRequest GetNativeSize(VisualElement view, double w, double h) => new(new Size(100, 40));
     public Task<Stream> GetStreamAsync(Uri uri, CancellationToken ct) => new HttpClient().GetStreamAsync(uri, ct);
-    public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage headless");
+    public IIsolatedStorageFile GetUserStoreForApplication() => new Storage();
     public void OpenUriAction(Uri uri) => Print($"OPEN {uri}");
     public void QuitApplication() => Print("QUIT");
     public OSAppTheme RequestedTheme => OSAppTheme.Light;
@@ -236,6 +236,19 @@ public sealed class HeadlessPlatform : IPlatformServices
         public override Size PixelScreenSize => new(1080, 1920);
         public override Size ScaledScreenSize => new(360, 640);
         public override double ScalingFactor => 3;
+    }
+    /// The app's own storage (UriImageSource keeps its image cache there): a folder under the temp directory.
+    sealed class Storage : IIsolatedStorageFile
+    {
+        static readonly string s_root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "headless-store-" + Environment.ProcessId)).FullName;
+        static string At(string path) => Path.Combine(s_root, path);
+        public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(At(path)); return Task.CompletedTask; }
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(At(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(At(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult<DateTimeOffset>(File.GetLastWriteTimeUtc(At(path)));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(At(path), mode, access));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(File.Open(At(path), mode, access, share));
     }
     sealed class Resources : ISystemResourcesProvider
     {

@@ -22,6 +22,8 @@ public sealed partial class Server : IDisposable
     public Seed Seed { get; } = Seed.Load();
     /// What the server sends (SMS, e-mail), also printed on the console.
     public Outbox Outbox { get; } = new();
+    /// The server's clock (OTP expiry, dates); a test may set one that runs ahead.
+    public TimeProvider Clock { get; set; } = TimeProvider.System;
     /// True while a request is being served (the Host waits for it before taking the next command).
     public bool Busy => Volatile.Read(ref _inFlight) > 0;
 
@@ -42,6 +44,7 @@ public sealed partial class Server : IDisposable
             finally { Interlocked.Decrement(ref _inFlight); }
         });
         MapGeneral(_app);
+        MapAccounts(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }

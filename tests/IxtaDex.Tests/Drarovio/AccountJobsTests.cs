@@ -1,0 +1,359 @@
+extern alias Drarovio;
+using System.Text.RegularExpressions;
+using Backend;
+using Plugin.Fingerprint;
+using Plugin.Fingerprint.Abstractions;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+using AppResources = Drarovio::IxtaDex.App.Drarovio.Localization.AppResources;
+using DashboardViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.DashboardViewModel;
+using LoggedinMaster = Drarovio::IxtaDex.App.Drarovio.Views.Account.LoggedinMaster;
+using LoginViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.LoginViewModel;
+using ProfileViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.ProfileViewModel;
+using Session = Drarovio::IxtaDex.Helpers.Session;
+
+/// 003's account jobs (log in, fingerprint, guest, register, profile, menu, dashboard, language, header and footer),
+/// each from the app's start through its pages against the local server; then the rules they rest on.
+public class AccountJobsTests
+{
+    const string Qid = "28401234567";
+    const string Mobile = "55501234";
+
+    [Fact]
+    public void D2_an_otp_sent_by_sms_logs_in_to_the_menu_and_dashboard_and_a_wrong_one_is_refused()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.Type("feCivilId", Qid);
+        run.Tap("Get OTP");
+        var sms = Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "SMS");
+        Assert.Equal(Mobile, sms.To);
+        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
+
+        EnterOtp(run, Wrong(OtpOf(sms)));
+        Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output);
+        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
+
+        EnterOtp(run, OtpOf(sms));
+        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+        Assert.IsType<LoggedinMaster>(((NavigationPage)run.App.MainPage).CurrentPage);
+        Assert.Equal(Qid, Session.UserId);
+        Assert.Equal("Test User", Session.UserName);
+        Assert.Equal(Qid, run.Server.Tokens[Session.ApiAuthToken]);
+        run.Tap("menu");
+        Assert.Contains("Test User", run.Shown);
+        Assert.Contains("Logout", run.Shown);
+    }
+
+    [Fact]
+    public void D2_an_empty_qid_is_stopped_by_the_app_and_an_empty_otp_is_refused()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.Tap("Get OTP");
+        Assert.Contains("ALERT QID is mandatory", run.Platform.Output);
+        Assert.Empty(run.Server.Outbox.Sent);
+
+        run.Type("feCivilId", Qid);
+        run.Tap("Get OTP");
+        run.Tap("Continue");
+        Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output);
+        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void D3_fingerprint_logs_in_the_stored_user_and_fails_when_the_sensor_says_no()
+    {
+        using var run = new DrarovioRun(server => AddUser(server, fingerprint: "Y"));
+        try
+        {
+            SecureStorage.SetAsync("UserID", Qid).Wait();
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
+            run.Tap("Login with Fingerprint");
+            Assert.Contains("ALERT Error: Authentication failed", run.Platform.Output);
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Succeeded;
+            run.Tap("Login with Fingerprint");
+            Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+            Assert.Equal(Qid, Session.UserId);
+        }
+        finally { ForgetDevice(); }
+    }
+
+    [Fact]
+    public void D4_continue_as_guest_opens_the_product_list_with_an_empty_session()
+    {
+        using var run = new DrarovioRun();
+        run.Tap("Continue as Guest");
+        Assert.Equal("ProductListPage", run.Screen.Page.GetType().Name);
+        Assert.Equal("", Session.UserId);
+        Assert.Contains("Motor Insurance", run.Shown);
+    }
+
+    [Fact]
+    public void D5_register_stores_the_user_then_log_in_works()
+    {
+        using var run = new DrarovioRun();
+        run.Tap("Register");
+        Register(run, "New User", Qid, "new@mail.example", Mobile);
+        Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Success: Registration successful"));
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        var user = run.Server.Users[Qid];
+        Assert.Equal(("New User", "new@mail.example", Mobile), (user.Name, user.Email, user.Mobile));
+
+        LogIn(run);
+        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+        Assert.Equal("New User", Session.UserName);
+    }
+
+    [Fact]
+    public void D6_profile_shows_the_user_saves_changes_and_the_fingerprint_choice_without_crm_data()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        try
+        {
+            LogIn(run);
+            run.Tap("menu");
+            run.Tap("Profile");
+            Assert.Equal("ProfilePage", run.Screen.Page.GetType().Name);
+            Assert.Contains("FlexEntry (Email): test@mail.example", run.Shown);
+            var profile = (ProfileViewModel)run.Screen.Page.BindingContext;
+            Assert.Null(profile.AssrDob);                        // no quote saved yet: the CRM has no dates
+            Assert.DoesNotContain(run.Platform.Output, l => l.StartsWith("ALERT"));
+
+            run.Type("feName", "Test User Two");
+            run.Screen.Check("swFingerPrint");
+            run.Tap("Save");
+            Assert.Contains("ALERT Success: Your profile has been updated.", run.Platform.Output);
+            Assert.Equal(("Test User Two", "Y"), (run.Server.Users[Qid].Name, run.Server.Users[Qid].FingerprintYn));
+            Assert.Equal(Qid, SecureStorage.GetAsync("UserID").Result);
+            Assert.Equal("Y", SecureStorage.GetAsync("IsFingerprintEnabled").Result);
+        }
+        finally { ForgetDevice(); }
+    }
+
+    [Fact]
+    public void D7_side_menu_opens_privacy_profile_home_and_logs_out()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        LogIn(run);
+        run.Tap("menu");
+        run.Tap("Privacy");
+        Assert.Contains(run.Platform.Output, l => l.StartsWith("OPEN http") && l.Contains("privacy"));
+        run.Tap("Profile");
+        Assert.Equal("ProfilePage", run.Screen.Page.GetType().Name);
+        run.Tap("menu");
+        run.Tap("Home");
+        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+        run.Tap("menu");
+        run.Tap("Logout");
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        Assert.Equal("", Session.UserId);
+        Assert.Equal("", Session.UserName);
+    }
+
+    [Fact]
+    public void D8_dashboard_loads_the_recent_quotes_and_opens_product_and_service_tiles()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        LogIn(run);
+        var dashboard = (DashboardViewModel)run.Screen.Page.BindingContext;
+        Assert.NotNull(dashboard.LstDashActions);            // a new user has no quotes and no renewals
+        Assert.Equal(0, dashboard.QuotesCount);
+
+        run.Tap("Motor");
+        Assert.Equal("ProductsHome", run.Screen.Page.GetType().Name);
+        Back(run);
+        run.Tap("Emergency Contact");
+        Assert.Equal("EmergencyContactPage", run.Screen.Page.GetType().Name);
+        Back(run);
+        run.Tap("Home");
+        Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Information: We want you to have the best digital experience"));
+        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void D29_language_switch_changes_culture_and_flow_direction_and_back()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        var uiCulture = Thread.CurrentThread.CurrentUICulture;
+        try
+        {
+            LogIn(run);
+            Assert.Equal(FlowDirection.LeftToRight, run.Screen.Page.FlowDirection);
+            run.Tap("Language");
+            Assert.Equal("BL", Session.Language);
+            Assert.Equal("ar-QA", AppResources.Culture.Name);
+            Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+            Assert.Equal(FlowDirection.RightToLeft, run.Screen.Page.FlowDirection);
+
+            run.Tap("Language");
+            Assert.Equal("ENG", Session.Language);
+            Assert.Equal("en-US", AppResources.Culture.Name);
+            Assert.Equal(FlowDirection.LeftToRight, run.Screen.Page.FlowDirection);
+        }
+        finally
+        {
+            AppResources.Culture = null;
+            Thread.CurrentThread.CurrentUICulture = uiCulture;
+        }
+    }
+
+    [Fact]
+    public void D30_header_and_footer_open_contact_branches_login_and_home()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.Tap("iconfooter_call.png");
+        Assert.Equal("ContactUsPage", run.Screen.Page.GetType().Name);
+        run.Tap("sidemenu_icon_usr_profile.png");
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        run.Tap("iconfooter_locator.png");
+        Assert.Equal("OfficeBranch", run.Screen.Page.GetType().Name);
+        TapFooterHome(run);
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+
+        LogIn(run);
+        run.Tap("iconfooter_call.png");
+        TapFooterHome(run);
+        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+    }
+
+    // ---- the rules the jobs rest on ----
+
+    [Fact]
+    public void Otp_expires_after_five_minutes()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.Type("feCivilId", Qid);
+        run.Tap("Get OTP");
+        run.Server.Clock = new Later(TimeSpan.FromMinutes(5.5));
+        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last()));
+        Assert.Contains("ALERT Error: The OTP has expired. Please request a new OTP.", run.Platform.Output);
+        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void Otp_is_used_once_replaced_by_a_new_one_and_ends_after_three_wrong_tries()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.Type("feCivilId", Qid);
+        run.Tap("Get OTP");
+        var first = OtpOf(run.Server.Outbox.Sent.Last());
+        Back(run);
+        run.Tap("Get OTP");
+        var second = OtpOf(run.Server.Outbox.Sent.Last());
+        if (first != second)
+        {
+            EnterOtp(run, first);                               // the newer OTP replaced it
+            Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output);
+        }
+        var login = (LoginViewModel)run.Screen.Page.BindingContext;
+        EnterOtp(run, second);
+        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
+        var seen = run.Platform.Output.Count;
+        login.CmdLogin.Execute(null);                           // the same OTP sent again
+        run.Platform.Settle();
+        Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output.Skip(seen));
+        Assert.Single(run.Server.Tokens);
+
+        run.Tap("menu");
+        run.Tap("Logout");
+        run.Type("feCivilId", Qid);
+        run.Tap("Get OTP");
+        var third = OtpOf(run.Server.Outbox.Sent.Last());
+        for (var i = 0; i < 3; i++) EnterOtp(run, Wrong(third));
+        Assert.Equal("ALERT Error: Invalid OTP. Too many attempts: please request a new OTP.", run.Platform.Output.Last(l => l.StartsWith("ALERT")));
+        EnterOtp(run, third);
+        Assert.Equal("ALERT Error: Invalid OTP", run.Platform.Output.Last(l => l.StartsWith("ALERT")));
+        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void Registration_refuses_a_duplicate_a_bad_qid_and_a_missing_email()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.Tap("Register");
+        Register(run, "Someone Else", Qid, "else@mail.example", "55509999");
+        Assert.Contains("ALERT Error: A user with this Qatar ID is already registered. Please log in.", run.Platform.Output);
+        Assert.Equal("Test User", run.Server.Users[Qid].Name);
+
+        Register(run, "Someone Else", "2840123", "else@mail.example", "55509999");
+        Assert.Contains("ALERT Please enter a valid Qatar ID", run.Platform.Output);
+
+        Register(run, "Someone Else", "28409876543", "", "55509999");
+        Assert.Contains("ALERT Error: Email is required.", run.Platform.Output);
+        Assert.False(run.Server.Users.ContainsKey("28409876543"));
+        Assert.Equal("RegisterPage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void Fingerprint_login_is_refused_when_the_user_has_not_turned_it_on()
+    {
+        using var run = new DrarovioRun(server => AddUser(server));
+        try
+        {
+            SecureStorage.SetAsync("UserID", Qid).Wait();
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Succeeded;
+            run.Tap("Login with Fingerprint");
+            Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Error: Fingerprint login is not enabled"));
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+            Assert.Empty(run.Server.Tokens);
+        }
+        finally { ForgetDevice(); }
+    }
+
+    // ---- helpers ----
+
+    static void AddUser(Server server, string fingerprint = "N") =>
+        server.Users[Qid] = new User { CivilId = Qid, Name = "Test User", Email = "test@mail.example", Mobile = Mobile, WhatsappYn = "N", FingerprintYn = fingerprint };
+
+    /// From the login page: the QID, Get OTP, the OTP from the SMS the server sent, Continue.
+    static void LogIn(DrarovioRun run)
+    {
+        run.Type("feCivilId", Qid);
+        run.Tap("Get OTP");
+        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last(m => m.Kind == "SMS")));
+    }
+
+    static void EnterOtp(DrarovioRun run, string otp)
+    {
+        for (var i = 0; i < 4; i++) run.Type("feOtp" + (i + 1), otp[i].ToString());
+        run.Tap("Continue");
+    }
+
+    static void Register(DrarovioRun run, string name, string qid, string email, string mobile)
+    {
+        run.Type("feName", name);
+        run.Type("feCivilId", qid);
+        run.Type("feEmail", email);
+        run.Type("feMobileNo", mobile);
+        run.Tap("Register");
+    }
+
+    static string OtpOf(Backend.Message sms) => Regex.Match(sms.Text, @"\b\d{4}\b").Value;
+
+    static string Wrong(string otp) => ((int.Parse(otp) + 1) % 10000).ToString("0000");
+
+    static void Back(DrarovioRun run) { run.Screen.Back(); run.Platform.Settle(); }
+
+    /// The footer's home button is a tap on the layout around its image.
+    static void TapFooterHome(DrarovioRun run)
+    {
+        var home = (View)run.Screen.Page.Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "home.png").Parent;
+        foreach (var tap in home.GestureRecognizers.OfType<TapGestureRecognizer>()) tap.SendTapped(home);
+        run.Platform.Settle();
+    }
+
+    /// What an earlier profile save or fingerprint test left on the "device".
+    static void ForgetDevice()
+    {
+        SecureStorage.Remove("UserID");
+        SecureStorage.Remove("IsFingerprintEnabled");
+        CrossFingerprint.Answer = null;
+    }
+
+    sealed class Later(TimeSpan by) : TimeProvider
+    {
+        public override DateTimeOffset GetUtcNow() => System.GetUtcNow() + by;
+    }
+}
