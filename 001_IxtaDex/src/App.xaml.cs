@@ -12,6 +12,8 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace IxtaDex
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -9,6 +9,6 @@ partial class Program
     static partial void AddApps(Dictionary<string, Func<string, Application>> apps)
     {
         apps["drarovio"] = url => { Drarovio::IxtaDex.App.Drarovio.Models.AppConstant.ApiBaseUrl = url; return new Drarovio::IxtaDex.App.Drarovio.App(); };
-        // apps["ixtadex"] = url => { /* 001's base-URL setting */ = url; return new IxtaDexApp::IxtaDex.App(); };
+        apps["ixtadex"] = url => { IxtaDexApp::IxtaDex.Helpers.Settings.UrlApi = url; return new IxtaDexApp::IxtaDex.App(); };
     }
 }

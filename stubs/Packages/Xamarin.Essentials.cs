@@ -275,6 +275,10 @@ namespace Xamarin.Essentials
         {
         }
 
+        public class Camera : BasePermission
+        {
+        }
+
         public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new()
         {
             return Task.FromResult(statuses.TryGetValue(typeof(TPermission), out PermissionStatus status) ? status : PermissionStatus.Unknown);

@@ -35,7 +35,7 @@ namespace IxtaDex.Services
         public DateTime EndDate { get; set; }
         public string PolicyNo { get; set; }
         public string Plan { get; set; }
-        public decimal Premium { get; set; }
+        public double Premium { get; set; }
         public string Status { get; set; }
         public string PolicyExpiryStatus { get; set; }
         public string Registration { get; set; }

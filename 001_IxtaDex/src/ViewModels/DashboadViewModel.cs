@@ -19,7 +19,7 @@ namespace IxtaDex.ViewModels
     /// switches between the policy list and the "no active policy" view, and opens the
     /// notification, menu and product pages.
     /// </summary>
-    public class DashboadViewModel : BaseViewModel
+    public partial class DashboadViewModel : BaseViewModel
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DashboadViewModel()

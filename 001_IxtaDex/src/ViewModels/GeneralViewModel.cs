@@ -530,7 +530,7 @@ namespace IxtaDex.ViewModels
 
                 ApiResponse<List<DropDownListItem>> lstResult = ConvertApiResponse.PostChangePassword(mobmlogin.UserId, ChangeFormDataResult, "");
 
-                if (lstResult.Status && lstResult.ResultData.Any())
+                if (lstResult.Status == 1 && lstResult.ResultData.Any())
                 {
                     mobmlogin.Password = ChangeFormDataResult;
                     mobmlogin.LstUpdate = DateTime.Now;

@@ -114,7 +114,7 @@ namespace IxtaDex.ViewModels
 
                 ApiResponse<RespValidateLogin> respValidateLogin = await _apiServices.Login(objReqValidateLogin);
 
-                if (respValidateLogin.Status)
+                if (respValidateLogin.Status == 1)
                 {
                     HelperMethod.SetValue(AppConstant.AUTHTOKEN, respValidateLogin.Data.AccessToken, AppConstant.STORED_STRING);
                     Session.ParentMobileNo   = sMobileNosToAdd;
@@ -272,7 +272,7 @@ namespace IxtaDex.ViewModels
                     };
                     ApiResponse<RespValidateLogin> respValidateLogin = await _apiServices.Login(objReqValidateLogin);
 
-                    if (respValidateLogin.Status)
+                    if (respValidateLogin.Status == 1)
                     {
                         _isRememberMe = true;
                         HelperMethod.SetValue(AppConstant.AUTHTOKEN, respValidateLogin.Data.AccessToken, AppConstant.STORED_STRING);
@@ -317,7 +317,7 @@ namespace IxtaDex.ViewModels
                 OtpMsg              = IxtaDexResources.OTP_MSG
             };
             ApiResponse<bool> objResponse = await _apiServices.SendOTP(objReqRequestOTP);
-            if (objResponse.Status)
+            if (objResponse.Status == 1)
             {
                 OTPViewModel.MobileNo    = _txtMobileNo;
                 OTPViewModel.MobileCode  = _ddliSelMobileCode;

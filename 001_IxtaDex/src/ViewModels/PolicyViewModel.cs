@@ -2157,7 +2157,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "DRVFRONTID",
                         Image = ownershipIDFrontImage,
                         FileName = ownershipIDFrontFileName,
@@ -2174,7 +2174,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "DRVBACKID",
                         Image = ownershipIDBackImage,
                         FileName = ownershipIDBackFileName,
@@ -2191,7 +2191,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "CARIMAGEONE",
                         Image = vehicleImageOneImage,
                         FileName = VehicleImageOneFileName,
@@ -2208,7 +2208,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "CARIMAGETWO",
                         Image = vehicleImageTwoImage,
                         FileName = VehicleImageTwoFileName,
@@ -2225,7 +2225,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "CARIMAGETHREE",
                         Image = vehicleImageThreeImage,
                         FileName = VehicleImageThreeFileName,
@@ -2242,7 +2242,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "CARIMAGEFOUR",
                         Image = vehicleImageFourImage,
                         FileName = VehicleImageFourFileName,
@@ -2259,7 +2259,7 @@ namespace IxtaDex.ViewModels
                 {
                     MobtPolImage mobtPolImage = new MobtPolImage()
                     {
-                        PolUid = policy.PolUid.Value,
+                        PolUid = policy.PolUid,
                         ImageType = "CARIMAGEFIVE",
                         Image = vehicleImageFiveImage,
                         FileName = VehicleImageFiveFileName,

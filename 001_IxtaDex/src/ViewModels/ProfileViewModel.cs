@@ -5,6 +5,7 @@ using IxtaDex.Shared.Models;
 using IxtaDex.Shared.WrapEntities;
 using IxtaDex.Views;
 using IxtaDex.Views.OverlayPages;
+using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using System;

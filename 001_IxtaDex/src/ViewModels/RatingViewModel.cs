@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Windows.Input;
+using Microsoft.AppCenter.Crashes;
 
 namespace IxtaDex.ViewModels
 {
