@@ -6,6 +6,12 @@ namespace Backend;
 public sealed class Seed
 {
     public Versions Versions { get; set; } = new();
+    /// Offices (BRANCH), connected garages (NW_GARAGE) and rent-a-car desks (RENT_CAR).
+    public List<Location> Locations { get; set; } = new();
+    /// Glossary terms per language code (ENG, BL).
+    public Dictionary<string, List<GlossaryTerm>> Glossary { get; set; } = new();
+    /// Where the contact page's feedback goes.
+    public string ContactInbox { get; set; } = "";
 
     public static Seed Load() =>
         JsonSerializer.Deserialize<Seed>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")), Server.Json)!;

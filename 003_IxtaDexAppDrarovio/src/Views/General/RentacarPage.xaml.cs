@@ -52,14 +52,14 @@ namespace IxtaDex.App.Drarovio.Views.General
                         model = BindingContext as OfficeBranchViewModel;
 
                         //******* To Locate list bracnh locations and rent a car location in Maps
-                        var varRentACarLoc = model.Locations.Where(x => x.LocCode == varLocCode && x.LocType == "NW_GARAGE").FirstOrDefault(); ;
-                        // If no entry has both this LocCode and LocType "NW_GARAGE", no map page
+                        var varRentACarLoc = model.Locations.Where(x => x.LocCode == varLocCode && x.LocType == "RENT_CAR").FirstOrDefault(); ;
+                        // If no entry has both this LocCode and LocType "RENT_CAR", no map page
                         // is opened.
                         if (varRentACarLoc != null)
                         {
                             //Create list bracnh locations as list of pins
 
-                            var Pins = model.Locations.Where(x => x.LocType == "NW_GARAGE").
+                            var Pins = model.Locations.Where(x => x.LocType == "RENT_CAR").
                              Select(y => new Pin()
                              {
                                  Type = PinType.Place,
@@ -79,6 +79,14 @@ namespace IxtaDex.App.Drarovio.Views.General
 
                 }
             }
+        }
+
+        private void Call_Clicked(object sender, EventArgs e)
+        {
+            // The template binds this button's CommandParameter to LocPhone.
+            var varLocPhone = (sender as FlexButton)?.CommandParameter as string;
+            if (!string.IsNullOrEmpty(varLocPhone))
+                GeneralCustomHelper.PlacePhoneCall(varLocPhone);
         }
 
         void OnTapGestureRecognizerTapped(object sender, EventArgs e)
