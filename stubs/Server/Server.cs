@@ -42,6 +42,7 @@ public sealed partial class Server : IDisposable
             finally { Interlocked.Decrement(ref _inFlight); }
         });
         MapGeneral(_app);
+        MapQuotes(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }

@@ -165,7 +165,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             await Application.Current.MainPage.DisplayAlert("Warning", "Kindly note the Policy From Date as " + PolFrmDt.ToString("dd/M/yyyy", CultureInfo.InvariantCulture) + " and Policy to date as " + PolToDt.ToString("dd/M/yyyy", CultureInfo.InvariantCulture), "OK");
                            // The payment page is only reached after the update call succeeds; on a
                            // failed call nothing is shown and the loading dialog simply closes.
-                           await Application.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage($"https://portal.example:91/PAYMENT/PaymentProcess.aspx?id=" + pPoluid.ToString(), "20"));
+                           await Application.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage(Models.AppConstant.paymentGatewayurl + pPoluid.ToString(), "20"));
                         }
                     }
                 }

@@ -262,7 +262,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             // Payment opens only after the server accepts the date update; on a
                             // failed status nothing further happens and the loading dialog just
                             // closes.
-                            await Application.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage("https://insure.example:91/PAYMENT/PaymentProcess.aspx?id=" + pPoluid.ToString(), "50", pPoluid));
+                            await Application.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage(Models.AppConstant.paymentGatewayurl + pPoluid.ToString(), "50", pPoluid));
                         }
                     }
                 }

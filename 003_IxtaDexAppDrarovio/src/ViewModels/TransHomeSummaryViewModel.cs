@@ -325,7 +325,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
               // Dates are formatted with the invariant culture so the pattern "dd/M/yyyy" keeps
               // "/" as its separator on every device.
               await Application.Current.MainPage.DisplayAlert("Warning", "Kindly note the Policy From Date as " + PolFrmDt.ToString("dd/M/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " and Policy to date as " + PolToDt.ToString("dd/M/yyyy", System.Globalization.CultureInfo.InvariantCulture), "OK");
-              await Application.Current.MainPage.Navigation.PushAsync(new Views.General.OtherWebViewPage("https://portal.insurer.example:91/PAYMENT/PaymentProcess.aspx?id=" + pPoluid.ToString(), "30"));
+              await Application.Current.MainPage.Navigation.PushAsync(new Views.General.OtherWebViewPage(Models.AppConstant.paymentGatewayurl + pPoluid.ToString(), "30"));
 
             }
 

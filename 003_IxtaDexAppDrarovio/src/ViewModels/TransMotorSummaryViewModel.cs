@@ -382,7 +382,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             await Application.Current.MainPage.DisplayAlert("Warning", "Kindly note the Policy From Date as " + PolFrmDt.ToString("dd/M/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " and Policy to date as " + PolToDt.ToString("dd/M/yyyy", System.Globalization.CultureInfo.InvariantCulture), "OK");
                             // The payment page is opened with the policy id in its query string
                             // and line of business "10".
-                            await Application.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage("https://portal.insurer.example:91/PAYMENT/PaymentProcess.aspx?id=" + pPoluid.ToString(), "10"));
+                            await Application.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage(Models.AppConstant.paymentGatewayurl + pPoluid.ToString(), "10"));
 
                         }
                     }

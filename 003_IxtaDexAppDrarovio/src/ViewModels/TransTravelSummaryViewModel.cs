@@ -173,7 +173,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             // The payment page is opened only after the quote update call
                             // succeeds. On a failed status nothing is shown and the user stays on
                             // this screen.
-                            await App.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage("https://portal.example:91/PAYMENT/PaymentProcess.aspx?id=" + pPoluid, "40", pPoluid));
+                            await App.Current.MainPage.Navigation.PushAsync(new OtherWebViewPage(Models.AppConstant.paymentGatewayurl + pPoluid, "40", pPoluid));
                         }
 
                     }

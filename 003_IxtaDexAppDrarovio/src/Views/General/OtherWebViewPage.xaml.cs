@@ -49,11 +49,11 @@ namespace IxtaDex.App.Drarovio.Views.General
             // Contains, not StartsWith: the address may appear anywhere in the URL. The navigation
             // is never cancelled, so the web view still loads the summary address while the native
             // page is pushed.
-            if (e.Url.Contains("https://insure.example:91/PAYMENT/PolicySummary.aspx?id="))
+            if (e.Url.Contains(Models.AppConstant.PaymentCallbackURL))
             {
                 // Replace removes every copy of the prefix, so anything after the id (another
                 // query parameter or a fragment) stays in _qno and makes ToInt64 throw.
-                string _qno = e.Url.Replace("https://insure.example:91/PAYMENT/PolicySummary.aspx?id=", "");
+                string _qno = e.Url.Replace(Models.AppConstant.PaymentCallbackURL, "");
 
                 if (!string.IsNullOrEmpty(_qno))
                 {
@@ -121,9 +121,9 @@ namespace IxtaDex.App.Drarovio.Views.General
 
             // Both address checks run one after the other, so a URL that contained both addresses
             // would push two pages.
-            if (e.Url.Contains("https://insure.example:91/PAYMENT/PolicyCancel.aspx?id="))
+            if (e.Url.Contains(Models.AppConstant.PaymentCancelbackURL))
             {
-                string _qno = e.Url.Replace("https://insure.example:91/PAYMENT/PolicyCancel.aspx?id=", "");
+                string _qno = e.Url.Replace(Models.AppConstant.PaymentCancelbackURL, "");
 
                 if (!string.IsNullOrEmpty(_qno))
                 {
