@@ -95,7 +95,8 @@ partial class Server
             }
         });
 
-        // Stores the quote as the app has it now, re-priced here from the covers chosen (the app's figures are not taken).
+        // Stores the quote as the app has it now, re-priced here from the covers chosen (SelectedYn, the check box; else
+        // CvrSelectedYn "Y"); the app's figures are not taken.
         app.MapPost("/Api/Policy/SaveQuoteDetails", async (HttpRequest request) =>
         {
             var body = await Js.Read(request);
@@ -109,7 +110,7 @@ partial class Server
                 var product = q.Products.FirstOrDefault(p => p.Code == Js.Str(policy, "PolProdCode"));
                 if (product == null) return Refuse("Please choose one of the products offered.");
                 var picked = (body["CoverDetails"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
-                    .Where(c => Js.Bool(c, "SelectedYn") || Js.Str(c, "CvrSelectedYn") == "Y")
+                    .Where(c => c["SelectedYn"] is JsonValue ? Js.Bool(c, "SelectedYn") : Js.Str(c, "CvrSelectedYn") == "Y")
                     .Where(c => Js.Str(c, "CvrProdCode") is null or "" || Js.Str(c, "CvrProdCode") == product.Code)
                     .Select(c => Js.Str(c, "CvrCode")).ToList();
                 q.Policy = policy;
@@ -332,11 +333,13 @@ partial class Server
         return civilId;
     }
 
-    /// Marks the covers of every product: the included ones, and the optional ones (with a premium) named in codes.
+    /// Marks the covers of every product: the included ones, and in the chosen product the optional ones (with a
+    /// premium) named in codes; then writes what the server owns into the policy.
     static void Choose(Quote q, List<string> codes)
     {
-        foreach (var c in q.Products.SelectMany(p => p.Covers))
-            c.Chosen = c.Included || c.Flag == "OC" && c.Prem > 0 && codes.Contains(c.Code);
+        foreach (var p in q.Products)
+            foreach (var c in p.Covers)
+                c.Chosen = c.Included || p == q.Chosen && c.Flag == "OC" && c.Prem > 0 && codes.Contains(c.Code);
         q.Policy["PolUid"] = q.PolUid;
         q.Policy["PolQuotNo"] = q.QuotNo;
         q.Policy["PolLobCode"] = q.Lob;
@@ -357,7 +360,7 @@ partial class Server
             CoverDetails = p.Covers.Select(c => new
             {
                 CvrProdCode = p.Code, CvrCode = c.Code, CvrDesc = c.Desc, CvrDisplayText = Js.Qar(c.Prem), CvrFlag = c.Flag,
-                CvrPremFc = c.Prem, CvrProdHighlight = c.Highlight ? "Y" : "N",
+                CvrPremFc = c.Prem, CvrProdHighlight = c.Highlight ? "Y" : "N", SelectedYn = c.Chosen,
             }),
         }),
     };
@@ -389,7 +392,8 @@ partial class Server
                 ("Body type", Seed.Text("MOT_VEH_BODY", Js.Str(v, "VehBodyType"))), ("Year of manufacture", Js.Str(v, "VehManfYear")),
                 ("Cylinders", Js.Str(v, "VehNoOfCylinder")), ("Seats", Js.Str(v, "VehNoofPassenger")),
                 ("Plate type", Seed.Text("PLATE_TYPE", Js.Str(v, "VehPlateType"))), ("Plate number", Js.Str(v, "VehPlateNo")),
-                ("Chassis number", Js.Str(v, "VehChasisNo")), ("Colour", Seed.Text("VEHICLE_COLOR", Js.Str(v, "VehColor"))),
+                ("Chassis number", Js.Str(v, "VehChasisNo")), ("Engine capacity", Seed.Text("VEH_ENGINE_CC", Js.Str(v, "VehEngineCapacity"))),
+                ("Colour", Seed.Text("VEHICLE_COLOR", Js.Str(v, "VehColor"))), ("Mortgaged to", Seed.Text("BANK_NAME", Js.Str(v, "VehMortageBank"))),
                 ("Vehicle value", Js.Num(v, "VehValue") > 0 ? Js.Qar(Js.Num(v, "VehValue")) : null)),
             "20" => Section("Vessel",
                 ("Vessel name", Js.Str(s, "ShipVesName")), ("Registration number", Js.Str(s, "ShipRegistrationNo")),

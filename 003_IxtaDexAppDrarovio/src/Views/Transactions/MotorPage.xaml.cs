@@ -30,6 +30,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         {
             InitializeComponent();
             BindingContext = objViewModel = viewModel;
+            _isBikePolicy = viewModel.isBikePolicy;
         }
 
         public MotorPage(string isBikePolicy)
