@@ -109,6 +109,23 @@ public class MotorJobsTests
     }
 
     [Fact]
+    public void D17_guest_renews_a_policy_found_by_its_number_with_the_code_sent_by_sms()
+    {
+        using var run = new DrarovioRun();
+        var uid = SavedMotorQuote(run);
+        var polNo = run.Server.IssuePolicy(uid, DateTime.Today.AddYears(-1).AddDays(10));
+        BackTo(run, "ProductsHome");
+        run.Tap("RENEW");
+        run.Type("Policy Number", polNo);
+        run.Tap("Search");
+        run.Tap("RENEW");
+        Otp(run, run.Server.Outbox.Sent.Last(m => m.Kind == "SMS").Text[^4..]);
+        Assert.Equal("MotorSummaryPage", run.Screen.Page.GetType().Name);
+        Assert.Contains("Renewal quote, unpaid", run.Shown);
+        Assert.Equal(new[] { "Q", "P" }, run.Server.QuotesOf(Qid).Select(q => q.Status));
+    }
+
+    [Fact]
     public void D18_payment_page_answers_unpaid_and_the_app_returns_to_the_quote()
     {
         using var run = new DrarovioRun();
@@ -200,6 +217,20 @@ public class MotorJobsTests
         Assert.Contains("QAR 5,350.00", run.Shown);
         Assert.DoesNotContain("Personal Accident (Driver)", run.Shown);
         Assert.Single(run.Server.QuotesOf(Qid));                    // the same quote, priced again
+    }
+
+    [Fact]
+    public void A_known_qatar_id_starts_the_next_quote_with_the_insured_details_of_the_last_one()
+    {
+        using var run = new DrarovioRun();
+        SavedMotorQuote(run);
+        BackTo(run, "ProductsHome");
+        Step1(run, "Nissan", "Sunny", Year(2), null, Qid);
+        CheckAfter(run, "THIRD PARTY LIABILITY");
+        run.Tap("Buy Now");
+        var shown = run.Shown;
+        foreach (var known in new[] { "Ahmed Ali", "55512345", "ahmed@mail.example", "Date: 04/03/1990", "Date: 01/06/2028", "Engineer" })
+            Assert.Contains(known, shown);
     }
 
     [Fact]
