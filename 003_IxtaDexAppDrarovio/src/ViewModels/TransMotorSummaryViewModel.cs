@@ -278,6 +278,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             // btnRenewvisible off for the renewed quote.
                             Task.Run(async () => await FetchPolicyDetails(pPoluid, "Q")).Wait();
                             Task.Run(async () => await OnLoadAsync(this.pPoluid)).Wait();
+                            Task.Run(async () => await OnLoadBtnVisibilityAsync(this.pPoluid)).Wait();
                             await Application.Current.MainPage.Navigation.PushAsync(new MotorSummaryPage(this));
                         }
                     }

@@ -168,6 +168,23 @@ public class MotorJobsTests
     // ---- the rules the jobs rest on ----
 
     [Fact]
+    public void Renewing_from_the_policy_summary_opens_a_renewal_quote_that_can_be_paid()
+    {
+        using var run = new DrarovioRun();
+        var uid = SavedMotorQuote(run);
+        run.Server.IssuePolicy(uid, DateTime.Today.AddYears(-1).AddDays(10));
+        SignIn(run);
+        run.Tap("Motor Insurance");
+        run.Tap("My Policies");
+        run.Tap("View Details");
+        run.Tap("Renew");
+        Assert.Equal("MotorSummaryPage", run.Screen.Page.GetType().Name);
+        Assert.Contains("Renewal quote, unpaid", run.Shown);
+        Assert.Contains("[ Proceed to Pay ]", run.Shown);
+        Assert.DoesNotContain("Approval pending", run.Shown);
+    }
+
+    [Fact]
     public void Motor_price_follows_cylinders_vehicle_age_and_value()
     {
         using var run = new DrarovioRun();
