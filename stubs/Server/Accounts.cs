@@ -28,33 +28,12 @@ public sealed class Otp
     public int Tries { get; set; }
 }
 
-/// What the CRM knows of a civil ID: the user's details merged with the latest saved quote or policy.
-public sealed class CrmData
-{
-    public bool Blocked { get; set; }
-    public string Name { get; set; }
-    public string Email { get; set; }
-    public string Mobile { get; set; }
-    public string Addr1 { get; set; }
-    public string Pobox { get; set; }
-    public string Occupation { get; set; }
-    public DateTime? DateOfBirth { get; set; }
-    public DateTime? QidExpiry { get; set; }
-}
-
-/// One of a user's quotes or policies as the quote store sees it, for the dashboard's cards. Open: a quote not yet
-/// paid; RenewalDue: an issued policy due for renewal.
-public sealed record UserQuote(long PolUid, string LobCode, string QuotNo, string PolNo, DateTimeOffset Saved, DateTime? PolToDt,
-    bool Open, bool RenewalDue);
-
 public sealed record UserAuthenticationRequest(string CivilId, string LoginId, string LoginOtp, string IsFingerPrintEnabled);
 public sealed record UserRegisterationRequest(string Name, string CivilId, string Email, string MobileNo, string WhatsappNotfnYn,
     string IsFingerPrintEnabled);
 /// The app's MobmUser as the log-in and profile routes send it.
 public sealed record UserDto(string UserId, string UserName, string UserEmail, string UserMobile, string WhatsappNotfnYn);
 public sealed record UserAuthenticationResponse(UserDto User, string AuthToken);
-public sealed record CrmDataResponse(string AssrCivilIdblockYN, string AssrName, string AssrEmail, string AssrMobile,
-    string AssrAddr1, string AssrPobox, string AssrOccupation, string AssrDateOfBirth, string AssrQidExpdt);
 public sealed record DashActions(string DaPoluid, string DaLobCode, string DaType, string DaRefNo, string DaActionMsg,
     string DabtnText);
 
@@ -133,40 +112,21 @@ partial class Server
             return Answer(1, "Your profile has been updated.");
         });
 
-        // U7: the user merged with the latest saved quote or policy; 200 only when both dates are known.
-        app.MapGet("/Api/Policy/GetDataFromCrm/{civilId}", (string civilId) =>
-        {
-            var user = UserOf(civilId);
-            var crm = new CrmData { Name = user?.Name, Email = user?.Email, Mobile = user?.Mobile };
-            CrmOf(civilId, crm);
-            if (crm.DateOfBirth == null || crm.QidExpiry == null) return Results.NotFound();
-            return Results.Json(new CrmDataResponse(crm.Blocked ? "1" : "0", crm.Name, crm.Email, crm.Mobile, crm.Addr1, crm.Pobox,
-                crm.Occupation, Day(crm.DateOfBirth), Day(crm.QidExpiry)), Json);
-        });
-
         // G7: /{UserId}/{Language} (the user id may be empty): the newest 5 open quotes, then policies due for renewal.
         app.MapGet("/Api/User/FetchRecentQuotes/{**rest}", (string rest) =>
         {
             var parts = (rest ?? "").Split('/');
             var arabic = parts.Length > 1 && parts[1].Equals("BL", StringComparison.OrdinalIgnoreCase);
-            var quotes = new List<UserQuote>();
-            if (parts[0] != "") QuotesOf(parts[0], quotes);
-            var cards = quotes.Where(q => q.Open).OrderByDescending(q => q.Saved).Take(5)
+            var quotes = parts[0] != "" ? QuotesOf(parts[0]) : new List<UserQuote>();
+            var cards = quotes.Where(q => q.Status != "P").OrderByDescending(q => q.Updated).Take(5)
                 .Select(q => new DashActions(q.PolUid.ToString(CultureInfo.InvariantCulture), q.LobCode, "Q", q.QuotNo,
                     arabic ? $"عرض السعر {q.QuotNo} بانتظار الدفع" : $"Quote {q.QuotNo} pending payment", arabic ? "عرض" : "VIEW"))
-                .Concat(quotes.Where(q => q.RenewalDue).OrderBy(q => q.PolToDt)
+                .Concat(quotes.Where(q => q.DueForRenewal).OrderBy(q => q.PolToDt)
                 .Select(q => new DashActions(q.PolUid.ToString(CultureInfo.InvariantCulture), q.LobCode, "R", q.PolNo,
                     arabic ? $"الوثيقة {q.PolNo} تنتهي في {Day(q.PolToDt)}" : $"Policy {q.PolNo} expires {Day(q.PolToDt)}",
                     arabic ? "تجديد" : "RENEW")));
             return Results.Json(cards.ToList(), Json);
         });
-    }
-
-    /// The civil ID that an Authorization header's token was issued to, or null (no token, or not one of ours).
-    public string CivilIdOfToken(HttpRequest request)
-    {
-        var token = request.Headers.Authorization.ToString().Trim();
-        lock (Tokens) return token != "" && Tokens.TryGetValue(token, out var civilId) ? civilId : null;
     }
 
     User UserOf(string civilId)
@@ -214,12 +174,19 @@ partial class Server
 
     static string Last(string s, int n) => s.Length <= n ? s : s[^n..];
 
-    // ---- read from the quote store (Quotes.cs implements these; until it does, a user has no quotes or policies) ----
+    // ---- what the quote store (Quotes.cs) asks of the user store ----
 
-    /// Adds the civil ID's quotes and policies (as owner or insured) to quotes.
-    partial void QuotesOf(string civilId, List<UserQuote> quotes);
+    partial void UserOfToken(string token, ref string civilId)
+    {
+        lock (Tokens) if (Tokens.TryGetValue(token, out var id)) civilId = id;
+    }
 
-    /// Fills what the latest saved quote or policy of the civil ID holds (date of birth, QID expiry, address, PO box,
-    /// occupation; name, e-mail and mobile where the user gave none) and Blocked from the blocklist.
-    partial void CrmOf(string civilId, CrmData crm);
+    partial void UserContact(string civilId, ref string name, ref string email, ref string mobile)
+    {
+        var user = UserOf(civilId);
+        if (user == null) return;
+        name = user.Name;
+        email = user.Email;
+        mobile = user.Mobile;
+    }
 }
