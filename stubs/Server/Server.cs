@@ -45,6 +45,7 @@ public sealed partial class Server : IDisposable
         });
         MapGeneral(_app);
         MapAccounts(_app);
+        MapIxtaDexProfile(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using IxtaDex.Helpers;
 using IxtaDex.Other;
 using IxtaDex.Services;
+using IxtaDex.Shared.Models;
 using Xamarin.Forms;
 
 namespace IxtaDex.ViewModels
@@ -39,6 +41,14 @@ namespace IxtaDex.ViewModels
         async Task<string> GetTermsAndCondition()
         {
             return await ApiHttp.GetJsonAsync<string>("/api/Content/TermsAndConditions?lang=" + Uri.EscapeDataString(CurrentLanguage));
+        }
+
+        /// <summary>
+        /// Loads the FAQ in the app's language: each item's Text is a question, its Description the answer.
+        /// </summary>
+        public async Task LoadFaqList()
+        {
+            FaqList = await ApiHttp.GetJsonAsync<ObservableCollection<DropDownListItem>>("/api/Content/Faq?lang=" + Uri.EscapeDataString(CurrentLanguage));
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace IxtaDex.ViewModels
                 if (string.IsNullOrWhiteSpace(ImgByte))
                     return GlobalSettings.ImgSource;
                 else
-                    return GlobalSettings.ImgSource;
+                    return ImgSource;
             }
 
         }
@@ -199,6 +199,7 @@ namespace IxtaDex.ViewModels
 
             NotificationList lstNotification = await Common.GetNotification();
             ListNotification = lstNotification.ListNotification;
+            await Application.Current.MainPage.Navigation.PushAsync(new NotificationListPage { BindingContext = this });
 
             reqViewTrxType = new ReqViewTrxType(MobConstantConfigs.TrxType, MobConstantConfigs.TrxTypeNParam);
             MobileDataService.UpdateSetting(reqViewTrxType.TrxType, reqViewTrxType.TrxDescLocal, reqViewTrxType.TrxDescLatin);
@@ -217,6 +218,7 @@ namespace IxtaDex.ViewModels
             MobmSetting mobmSetting = CrossWorker.IxtaDexEntity.MobmSettings.Where(t => t.CompCode == GlobalSettings.CompCode && t.MemID == GlobalSettings.ClientCode).FirstOrDefault();
             IsRememberMe = (mobmSetting?.PasswordSave == true) ? true : false;
             IsFingerPrintYn = (mobmSetting?.IsFingerPrint == true) ? true : false;
+            await Application.Current.MainPage.Navigation.PushAsync(new Securitypage { BindingContext = this });
 
             await Task.Delay(800);
             progress.Dispose();
@@ -250,6 +252,7 @@ namespace IxtaDex.ViewModels
             var progress = Acr.UserDialogs.UserDialogs.Instance.Progress("Loading...");
 
             PrivacyPolicy = await GetPrivacyPolicy();
+            await Application.Current.MainPage.Navigation.PushAsync(new PrivacyPolicyPage { BindingContext = this });
 
             await Task.Delay(200);
             progress.Dispose();
@@ -287,6 +290,7 @@ namespace IxtaDex.ViewModels
             var progress = Acr.UserDialogs.UserDialogs.Instance.Progress("Loading...");
 
             await Task.Delay(1);
+            await Application.Current.MainPage.Navigation.PushAsync(new ContactPage());
 
             await Task.Delay(200);
             progress.Dispose();
@@ -300,6 +304,7 @@ namespace IxtaDex.ViewModels
 
             await Task.Delay(1);
             TermsAndCondition = await GetTermsAndCondition();
+            await Application.Current.MainPage.Navigation.PushAsync(new TermConditionPage { BindingContext = this });
 
             CrossWorker.InitialiseEntity();
             MobListCode mobListCodes = CrossWorker.IxtaDexEntity.MobListCodes.Where(t => t.ListCode == "Terms").FirstOrDefault();
@@ -504,7 +509,7 @@ namespace IxtaDex.ViewModels
             MobmSetting mobmSetting = CrossWorker.IxtaDexEntity.MobmSettings.Where(t => t.CompCode == GlobalSettings.CompCode && t.MemID == GlobalSettings.ClientCode).FirstOrDefault();
             if (mobmSetting != null)
             {
-                mobmSetting.IsFingerPrint = IsFingerPrint;
+                mobmSetting.IsFingerPrint = IsFingerPrintYn;
 
                 CrossWorker.IxtaDexEntity.SaveChanges();
             }
@@ -596,6 +601,7 @@ namespace IxtaDex.ViewModels
                 GlobalSettings.ID_Flag = string.Empty;
                 GlobalSettings.CustType = string.Empty;
                 GlobalSettings.ImgSource = string.Empty;
+                Helpers.Settings.UserLoggedYn = false;
 
                 ExecuteCloseMenuTappedCommand();
 
@@ -622,7 +628,6 @@ namespace IxtaDex.ViewModels
 
 
 
-                mobmlogin = CrossWorker.IxtaDexEntity.MobmLogins.Where(t => t.CompCode == GlobalSettings.CompCode && t.MemID == GlobalSettings.ClientCode).FirstOrDefault();
                 if (mobmlogin != null)
                 {
                     mobmlogin.UserId = "";

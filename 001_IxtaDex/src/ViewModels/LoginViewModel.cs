@@ -364,6 +364,7 @@ namespace IxtaDex.ViewModels
             objMemberListWrapInfo.MemberType = 0;
             objMemberListWrapInfo.StoreData(AppConstant.MEMBER_INFO, objMemberListWrapInfo);
 
+            KeepMember();
             App.Current.MainPage = new NavigationPage(new HomeTabbedPage());
             await _connection.GetConnection().InvokeAsync("SaveParent", Session.AccessToken, Session.ParentCode, Session.CorpCode);
             AppConstant.IS_REFRESH_PAGE_LIST = 0;

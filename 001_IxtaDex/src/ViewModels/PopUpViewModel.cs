@@ -30,7 +30,7 @@ namespace IxtaDex.ViewModels
         /// name;code;region, where the region text before the first '.' is passed to libphonenumber
         /// as the region.
         /// </summary>
-        private async Task<List<CountryModel>> GetCountryList()
+        internal async Task<List<CountryModel>> GetCountryList()
         {
             try
             {

@@ -109,6 +109,7 @@ namespace IxtaDex.ViewModels
             if (countryModel != null)
             {
                 SelectedCountry = countryModel;
+                DdliSelMobileCode = listMobileCode?.FirstOrDefault(code => code.Value == countryModel.Iso);
             }
         }
 

@@ -7,7 +7,7 @@ namespace IxtaDex.ViewModels
     {
         /// <summary>
         /// The text for the key: a string among the application's resources, else the app's text
-        /// in the current language, else the key itself.
+        /// in the current language, else the view models' own text for it (the key itself when none).
         /// </summary>
         string FindStringResource(string key)
         {
@@ -15,7 +15,7 @@ namespace IxtaDex.ViewModels
                 return text;
 
             string value = AppResources.ResourceManager.GetString(key, CultureInfo.CurrentUICulture);
-            return string.IsNullOrEmpty(value) ? key : value;
+            return string.IsNullOrEmpty(value) ? base.FindStringResource(key) : value;
         }
     }
 }

@@ -60,6 +60,7 @@ namespace IxtaDex.ViewModels
 
                     if (response.IsSuccessStatus)
                     {
+                        await SendFailedFeedback(wsC);
                         progress.Hide();
                         // The fields are reset directly, so no change notification is raised and
                         // bound inputs keep showing the old values.

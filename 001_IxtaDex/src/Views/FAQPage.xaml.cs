@@ -23,6 +23,7 @@ namespace IxtaDex.Views
 		{
 			await JSONHelper.SaveUserSave("FAQPage");
 			Model = new GeneralViewModel(Navigation, false);
+			await ((GeneralViewModel)BindingContext).LoadFaqList();
 			base.OnAppearing();
 		}
 		private void TapGestureRecognizer_Tapped(object sender, EventArgs e)

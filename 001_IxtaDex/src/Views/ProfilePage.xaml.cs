@@ -15,6 +15,7 @@ namespace IxtaDex.Views
         public ProfilePage()
         {
             InitializeComponent();
+            Model.LoadUserProfile();
         }
         void backBtn_Clicked(object sender, EventArgs e)
         {

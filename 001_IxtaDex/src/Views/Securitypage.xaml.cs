@@ -27,5 +27,12 @@ namespace IxtaDex.Views
         {
             base.OnAppearing();
         }
+
+        /// <summary>
+        /// A switch has no command: each toggle runs its view model's command, which keeps the choice in the local store.
+        /// </summary>
+        void RememberMeSwitch_Toggled(object sender, ToggledEventArgs e) => ((GeneralViewModel)BindingContext).RememberMeToggledCommand.Execute(null);
+
+        void FingerPrintSwitch_Toggled(object sender, ToggledEventArgs e) => ((GeneralViewModel)BindingContext).FingerPrintToggledCommand.Execute(null);
     }
 }

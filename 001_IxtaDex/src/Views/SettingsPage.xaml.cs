@@ -36,5 +36,9 @@ namespace IxtaDex.Views
         {
 
         }
+
+        void EditProfileButton_Clicked(object sender, EventArgs e) => Navigation.PushAsync(new ProfilePage());
+
+        void FeedbackButton_Clicked(object sender, EventArgs e) => Navigation.PushAsync(new RatingPage());
     }
 }

@@ -1,0 +1,416 @@
+extern alias IxtaDexApp;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Backend;
+using Plugin.Media;
+using Xamarin.Essentials;
+using Xunit;
+using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
+using CrossWorker = IxtaDexApp::IxtaDex.Other.CrossWorker;
+using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
+using LoginViewModel = IxtaDexApp::IxtaDex.ViewModels.LoginViewModel;
+using Session = IxtaDexApp::IxtaDex.Helpers.Session;
+using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
+using UpdateAppPage = IxtaDexApp::IxtaDex.Views.UpdateAppPage;
+
+/// 001's profile, settings and information jobs (I21-I29), each from the app's start and a login through the home
+/// tabs and the settings page against the local server; then the rules they rest on.
+public class ProfileJobsTests
+{
+    const string Password = "Secret123";
+
+    [Fact]
+    public void I21_the_profile_shows_the_user_checks_the_number_and_the_server_saves_the_edit()
+    {
+        using var run = SignedIn(out var user);
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        var shown = run.Shown;
+        Assert.Contains("Entry (Full name): Test User", shown);
+        Assert.Contains("Entry (Mobile number): 50000001", shown);
+        Assert.Contains("Entry (E-mail): test.user@example.com", shown);
+        Assert.Contains("Entry (ID number): 284012345678", shown);
+        Assert.Contains("[ 965 ]", shown);
+        Assert.Contains("Male", shown);
+
+        run.Type("Mobile number", "5000");
+        run.Tap("Update");
+        Assert.Contains("TOAST YOU HAVE NOT CHOSEN ANY NUMBER OR THE NUMBER YOU ENTERED IS INVALID", run.Platform.Output);
+
+        run.Type("Mobile number", "50000002");
+        run.Type("E-mail", "new.mail@example.com");
+        run.Type("ID number", "290000000001");
+        run.Tap("Male");
+        run.Tap("Female");
+        run.Tap("Update");
+        Assert.Equal("96550000002", user.Mobile);
+        Assert.Equal("new.mail@example.com", user.Email);
+        Assert.Equal("290000000001", user.IdNumber);
+        Assert.Equal("F", user.Gender);
+    }
+
+    [Fact]
+    public void I21_an_empty_e_mail_or_id_is_stopped_by_the_app_and_nothing_reaches_the_server()
+    {
+        using var run = SignedIn(out var user);
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        run.Type("E-mail", "");
+        run.Tap("Update");
+        Assert.Contains("TOAST PLEASE ENTER ME MAIL", run.Platform.Output);
+
+        run.Type("E-mail", "test.user@example.com");
+        run.Type("ID number", "");
+        run.Tap("Update");
+        Assert.Contains("TOAST PASSPORT NUMBER MANDATORY", run.Platform.Output);
+        Assert.Equal("284012345678", user.IdNumber);
+        Assert.Empty(user.Notifications);
+    }
+
+    [Fact]
+    public void I21_the_server_refuses_a_mobile_number_of_another_user()
+    {
+        using var run = SignedIn(out var user, server => server.AddIxtaDexUser(new IxtaDexUser
+        {
+            Name = "Other User", Email = "other@example.com", Mobile = "96550000009", CountryCode = "KW", IdNumber = "1", Gender = "F",
+        }, Password));
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        run.Type("Mobile number", "50000009");
+        run.Tap("Update");
+        Assert.Equal("96550000001", user.Mobile);
+        Assert.Empty(user.Notifications);
+    }
+
+    [Fact]
+    public void I22_photo_notifications_switches_password_and_logout()
+    {
+        var photo = Path.Combine(Path.GetTempPath(), "ixtadex-photo-" + Guid.NewGuid().ToString("N") + ".png");
+        File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
+        using var run = SignedIn(out var user);
+        try
+        {
+            OpenSettings(run);
+            CrossMedia.PhotoPath = photo;
+            run.Tap("(image");
+            Assert.Equal(Convert.ToBase64String(File.ReadAllBytes(photo)), user.Photo);
+            Assert.Contains("(image " + photo + ")", run.Shown);
+
+            run.Tap("Notification");
+            Assert.Equal("NotificationListPage", run.Screen.Page.GetType().Name);
+            Assert.Contains("Your profile photo has been changed.", run.Shown);
+            run.Screen.Back();
+            run.Platform.Settle();
+
+            run.Tap("Security");
+            Assert.Equal("Securitypage", run.Screen.Page.GetType().Name);
+            Assert.Equal(2, Regex.Matches(run.Shown, "Switch: off").Count);
+            run.Screen.Check(SwitchAfter(run, "Remember me"));
+            run.Screen.Check(SwitchAfter(run, "Enable fingerprint"));
+            run.Platform.Settle();
+            run.Screen.Back();
+            run.Platform.Settle();
+            run.Tap("Security");
+            Assert.Equal(2, Regex.Matches(run.Shown, "Switch: on").Count);
+
+            run.Platform.NextAnswer = "yes";
+            run.Tap("Change password");
+            var chosen = Regex.Match(string.Join("\n", run.Platform.Output), @"SHEET Choose your new password: .* -> (\S+)").Groups[1].Value;
+            Assert.Equal(HelperMethod.GetMD5(HelperMethod._ComputeHash(chosen)), user.Password);   // what the next login sends
+            Assert.Contains("ALERT Change password: Your password has been changed.", run.Platform.Output);
+            run.Screen.Back();
+            run.Platform.Settle();
+
+            run.Tap("Logout");
+            run.Platform.RunUntil(() => run.Screen.Page.GetType().Name == "LoginPage", 5000);
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+            Assert.False(Settings.UserLoggedYn);
+            CrossWorker.InitialiseEntity();
+            var login = Assert.Single(CrossWorker.IxtaDexEntity.MobmLogins);
+            Assert.Equal("", login.UserId);
+            Assert.Equal("", login.Password);
+        }
+        finally
+        {
+            CrossMedia.PhotoPath = null;
+            File.Delete(photo);
+        }
+    }
+
+    [Fact]
+    public void I22_a_cancelled_password_change_keeps_the_password()
+    {
+        using var run = SignedIn(out var user);
+        var before = user.Password;
+        OpenSettings(run);
+        run.Tap("Security");
+        run.Tap("Change password");
+        Assert.Equal(before, user.Password);
+        Assert.DoesNotContain("ALERT Change password: Your password has been changed.", run.Platform.Output);
+    }
+
+    [Fact]
+    public void I23_faq_answers_show_on_a_tap_and_terms_and_privacy_come_from_the_server()
+    {
+        using var run = SignedIn(out _);
+        OpenSettings(run);
+        run.Tap("FAQ");
+        Assert.Equal("FAQPage", run.Screen.Page.GetType().Name);
+        Assert.Contains("How do I renew my policy?", run.Shown);
+        Assert.DoesNotContain("choose the expiring policy", run.Shown);
+        run.Tap("How do I renew my policy?");
+        Assert.Contains("Open Policies, choose the expiring policy and tap Renew.", run.Shown);
+        run.Tap("How do I renew my policy?");
+        Assert.DoesNotContain("choose the expiring policy", run.Shown);
+        run.Screen.Back();
+        run.Platform.Settle();
+
+        run.Tap("Terms and conditions");
+        Assert.Equal("TermConditionPage", run.Screen.Page.GetType().Name);
+        Assert.Contains(run.Server.Seed.IxtaDexProfile.TermsAndConditions["en"], run.Shown);
+        run.Screen.Back();
+        run.Platform.Settle();
+
+        run.Tap("Privacy policy");
+        Assert.Equal("PrivacyPolicyPage", run.Screen.Page.GetType().Name);
+        Assert.Contains(run.Server.Seed.IxtaDexProfile.PrivacyPolicy["en"], run.Shown);
+    }
+
+    [Fact]
+    public void I23_in_arabic_the_texts_are_the_arabic_ones()
+    {
+        using var run = SignedIn(out _);
+        Settings.CurrentLang = "ar";
+        OpenSettings(run);
+        run.Tap("Privacy policy");
+        Assert.Contains(run.Server.Seed.IxtaDexProfile.PrivacyPolicy["ar"], run.Shown);
+    }
+
+    [Fact]
+    public void I24_each_contact_entry_opens_its_stand_in()
+    {
+        using var run = SignedIn(out _);
+        OpenSettings(run);
+        run.Tap("Contact us");
+        Assert.Equal("ContactPage", run.Screen.Page.GetType().Name);
+        foreach (var (entry, line) in new[]
+        {
+            ("+965 2200 0000", "ALERT : +965 2200 0000"),
+            ("WhatsApp", "OPEN whatsapp://send?phone=+96522000000"),
+            ("Website", "OPEN https://www.ixtadex.example/"),
+            ("Facebook", "OPEN https://www.facebook.com/ixtadex.example"),
+            ("Twitter", "OPEN https://twitter.com/ixtadex_example"),
+            ("Instagram", "OPEN https://www.instagram.com/ixtadex.example"),
+            ("Roadside assistance", "ALERT : +965 1800 000"),
+            ("Map", "OPEN https://maps.google.com/?q=29.3759,47.9774"),
+        })
+        {
+            var before = run.Platform.Output.Count;
+            run.Tap(entry);
+            Assert.Equal(line, Assert.Single(run.Platform.Output.Skip(before), l => l.StartsWith("ALERT") || l.StartsWith("OPEN")));
+        }
+    }
+
+    [Fact]
+    public void I25_a_rating_is_sent_and_one_made_while_the_server_is_unreachable_is_sent_with_the_next()
+    {
+        using var run = SignedIn(out var user);
+        OpenSettings(run);
+        run.Tap("Your feedback");
+        Assert.Equal("RatingPage", run.Screen.Page.GetType().Name);
+
+        run.Type("Rating (1 to 5)", "3");
+        run.Tap("Send");
+        Assert.Empty(run.Server.IxtaDexFeedbacks);   // 4 or less needs feedback
+
+        var url = Settings.UrlApi;
+        Settings.UrlApi = ClosedPort();
+        run.Type("Your feedback", "The renewal took too long.");
+        run.Tap("Send");
+        Assert.Contains("TOAST Something went wrong. Please try again.", run.Platform.Output);
+        Assert.Single(Settings.ListOfFailed);
+
+        Settings.UrlApi = url;
+        run.Type("Rating (1 to 5)", "5");
+        run.Type("Your feedback", "Quick claims.");
+        run.Tap("Send");
+        Assert.Contains("TOAST Thank you, your feedback has been sent.", run.Platform.Output);
+        Assert.Equal(new[] { (5L, "Quick claims."), (3L, "The renewal took too long.") },
+            run.Server.IxtaDexFeedbacks.Select(f => (f.Rating, f.Feedback)));
+        Assert.All(run.Server.IxtaDexFeedbacks, f => Assert.Equal(user.Code, f.UserCode));
+        Assert.Empty(Settings.ListOfFailed);
+    }
+
+    [Fact]
+    public void I26_the_country_list_puts_the_servers_countries_first_and_picking_one_sets_the_dial_code()
+    {
+        using var run = SignedIn(out var user);
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        run.Tap("965");
+        Assert.Equal("CountriesPage", run.Screen.Page.GetType().Name);
+        var countries = run.Screen.Lines().Where(l => l.Text.StartsWith("- ")).Select(l => l.Text[2..]).ToList();
+        Assert.Equal(new[] { "Kuwait +965", "Saudi Arabia +966", "United Arab Emirates +971", "Qatar +974", "Bahrain +973", "Oman +968" },
+            countries.Take(6));
+        Assert.Contains("Italy +39", countries);
+        Assert.Single(countries, c => c.StartsWith("Kuwait"));
+
+        run.Tap("Saudi Arabia");
+        Assert.Equal("ProfilePage", run.Screen.Page.GetType().Name);
+        Assert.Contains("[ 966 ]", run.Shown);
+        run.Type("Mobile number", "501234567");
+        run.Tap("Update");
+        Assert.Equal("SA", user.CountryCode);
+        Assert.Equal("966501234567", user.Mobile);
+    }
+
+    [Fact]
+    public void I26_a_country_without_a_mobile_code_on_the_server_is_refused_by_the_app()
+    {
+        using var run = SignedIn(out var user);
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        run.Tap("965");
+        run.Type("search", "Ital");
+        run.Tap("Italy");
+        Assert.Contains("[ 39 ]", run.Shown);
+        run.Type("Mobile number", "3331234567");
+        run.Tap("Update");
+        Assert.Contains("TOAST YOU HAVE NOT CHOSEN ANY NUMBER OR THE NUMBER YOU ENTERED IS INVALID", run.Platform.Output);
+        Assert.Equal("KW", user.CountryCode);
+    }
+
+    [Fact]
+    public void I26_without_the_server_the_list_is_the_embedded_file()
+    {
+        using var run = SignedIn(out _);
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        Settings.UrlApi = ClosedPort();
+        run.Tap("965");
+        var countries = run.Screen.Lines().Where(l => l.Text.StartsWith("- ")).Select(l => l.Text[2..]).ToList();
+        Assert.Equal("Afghanistan +93", countries[0]);
+        Assert.Contains("Kuwait +965", countries);
+    }
+
+    [Fact]
+    public void I27_the_forced_update_page_offers_the_store_and_exit()
+    {
+        // Nothing in 001 opens the page (see the report); it is shown here as a forced update would show it. Its buttons
+        // end the process (Environment.Exit), so they are not tapped.
+        using var run = SignedIn(out _);
+        run.App.MainPage = new UpdateAppPage();
+        run.Platform.Settle();
+        var shown = run.Shown;
+        Assert.Contains("== UpdateAppPage: An update is available. ==", shown);
+        Assert.Contains("You are using an older version of the app.", shown);
+        Assert.Contains("[ Update ]", shown);
+        Assert.Contains("[ Exit ]", shown);
+    }
+
+    [Fact]
+    public void I28_the_device_location_fills_the_location_fields()
+    {
+        using var run = SignedIn(out _);
+        try
+        {
+            Geolocation.DeviceLocation = new Location(29.3759, 47.9774);
+            Geocoding.Placemarks = (lat, lon) => lat == 29.3759 && lon == 47.9774
+                ? new[] { new Placemark { Locality = "Kuwait City", AdminArea = "Al Asimah", CountryName = "Kuwait", CountryCode = "KW" } }
+                : Array.Empty<Placemark>();
+            OpenSettings(run);
+            run.Tap("Contact us");
+            var shown = run.Shown;
+            Assert.Contains("Kuwait City", shown);
+            Assert.Contains("Al Asimah", shown);
+            Assert.Contains(" Kuwait\n", shown);
+        }
+        finally
+        {
+            Geolocation.DeviceLocation = null;
+            Geocoding.Placemarks = null;
+        }
+    }
+
+    [Fact]
+    public void I28_with_no_location_known_the_contact_page_still_works()
+    {
+        using var run = SignedIn(out _);
+        OpenSettings(run);
+        run.Tap("Contact us");
+        Assert.Equal("ContactPage", run.Screen.Page.GetType().Name);
+        Assert.Contains(run.Platform.Output, l => l.StartsWith("CRASH NullReferenceException"));
+        run.Tap("WhatsApp");
+        Assert.Contains("OPEN whatsapp://send?phone=+96522000000", run.Platform.Output);
+    }
+
+    [Fact]
+    public void I29_the_home_tabs_show_their_pages()
+    {
+        using var run = SignedIn(out _);
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
+        run.Tap("Policies");
+        Assert.Equal("PoliciesPage", run.Screen.Page.GetType().Name);
+        run.Tap("Settings");
+        Assert.Equal("SettingsPage", run.Screen.Page.GetType().Name);
+        run.Tap("Home");
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
+    }
+
+    // ---- helpers ----
+
+    static IxtaDexUser AddUser(Server server) => server.AddIxtaDexUser(new IxtaDexUser
+    {
+        Name = "Test User", Email = "test.user@example.com", Mobile = "96550000001", CountryCode = "KW", IdNumber = "284012345678", Gender = "M",
+    }, Password);
+
+    /// The app after a login (I3, LoginViewModel's login button, issue 13): started at the login page, then the session
+    /// as the login answer fills it and the phone marked logged in, then the login's own end (DoLoginConfigurations:
+    /// the member kept in the local store, the home tabs).
+    static IxtaDexRun SignedIn(out IxtaDexUser user, Action<Server> more = null)
+    {
+        IxtaDexUser added = null;
+        var run = new IxtaDexRun(
+            () => HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING),
+            server => { added = AddUser(server); more?.Invoke(server); });
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        user = added;
+        Session.AccessToken = run.Server.IxtaDexSignIn(user);
+        Session.ParentMobileNo = user.Mobile;
+        Session.ParentEmailId = user.Email;
+        Session.ParentFullName = user.Name;
+        Session.ParentCode = user.Code;
+        Session.CorpCode = user.CorpCode;
+        Session.ProfileDetails = run.Server.IxtaDexProfileDetails(user);
+        Settings.UserLoggedYn = true;
+        Settings.UserPhoneNumber = user.Mobile;
+        _ = new LoginViewModel().DoLoginConfigurations();   // its hub call fails here: no hub on the local server
+        run.Platform.Settle();
+        return run;
+    }
+
+    static void OpenSettings(IxtaDexRun run)
+    {
+        run.Tap("Settings");
+        Assert.Equal("SettingsPage", run.Screen.Page.GetType().Name);
+    }
+
+    /// The line number of the first switch after the label.
+    static string SwitchAfter(IxtaDexRun run, string label)
+    {
+        var lines = run.Screen.Lines();
+        var at = lines.FindIndex(l => l.Text == label);
+        return (lines.FindIndex(at, l => l.Text.StartsWith("Switch:")) + 1).ToString();
+    }
+
+    /// An address on this machine where nothing listens (the server unreachable).
+    static string ClosedPort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return "http://127.0.0.1:" + port;
+    }
+}
