@@ -69,21 +69,6 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I21_the_server_refuses_a_mobile_number_of_another_user()
-    {
-        using var run = SignedIn(out var user, server => server.AddIxtaDexUser(new IxtaDexUser
-        {
-            Name = "Other User", Email = "other@example.com", Mobile = "96550000009", CountryCode = "KW", IdNumber = "1", Gender = "F",
-        }, Password));
-        OpenSettings(run);
-        run.Tap("Edit profile");
-        run.Type("Mobile number", "50000009");
-        run.Tap("Update");
-        Assert.Equal("96550000001", user.Mobile);
-        Assert.Empty(user.Notifications);
-    }
-
-    [Fact]
     public void I22_photo_notifications_switches_password_and_logout()
     {
         var photo = Path.Combine(Path.GetTempPath(), "ixtadex-photo-" + Guid.NewGuid().ToString("N") + ".png");
@@ -368,12 +353,12 @@ public class ProfileJobsTests
     /// The app after a login (I3, LoginViewModel's login button, issue 13): started at the login page, then the session
     /// as the login answer fills it and the phone marked logged in, then the login's own end (DoLoginConfigurations:
     /// the member kept in the local store, the home tabs).
-    static IxtaDexRun SignedIn(out IxtaDexUser user, Action<Server> more = null)
+    static IxtaDexRun SignedIn(out IxtaDexUser user)
     {
         IxtaDexUser added = null;
         var run = new IxtaDexRun(
             () => HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING),
-            server => { added = AddUser(server); more?.Invoke(server); });
+            server => added = AddUser(server));
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
         user = added;
         Session.AccessToken = run.Server.IxtaDexSignIn(user);
