@@ -3,7 +3,7 @@ using System.Text.Json;
 
 namespace Backend;
 
-public sealed class Seed
+public sealed partial class Seed
 {
     public Versions Versions { get; set; } = new();
     /// Offices (BRANCH), connected garages (NW_GARAGE) and rent-a-car desks (RENT_CAR).
