@@ -59,17 +59,19 @@ public sealed class HeadlessPlatform : IPlatformServices
     public void Start(Application app)
     {
         app.DescendantAdded += (_, e) => { if (e.Element is Page pg) Enable(pg); };
+        // A popup (Rg.Plugins.Popup's stand-in pushes it as a modal page) lies over the page: on a phone the page
+        // under it neither disappears nor appears again.
         app.ModalPushed += (_, e) =>
         {
             var stack = app.MainPage.Navigation.ModalStack;
-            (stack.Count > 1 ? stack[stack.Count - 2] : app.MainPage).SendDisappearing();
+            if (!IsPopup(e.Modal)) (stack.Count > 1 ? stack[stack.Count - 2] : app.MainPage).SendDisappearing();
             Enable(e.Modal);
             e.Modal.SendAppearing();
         };
         app.ModalPopped += (_, e) =>
         {
             e.Modal.SendDisappearing();
-            (app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage).SendAppearing();
+            if (!IsPopup(e.Modal)) (app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage).SendAppearing();
         };
         app.PropertyChanging += (_, e) => { if (e.PropertyName == nameof(app.MainPage)) app.MainPage?.SendDisappearing(); };
         app.PropertyChanged += (_, e) =>
@@ -82,6 +84,13 @@ public sealed class HeadlessPlatform : IPlatformServices
         app.SendStart();
         app.MainPage.SendAppearing();
         Pump();
+    }
+
+    static bool IsPopup(Page page)
+    {
+        for (var t = page.GetType(); t != null; t = t.BaseType)
+            if (t.FullName == "Rg.Plugins.Popup.Pages.PopupPage") return true;
+        return false;
     }
 
     static void Enable(Page page)

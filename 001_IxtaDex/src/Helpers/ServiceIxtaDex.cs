@@ -1,6 +1,7 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
+using IxtaDex.Models;
 using IxtaDex.Services;
 using IxtaDex.Shared.Models;
 using IxtaDex.Shared.WrapEntities;
@@ -33,7 +34,7 @@ namespace IxtaDex.Helpers.Api
         }
 
         /// <summary>
-        /// HttpCode 200 when no account uses the mobile number yet, 409 when one does.
+        /// HttpCode 200 when an account uses the mobile number, 404 when none does.
         /// </summary>
         public Task<ApiResponse<string>> IsMobileExist(string mobileNo)
         {
@@ -41,7 +42,7 @@ namespace IxtaDex.Helpers.Api
         }
 
         /// <summary>
-        /// HttpCode 200 when no account uses the e-mail yet, 409 when one does.
+        /// HttpCode 200 when an account uses the e-mail, 404 when none does.
         /// </summary>
         public Task<ApiResponse<string>> IsEmailExist(string email)
         {
@@ -58,12 +59,12 @@ namespace IxtaDex.Helpers.Api
         }
 
         /// <summary>
-        /// Updates the user's profile, signed with the session's token (jwtResource is the page's
-        /// token resource, which the session's token stands for); HttpCode 200 when updated.
+        /// Updates the user's profile, signed with the token the page keeps as a resource (the
+        /// session's token when it keeps none); HttpCode 200 when updated.
         /// </summary>
-        public Task<ApiResponse<long>> UpdateProfile(object userId, ReqProfileUpdate request, object jwtResource)
+        public Task<ApiResponse<long>> UpdateProfile(object userId, ReqProfileUpdate request, StringResource jwtResource)
         {
-            return ApiHttp.PostEnvelopeAsync<ApiResponse<long>, ReqProfileUpdate>("/api/Account/Profile/" + Uri.EscapeDataString(Convert.ToString(userId) ?? string.Empty), request);
+            return ApiHttp.PostEnvelopeAsync<ApiResponse<long>, ReqProfileUpdate>("/api/Account/Profile/" + Uri.EscapeDataString(Convert.ToString(userId) ?? string.Empty), request, jwtResource?.Value);
         }
 
         /// <summary>

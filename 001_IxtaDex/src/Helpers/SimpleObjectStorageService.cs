@@ -25,5 +25,16 @@ namespace IxtaDex.Helpers
                 return JsonConvert.DeserializeObject<T>(json);
             return default(T);
         }
+
+        /// <summary>
+        /// Keeps the object as JSON under key; null removes what is kept there.
+        /// </summary>
+        public static void SetObjectStorageService<T>(string key, T value)
+        {
+            if (value == null)
+                Application.Current.Properties.Remove(key);
+            else
+                Application.Current.Properties[key] = JsonConvert.SerializeObject(value);
+        }
     }
 }

@@ -5,5 +5,6 @@ namespace IxtaDex.Models
     /// </summary>
     public class StringResource
     {
+        public string Value { get; set; }
     }
 }

@@ -130,6 +130,8 @@ namespace IxtaDex.ViewModels
                     Session.CalendarReminder = respValidateLogin.Data.ParentDetails.CalendarReminder;
                     HelperMethod.SetValue(AppConstant.PUSHEVENTENABLE, "0", AppConstant.STORED_STRING);
                     HelperMethod.SetValue(AppConstant.FINGERPRINT_PASSWORD, _txtPassword, AppConstant.STORED_STRING);
+                    SimpleObjectStorageService.SetObjectStorageService(App.CurrentEntityInformation.EntityName + SimpleObjectStorageService.Keys.SAVEDLOGINDETAILS,
+                        _isRememberMe ? new List<Shared.Entities.UsrLogInDetails> { new Shared.Entities.UsrLogInDetails { BEN_VALUE = sMobileNosToAdd, PASSWORD = _txtPassword } } : null);
                     if (Session.ProfileDetails != null)
                     {
                         Session.ProfileDetailsSerializer = JsonConvert.SerializeObject(Session.ProfileDetails);
@@ -265,7 +267,7 @@ namespace IxtaDex.ViewModels
                     _isRememberMe = true;
                     ReqValidateLogin objReqValidateLogin = new ReqValidateLogin
                     {
-                        PhoneNo = _txtMobileNo,
+                        PhoneNo = _ddliSelMobileCode?.Value + _txtMobileNo,
                         Password = HelperMethod.GetMD5(HelperMethod._ComputeHash(HelperMethod.GetValue(AppConstant.FINGERPRINT_PASSWORD, AppConstant.STORED_STRING))),
                         Device = Fenmeno.FenmenoInstance.DeviceType,
                         IsSendWelcomeEmail = 1
@@ -276,7 +278,7 @@ namespace IxtaDex.ViewModels
                     {
                         _isRememberMe = true;
                         HelperMethod.SetValue(AppConstant.AUTHTOKEN, respValidateLogin.Data.AccessToken, AppConstant.STORED_STRING);
-                        Session.ParentMobileNo = _txtMobileNo;
+                        Session.ParentMobileNo = _ddliSelMobileCode?.Value + _txtMobileNo;
                         Session.ParentEmailId = respValidateLogin.Data.ParentDetails.EmailAddress;
                         Session.CorpCode = respValidateLogin.Data.ParentDetails.CorpCode;
                         Session.ParentCode = respValidateLogin.Data.ParentDetails.ParentCode;
@@ -308,7 +310,8 @@ namespace IxtaDex.ViewModels
         {
             IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             string sCountryCodeWithMobile = string.Empty;
-            sCountryCodeWithMobile = _ddliSelMobileCode.Value + _txtMobileNo;
+            sCountryCodeWithMobile = _ddliSelMobileCode?.Value + _txtMobileNo;
+            OTPViewModel.IsModalFrom = "Login";
 
             ReqRequestOTP objReqRequestOTP = new ReqRequestOTP
             {
@@ -321,7 +324,7 @@ namespace IxtaDex.ViewModels
             {
                 OTPViewModel.MobileNo    = _txtMobileNo;
                 OTPViewModel.MobileCode  = _ddliSelMobileCode;
-                OTPViewModel.CountryName = _selectedCountry.Country;
+                OTPViewModel.CountryName = _selectedCountry?.Country;
                 LoadingInUtilised.Hide();
                 if (OTPViewModel.IsModalFrom == "Login")
                 {
@@ -329,7 +332,7 @@ namespace IxtaDex.ViewModels
                     VerifyOTPViewModel.OTPTime          = objResponse.TotalCount;
                     ForgetPasswordViewModel.MobileNo       = _txtMobileNo;
                     ForgetPasswordViewModel.MobileCode     = _ddliSelMobileCode;
-                    ForgetPasswordViewModel.CountryName    = _selectedCountry.Country;
+                    ForgetPasswordViewModel.CountryName    = _selectedCountry?.Country;
                     VerifyOTPViewModel.OtpMsg           = IxtaDexResources.Use_OTP_To_Login_Message;
                     await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(1, CommonConstants.SMS, new Shared.Entities.MobmUser { Stkmno = sCountryCodeWithMobile }));
                     UserDialogs.Instance.Loading().Hide();

@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
+using IxtaDex.Properties;
+using IxtaDex.Views;
 using IxtaDex.Services;
 using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 using IxtaDex.Shared.WrapEntities;
+using Xamarin.Forms;
 
 namespace IxtaDex.ViewModels
 {
@@ -79,8 +83,24 @@ namespace IxtaDex.ViewModels
         }
 
         /// <summary>
-        /// Creates the account of the user whose number was checked; the user's name, "-1" when
-        /// the account could not be created.
+        /// A forgotten password (page code 3): once the code sent to the number is right, the
+        /// new-password page takes this page's place and sets the password of the number's account.
+        /// </summary>
+        async Task m_ExecuteNewPasswordOtp(string otp)
+        {
+            ApiResponse<string> result = await CallApiAsync<string>(Helpers.AppConstants.UrlValidateOtp + "/" + mobuser.Stkmno + "/" + otp);
+            if (!result.IsSuccess)
+            {
+                await UserDialogs.Instance.AlertAsync(Resources.OTPInvalid, Resources.error);
+                return;
+            }
+            await Application.Current.MainPage.Navigation.PopAsync();
+            await Application.Current.MainPage.Navigation.PushAsync(new NewPasswordPage(mobuser) { Model = new RegisterViewModel(null, true) { MobileNo = mobuser.Stkmno } });
+        }
+
+        /// <summary>
+        /// Finishes the sign-up of the account of the number just checked; its user's name, "-1"
+        /// when no account has the number.
         /// </summary>
         async Task<string> m_ExecuteSingUpApi()
         {

@@ -45,7 +45,7 @@ namespace IxtaDex.ViewModels
         private string strpin3;
         private string strpin4;
         private MobmUser m_objuser;
-        private int intPageCode; //pageCode 1 is for Login page , 2 is for SignUp page
+        private int intPageCode; //pageCode 1 is for Login page , 2 is for SignUp page , 3 is for a new password
         private bool m_hastimercompleted;
         #endregion
 
@@ -153,7 +153,8 @@ namespace IxtaDex.ViewModels
                         }
 
                     }
-
+                    else if (PageCode == 3)
+                        await m_ExecuteNewPasswordOtp(Pin1 + Pin2 + Pin3 + Pin4);
                     else
                     {
                         is_resendotp_clicked = false;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
@@ -34,6 +36,12 @@ namespace IxtaDex.ViewModels
         public RegisterViewModel(INavigation navigation, bool isNewUser) : this((string)null)
         {
             Navigation = navigation;
+            ListGender = new List<DropDownListItem>
+            {
+                new DropDownListItem { Text = AppResources.male, Value = "M" },
+                new DropDownListItem { Text = AppResources.female, Value = "F" }
+            };
+            ListNationality = App.listAllCountryModel.Select(country => new DropDownListItem { Text = country.Name, Value = country.Iso }).ToList();
         }
 
         public RegisterViewModel(INavigation navigation, RegistrationObj registrationObj) : this((string)null)

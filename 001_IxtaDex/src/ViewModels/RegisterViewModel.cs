@@ -366,9 +366,9 @@ namespace IxtaDex.ViewModels
 
                     if (result.HttpCode == 200)
                     {
-                        await Application.Current.MainPage.Navigation.PopModalAsync();
+                        await Application.Current.MainPage.Navigation.PopAsync();
 
-                        await Application.Current.MainPage.Navigation.PushModalAsync(new NewPinPage(2, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
+                        await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(3, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
                     }
                     else
                     {
@@ -400,9 +400,9 @@ namespace IxtaDex.ViewModels
 
                         if (result.HttpCode == 200)
                         {
-                            await Application.Current.MainPage.Navigation.PopModalAsync();
+                            await Application.Current.MainPage.Navigation.PopAsync();
 
-                            await Application.Current.MainPage.Navigation.PushModalAsync(new NewPinPage(2, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
+                            await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(3, this.NotificationFlag, new MobmUser { Stkmno = this.MobileNo, Email = this.Email }));
                         }
                         else
                         {
@@ -558,7 +558,7 @@ namespace IxtaDex.ViewModels
                     UserDialogs.Instance.ShowLoading(CommonMethods.GetResourcseValue("please_wait"), MaskType.Black);
 
                     CommonRegex emailPricing_obj = new CommonRegex();
-                    bool emailRegex = emailPricing_obj.CheckEmailRegex(this.Email);
+                    bool emailRegex = emailPricing_obj.CheckEmailRegex(this.MobUser.ConPersonEmail);
 
                     if (string.IsNullOrEmpty(this.MobUser.FirstName))
                     {
@@ -643,6 +643,8 @@ namespace IxtaDex.ViewModels
 
                                 if (result.HttpCode == 200)
                                 {
+                                    Settings.UserId = result.Data.MobUser.UserId;
+                                    Application.Current.MainPage.Resources[CommonConstants.KEY_JWT_KEY] = new StringResource { Value = result.Data.MobUser.AuthToken };
                                     ReqProfileUpdate user = new ReqProfileUpdate()
                                     {
                                         Gender = DdliSelGender != null ? DdliSelGender.Value : this.MobUser.GenderId
@@ -654,9 +656,9 @@ namespace IxtaDex.ViewModels
                                     Settings.LoginType = "OTP";
                                     if (isAvaialble)
                                     {
-                                        await Application.Current.MainPage.Navigation.PopModalAsync();
+                                        await Application.Current.MainPage.Navigation.PopAsync();
 
-                                        await Application.Current.MainPage.Navigation.PushModalAsync(new FingerPrintSettingPage());
+                                        await Application.Current.MainPage.Navigation.PushAsync(new FingerPrintSettingPage());
                                     }
                                     else
                                     {
@@ -717,8 +719,8 @@ namespace IxtaDex.ViewModels
                                 Settings.LoginType = "OTP";
                                 if (isAvaialble)
                                 {
-                                    await Application.Current.MainPage.Navigation.PopModalAsync();
-                                    await Application.Current.MainPage.Navigation.PushModalAsync(new FingerPrintSettingPage());
+                                    await Application.Current.MainPage.Navigation.PopAsync();
+                                    await Application.Current.MainPage.Navigation.PushAsync(new FingerPrintSettingPage());
                                 }
                                 else
                                 {
@@ -866,9 +868,9 @@ namespace IxtaDex.ViewModels
         {
             UserDialogs.Instance.ShowLoading(CommonMethods.GetResourcseValue("please_wait"), MaskType.Black);
 
-            await Application.Current.MainPage.Navigation.PopModalAsync();
+            await Application.Current.MainPage.Navigation.PopAsync();
 
-            await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
+            await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
         }
 
         private  async void ExecuteGotoFingerPrintCommand()
