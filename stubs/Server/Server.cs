@@ -40,6 +40,7 @@ public sealed partial class Server : IDisposable
         _app = builder.Build();
         _app.Use(async (context, next) =>
         {
+            if (context.Request.Path.StartsWithSegments("/hubs")) { await next(context); return; }   // a hub connection stays open
             Interlocked.Increment(ref _inFlight);
             try { await next(context); }
             finally { Interlocked.Decrement(ref _inFlight); }

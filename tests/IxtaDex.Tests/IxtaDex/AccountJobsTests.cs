@@ -1,0 +1,416 @@
+extern alias IxtaDexApp;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using Backend;
+using Plugin.Fingerprint;
+using Plugin.Fingerprint.Abstractions;
+using Xamarin.Forms;
+using Xunit;
+using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
+using GlobalSettings = IxtaDexApp::IxtaDex.GlobalSettings;
+using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
+using Session = IxtaDexApp::IxtaDex.Helpers.Session;
+using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
+
+/// 001's account jobs (language, log in, fingerprint, OTP log-in, forgot password, sign-up, OTP check, new password,
+/// fingerprint set-up), each from the app's start through its pages against the local server; then the rules they
+/// rest on (the password hash the app sends, OTP expiry and tries, one account per mobile number and e-mail).
+public class IxtaDexAccountJobsTests
+{
+    const string Mobile = "50000001";
+    const string FullMobile = "96550000001";
+    const string Password = "Secret123";
+    /// The login page's password box (a PasswordEntry) is the one entry there without a placeholder.
+    const string PasswordBox = "Entry ()";
+
+    [Fact]
+    public void I2_language_popup_on_the_login_page_switches_to_arabic_right_to_left_and_back()
+    {
+        using var run = new IxtaDexRun(IntroductionDone);
+        run.Tap("Language");
+        Assert.Equal("LanguageSelectionPopup", run.Screen.Page.GetType().Name);
+        run.Screen.Check("Arabic");
+        run.Tap("Save");
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        Assert.Equal("ar", GlobalSettings.Language);
+        Assert.Equal(FlowDirection.RightToLeft, run.App.MainPage.FlowDirection);
+
+        run.Tap("Language");
+        run.Screen.Check("English");
+        run.Tap("Save");
+        Assert.Equal("en", GlobalSettings.Language);
+        Assert.Equal(FlowDirection.LeftToRight, run.App.MainPage.FlowDirection);
+    }
+
+    [Fact]
+    public void I3_log_in_with_mobile_and_password_joins_the_hub_and_remember_me_keeps_the_details()
+    {
+        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        run.Tap("Login");
+        Assert.Contains("TOAST Please select your country code.", run.Platform.Output);
+
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        run.Tap("Login");
+        Assert.Contains("TOAST Please enter your password.", run.Platform.Output);
+
+        run.Type(PasswordBox, "Wrong1234");
+        run.Tap("Login");
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        Assert.Empty(run.Server.IxtaTokens);
+
+        run.Type(PasswordBox, Password);
+        run.Screen.Check("CheckBox");
+        run.Tap("Login");
+        Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
+        Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
+        Assert.Equal(FullMobile, Session.ParentMobileNo);
+        Assert.True(run.Platform.RunUntil(() => run.Server.IxtaHubConnections.Values.Contains(Session.ParentCode)));
+        Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "EMAIL" && m.To == "ali@mail.example");
+
+        run.Tap("Settings");                                                    // log out: the login page shows again
+        run.Tap("Logout");
+        Assert.True(run.Platform.RunUntil(() => run.Screen.Page.GetType().Name == "LoginPage"));
+        run.Platform.Settle();
+        Assert.Contains(FullMobile, run.Shown);
+        Assert.Contains($"Entry (): {Password}", run.Shown);
+    }
+
+    [Fact]
+    public void I4_fingerprint_logs_in_with_the_stored_password_and_not_when_the_sensor_says_no()
+    {
+        using var run = new IxtaDexRun(() => { IntroductionDone(); HelperMethod.SetValue(AppConstant.FINGERPRINT_PASSWORD, Password, AppConstant.STORED_STRING); },
+            server => AddUser(server));
+        try
+        {
+            PickKuwait(run);
+            run.Type("Mobile number", Mobile);
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
+            run.Tap("Biometric ID");
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+            Assert.Empty(run.Server.IxtaTokens);
+
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Succeeded;
+            run.Tap("Biometric ID");
+            Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
+            Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
+        }
+        finally { CrossFingerprint.Answer = null; }
+    }
+
+    [Fact]
+    public void I5_quick_login_with_an_otp_sent_by_sms_refuses_a_wrong_one_and_resend_replaces_it()
+    {
+        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        run.Tap("Log in with OTP");
+        var sms = Assert.Single(run.Server.Outbox.Sent);
+        Assert.Equal(FullMobile, sms.To);
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+
+        EnterOtp(run, Wrong(OtpOf(sms)));
+        Assert.True(Saw(run, "ALERT The OTP is not valid."));
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+
+        run.Tap("Resend code");
+        var resent = run.Server.Outbox.Sent.Last();
+        Assert.Equal(FullMobile, resent.To);
+        EnterOtp(run, OtpOf(resent));
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
+        Assert.True(Settings.UserLoggedYn);
+        Assert.Single(run.Server.IxtaTokens);
+    }
+
+    [Fact]
+    public void I6_forgot_password_checks_the_number_is_registered_then_asks_for_the_otp_sent_to_it()
+    {
+        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        run.Tap("Forgot password?");
+        Assert.Equal("ForgotPasswordByMobile", run.Screen.Page.GetType().Name);
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        Acr.UserDialogs.UserDialogs.NextAnswer = "Email";
+        run.Tap("Select which contact details");
+        Assert.True(Saw(run, "ALERT : A link to reset your password will be sent to your registered e-mail address."));
+        Assert.Equal("ForgotPasswordPage", run.Screen.Page.GetType().Name);
+
+        run.Tap("Via SMS");
+        PickKuwait(run);
+        run.Type("Mobile number", "50009999");
+        run.Tap("Continue");
+        Assert.Contains("ALERT Error: Something went wrong. Please try again.", run.Platform.Output);
+        Assert.Equal("ForgotPasswordPage", run.Screen.Page.GetType().Name);
+
+        run.Type("Mobile number", Mobile);
+        run.Tap("Continue");
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+        run.Tap("Resend code");
+        var sms = run.Server.Outbox.Sent.Last();
+        Assert.Equal(FullMobile, sms.To);
+        EnterOtp(run, Wrong(OtpOf(sms)));
+        Assert.Contains("ALERT Error: The OTP is not valid.", run.Platform.Output);
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void I7_sign_up_with_country_picker_captcha_and_create_account_then_log_in()
+    {
+        using var run = new IxtaDexRun();
+        run.Tap("Skip");
+        run.Tap("Sign up");
+        Assert.Equal("RegisterPage", run.Screen.Page.GetType().Name);
+        FillSignUp(run, "ali@mail.example", Mobile);
+        run.Tap("Create account");
+        Assert.True(Saw(run, "ALERT Error: Please accept the terms and conditions!"));
+        Assert.Empty(run.Server.IxtaUsers);
+
+        run.Screen.Check("CheckBox");
+        run.Tap("Create account");
+        Assert.Contains("ALERT Success: Your account has been created.", run.Platform.Output);
+        var user = run.Server.IxtaUsers[FullMobile];
+        Assert.Equal(("Ali", "Salem", "ali@mail.example", "M", "KW"), (user.FirstName, user.LastName, user.Email, user.Gender, user.Nationality));
+        Assert.Empty(run.Server.IxtaCaptchas);                                   // the captcha token was verified and used
+        Assert.Equal(user.UserId.ToString(), Settings.UserId);
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);               // no fingerprint sensor: straight to log in
+
+        LogIn(run, Password);
+        Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
+    }
+
+    [Fact]
+    public void I8_known_user_at_start_gets_the_otp_check_empty_code_refused_resend_sends_one_continue_logs_in()
+    {
+        using var run = new IxtaDexRun(() => { IntroductionDone(); Settings.UserLoggedYn = true; Settings.UserPhoneNumber = FullMobile; },
+            server => AddUser(server));
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+        run.Tap("Verify");
+        Assert.True(Saw(run, "ALERT Please enter the OTP."));
+
+        run.Tap("Resend code");
+        var sms = Assert.Single(run.Server.Outbox.Sent);
+        Assert.Equal(FullMobile, sms.To);
+        EnterOtp(run, OtpOf(sms));
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
+        Assert.Single(run.Server.IxtaTokens);
+    }
+
+    [Fact]
+    public void I9_new_password_after_the_forgot_password_otp_is_the_one_the_next_login_accepts()
+    {
+        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        run.Tap("Forgot password?");
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        run.Tap("Continue");
+        run.Tap("Via SMS");
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        run.Tap("Continue");
+        run.Tap("Resend code");
+        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last()));
+        Assert.Equal("NewPasswordPage", run.Screen.Page.GetType().Name);
+
+        run.Type("Password", "short");
+        run.Type("Confirm password", "short");
+        run.Tap("Continue");
+        Assert.Contains("TOAST The password must have at least 8 characters.", run.Platform.Output);
+        run.Type("Password", "NewSecret99");
+        run.Type("Confirm password", "NewSecret99");
+        run.Tap("Continue");
+        Assert.Contains("ALERT Success: Your password has been changed.", run.Platform.Output);
+        Assert.Equal("ForgotPasswordByMobile", run.Screen.Page.GetType().Name);
+
+        Back(run);
+        LogIn(run, Password);
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        LogIn(run, "NewSecret99");
+        Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
+    }
+
+    [Fact]
+    public void I10_after_sign_up_the_fingerprint_offer_enables_it_once_the_sensor_agrees_or_skips_to_log_in()
+    {
+        using var run = new IxtaDexRun(IntroductionDone);
+        try
+        {
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
+            SignUp(run, "ali@mail.example", Mobile);
+            Assert.Equal("FingerPrintSettingPage", run.Screen.Page.GetType().Name);
+            run.Tap("Enable fingerprint");
+            Assert.True(Saw(run, "ALERT Error: Authentication failed."));
+            Assert.Equal("FingerPrintSettingPage", run.Screen.Page.GetType().Name);
+
+            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Succeeded;
+            run.Tap("Enable fingerprint");
+            Assert.Equal("SliderPage", run.Screen.Page.GetType().Name);
+            run.Tap("Skip");
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+
+            run.Tap("Sign up");
+            SignUpFrom(run, "sara@mail.example", "50000002");
+            run.Tap("Skip");
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+            Assert.Equal(2, run.Server.IxtaUsers.Count);
+        }
+        finally { CrossFingerprint.Answer = null; }
+    }
+
+    // ---- the rules the jobs rest on ----
+
+    [Fact]
+    public void Password_is_stored_and_sent_as_md5_of_sha256_hex_and_a_login_matches_only_that()
+    {
+        using var run = new IxtaDexRun(IntroductionDone);
+        SignUp(run, "ali@mail.example", Mobile);
+        var hash = Md5Hex(Sha256Hex(Password));
+        Assert.Equal(hash, run.Server.IxtaUsers[FullMobile].PasswordHash);
+
+        var tokens = run.Server.IxtaTokens.Count;                               // the sign-up's own token
+        LogIn(run, Password.ToUpperInvariant());
+        Assert.Equal(tokens, run.Server.IxtaTokens.Count);
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+        LogIn(run, Password);
+        Assert.Equal(tokens + 1, run.Server.IxtaTokens.Count);
+        Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
+    }
+
+    [Fact]
+    public void Otp_expires_after_five_minutes_and_a_fresh_one_works()
+    {
+        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        run.Tap("Log in with OTP");
+        var sms = run.Server.Outbox.Sent.Last();
+        run.Server.Clock = new Later(TimeSpan.FromMinutes(5.5));
+        EnterOtp(run, OtpOf(sms));
+        Assert.True(Saw(run, "ALERT The OTP is not valid."));
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+
+        run.Tap("Resend code");
+        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last()));
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
+    }
+
+    [Fact]
+    public void Otp_ends_after_three_wrong_tries_and_is_used_once()
+    {
+        using var run = new IxtaDexRun(() => { IntroductionDone(); Settings.UserLoggedYn = true; Settings.UserPhoneNumber = FullMobile; },
+            server => AddUser(server));
+        run.Tap("Resend code");
+        var code = OtpOf(run.Server.Outbox.Sent.Last());
+        for (var i = 0; i < 3; i++) EnterOtp(run, Wrong(code));
+        EnterOtp(run, code);
+        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
+        Assert.Empty(run.Server.IxtaTokens);
+
+        run.Tap("Resend code");
+        code = OtpOf(run.Server.Outbox.Sent.Last());
+        var pin = (IxtaDexApp::IxtaDex.ViewModels.NewPinPageViewModel)run.Screen.Page.BindingContext;
+        EnterOtp(run, code);
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
+        pin.ContinueButtonClickCommand.Execute(null);                           // the same code once more
+        run.Platform.Settle();
+        Assert.Single(run.Server.IxtaTokens);
+    }
+
+    [Fact]
+    public void Sign_up_refuses_a_mobile_number_or_an_e_mail_that_has_an_account()
+    {
+        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        SignUp(run, "sara@mail.example", Mobile);
+        Assert.Contains("ALERT Success: An account with this mobile number already exists. Please log in.", run.Platform.Output);
+        Assert.Equal("RegisterPage", run.Screen.Page.GetType().Name);
+
+        run.Type("Mobile number", "50000002");
+        run.Type("E-mail", "ALI@mail.example");
+        run.Type("Password", Password);
+        run.Type("Confirm password", Password);
+        run.Tap("Create account");
+        Assert.Contains("ALERT Success: An account with this e-mail address already exists. Please log in.", run.Platform.Output);
+        Assert.Single(run.Server.IxtaUsers);
+        Assert.Equal("Ali", run.Server.IxtaUsers[FullMobile].FirstName);
+    }
+
+    // ---- helpers ----
+
+    /// What an earlier use leaves: the walkthrough done, so the app starts on the login page.
+    static void IntroductionDone() =>
+        HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING);
+
+    static void AddUser(Server server) => server.IxtaUsers[FullMobile] = new IxtaUser
+    {
+        UserId = 900, Mobile = FullMobile, PhoneCountryCode = "965", FirstName = "Ali", LastName = "Salem", Email = "ali@mail.example",
+        PasswordHash = Md5Hex(Sha256Hex(Password)),
+    };
+
+    /// The country picker next to the mobile number: search, pick Kuwait (+965).
+    static void PickKuwait(IxtaDexRun run)
+    {
+        run.Tap("+");
+        run.Type("Search", "Kuwait");
+        run.Tap("Kuwait");
+    }
+
+    static void LogIn(IxtaDexRun run, string password)
+    {
+        PickKuwait(run);
+        run.Type("Mobile number", Mobile);
+        run.Type(PasswordBox, password);
+        run.Tap("Login");
+    }
+
+    /// From the login page: Sign up, the form filled, terms accepted, Create account.
+    static void SignUp(IxtaDexRun run, string email, string mobile)
+    {
+        run.Tap("Sign up");
+        SignUpFrom(run, email, mobile);
+    }
+
+    static void SignUpFrom(IxtaDexRun run, string email, string mobile)
+    {
+        FillSignUp(run, email, mobile);
+        run.Screen.Check("CheckBox");
+        run.Tap("Create account");
+    }
+
+    static void FillSignUp(IxtaDexRun run, string email, string mobile)
+    {
+        run.Type("First name", "Ali");
+        run.Type("Last name", "Salem");
+        run.Type("E-mail", email);
+        PickKuwait(run);
+        run.Type("Mobile number", mobile);
+        run.Type("Date of birth", "01/01/1990");
+        run.Tap("Kuwait");                                                      // the nationality list shows first
+        run.Tap("Select your gender");
+        run.Tap("Male");
+        run.Type("Password", Password);
+        run.Type("Confirm password", Password);
+    }
+
+    static void EnterOtp(IxtaDexRun run, string otp)
+    {
+        for (var i = 0; i < 4; i++) run.Type("Pin" + (i + 1), otp[i].ToString());
+        run.Tap("Verify");
+    }
+
+    static bool Saw(IxtaDexRun run, string line) => run.Platform.Output.Any(l => l.StartsWith(line, StringComparison.Ordinal));
+
+    static string OtpOf(Message sms) => Regex.Match(sms.Text, @"\b\d{4}\b").Value;
+
+    static string Wrong(string otp) => ((int.Parse(otp) + 1) % 10000).ToString("0000");
+
+    static void Back(IxtaDexRun run) { run.Screen.Back(); run.Platform.Settle(); }
+
+    static string Sha256Hex(string s) => Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(s)));
+
+    static string Md5Hex(string s) => Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(s)));
+
+    sealed class Later(TimeSpan by) : TimeProvider
+    {
+        public override DateTimeOffset GetUtcNow() => System.GetUtcNow() + by;
+    }
+}
