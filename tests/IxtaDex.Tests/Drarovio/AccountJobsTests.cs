@@ -1,5 +1,4 @@
 extern alias Drarovio;
-using System.Text.RegularExpressions;
 using Backend;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
@@ -12,14 +11,12 @@ using LoggedinMaster = Drarovio::IxtaDex.App.Drarovio.Views.Account.LoggedinMast
 using LoginViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.LoginViewModel;
 using ProfileViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.ProfileViewModel;
 using Session = Drarovio::IxtaDex.Helpers.Session;
+using static DrarovioRun;
 
 /// 003's account jobs (log in, fingerprint, guest, register, profile, menu, dashboard, language, header and footer),
 /// each from the app's start through its pages against the local server; then the rules they rest on.
 public class AccountJobsTests
 {
-    const string Qid = "28401234567";
-    const string Mobile = "55501234";
-
     [Fact]
     public void D2_an_otp_sent_by_sms_logs_in_to_the_menu_and_dashboard_and_a_wrong_one_is_refused()
     {
@@ -30,11 +27,11 @@ public class AccountJobsTests
         Assert.Equal(Mobile, sms.To);
         Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
 
-        EnterOtp(run, Wrong(OtpOf(sms)));
+        run.EnterOtp(Wrong(OtpOf(sms)));
         Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output);
         Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
 
-        EnterOtp(run, OtpOf(sms));
+        run.EnterOtp(OtpOf(sms));
         Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
         Assert.IsType<LoggedinMaster>(((NavigationPage)run.App.MainPage).CurrentPage);
         Assert.Equal(Qid, Session.UserId);
@@ -101,7 +98,7 @@ public class AccountJobsTests
         var user = run.Server.Users[Qid];
         Assert.Equal(("New User", "new@mail.example", Mobile), (user.Name, user.Email, user.Mobile));
 
-        LogIn(run);
+        run.LogIn();
         Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
         Assert.Equal("New User", Session.UserName);
     }
@@ -112,7 +109,7 @@ public class AccountJobsTests
         using var run = new DrarovioRun(server => AddUser(server));
         try
         {
-            LogIn(run);
+            run.LogIn();
             run.Tap("menu");
             run.Tap("Profile");
             Assert.Equal("ProfilePage", run.Screen.Page.GetType().Name);
@@ -136,7 +133,7 @@ public class AccountJobsTests
     public void D7_side_menu_opens_privacy_profile_home_and_logs_out()
     {
         using var run = new DrarovioRun(server => AddUser(server));
-        LogIn(run);
+        run.LogIn();
         run.Tap("menu");
         run.Tap("Privacy");
         Assert.Contains(run.Platform.Output, l => l.StartsWith("OPEN http") && l.Contains("privacy"));
@@ -156,7 +153,7 @@ public class AccountJobsTests
     public void D8_dashboard_loads_the_recent_quotes_and_opens_product_and_service_tiles()
     {
         using var run = new DrarovioRun(server => AddUser(server));
-        LogIn(run);
+        run.LogIn();
         var dashboard = (DashboardViewModel)run.Screen.Page.BindingContext;
         Assert.NotNull(dashboard.LstDashActions);            // a new user has no quotes and no renewals
         Assert.Equal(0, dashboard.QuotesCount);
@@ -179,7 +176,7 @@ public class AccountJobsTests
         var uiCulture = Thread.CurrentThread.CurrentUICulture;
         try
         {
-            LogIn(run);
+            run.LogIn();
             Assert.Equal(FlowDirection.LeftToRight, run.Screen.Page.FlowDirection);
             run.Tap("Language");
             Assert.Equal("BL", Session.Language);
@@ -212,7 +209,7 @@ public class AccountJobsTests
         TapFooterHome(run);
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
 
-        LogIn(run);
+        run.LogIn();
         run.Tap("iconfooter_call.png");
         TapFooterHome(run);
         Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
@@ -227,7 +224,7 @@ public class AccountJobsTests
         run.Type("feCivilId", Qid);
         run.Tap("Get OTP");
         run.Server.Clock = new Later(TimeSpan.FromMinutes(5.5));
-        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last()));
+        run.EnterOtp(OtpOf(run.Server.Outbox.Sent.Last()));
         Assert.Contains("ALERT Error: The OTP has expired. Please request a new OTP.", run.Platform.Output);
         Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
     }
@@ -244,11 +241,11 @@ public class AccountJobsTests
         var second = OtpOf(run.Server.Outbox.Sent.Last());
         if (first != second)
         {
-            EnterOtp(run, first);                               // the newer OTP replaced it
+            run.EnterOtp(first);                               // the newer OTP replaced it
             Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output);
         }
         var login = (LoginViewModel)run.Screen.Page.BindingContext;
-        EnterOtp(run, second);
+        run.EnterOtp(second);
         Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
         var seen = run.Platform.Output.Count;
         login.CmdLogin.Execute(null);                           // the same OTP sent again
@@ -261,9 +258,9 @@ public class AccountJobsTests
         run.Type("feCivilId", Qid);
         run.Tap("Get OTP");
         var third = OtpOf(run.Server.Outbox.Sent.Last());
-        for (var i = 0; i < 3; i++) EnterOtp(run, Wrong(third));
+        for (var i = 0; i < 3; i++) run.EnterOtp(Wrong(third));
         Assert.Equal("ALERT Error: Invalid OTP. Too many attempts: please request a new OTP.", run.Platform.Output.Last(l => l.StartsWith("ALERT")));
-        EnterOtp(run, third);
+        run.EnterOtp(third);
         Assert.Equal("ALERT Error: Invalid OTP", run.Platform.Output.Last(l => l.StartsWith("ALERT")));
         Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
     }
@@ -304,23 +301,6 @@ public class AccountJobsTests
 
     // ---- helpers ----
 
-    static void AddUser(Server server, string fingerprint = "N") =>
-        server.Users[Qid] = new User { CivilId = Qid, Name = "Test User", Email = "test@mail.example", Mobile = Mobile, WhatsappYn = "N", FingerprintYn = fingerprint };
-
-    /// From the login page: the QID, Get OTP, the OTP from the SMS the server sent, Continue.
-    static void LogIn(DrarovioRun run)
-    {
-        run.Type("feCivilId", Qid);
-        run.Tap("Get OTP");
-        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last(m => m.Kind == "SMS")));
-    }
-
-    static void EnterOtp(DrarovioRun run, string otp)
-    {
-        for (var i = 0; i < 4; i++) run.Type("feOtp" + (i + 1), otp[i].ToString());
-        run.Tap("Continue");
-    }
-
     static void Register(DrarovioRun run, string name, string qid, string email, string mobile)
     {
         run.Type("feName", name);
@@ -329,8 +309,6 @@ public class AccountJobsTests
         run.Type("feMobileNo", mobile);
         run.Tap("Register");
     }
-
-    static string OtpOf(Backend.Message sms) => Regex.Match(sms.Text, @"\b\d{4}\b").Value;
 
     static string Wrong(string otp) => ((int.Parse(otp) + 1) % 10000).ToString("0000");
 

@@ -1,4 +1,5 @@
 extern alias Drarovio;
+using System.Text.RegularExpressions;
 using Backend;
 using Headless;
 using Xamarin.Forms;
@@ -8,6 +9,10 @@ using DrarovioApp = Drarovio::IxtaDex.App.Drarovio.App;
 /// 003 started as the Host starts it: headless platform, the back end on a free local port, new App(), OnStart.
 public sealed class DrarovioRun : IDisposable
 {
+    /// The test user's Qatar ID (its 4th to 6th digits, 634, a nationality of the seed) and mobile.
+    public const string Qid = "28763412345";
+    public const string Mobile = "55501234";
+
     public HeadlessPlatform Platform { get; } = HeadlessPlatform.Init();
     public Server Server { get; } = Server.Start();
     public Application App { get; private set; }
@@ -32,6 +37,26 @@ public sealed class DrarovioRun : IDisposable
     public void Tap(string target) { Screen.Tap(target); Platform.Settle(); }
     public void Type(string target, string text) { Screen.Type(target, text); Platform.Settle(); }
     public string Shown => Screen.Show();
+
+    /// The test user in the server's users, as registration leaves one; fingerprint: "Y" once turned on in the profile.
+    public static void AddUser(Server server, string fingerprint = "N") =>
+        server.Users[Qid] = new User { CivilId = Qid, Name = "Test User", Email = "test@mail.example", Mobile = Mobile, WhatsappYn = "N", FingerprintYn = fingerprint };
+
+    /// From the login page: the QID, Get OTP, the OTP from the SMS the server sent, Continue.
+    public void LogIn()
+    {
+        Type("feCivilId", Qid);
+        Tap("Get OTP");
+        EnterOtp(OtpOf(Server.Outbox.Sent.Last(m => m.Kind == "SMS")));
+    }
+
+    public void EnterOtp(string otp)
+    {
+        for (var i = 0; i < 4; i++) Type("feOtp" + (i + 1), otp[i].ToString());
+        Tap("Continue");
+    }
+
+    public static string OtpOf(Backend.Message sms) => Regex.Match(sms.Text, @"\b\d{4}\b").Value;
 
     public void Dispose() => Server.Dispose();
 }

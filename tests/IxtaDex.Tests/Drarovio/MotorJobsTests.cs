@@ -1,12 +1,10 @@
-extern alias Drarovio;
 using Xamarin.Forms;
 using Xunit;
-using Session = Drarovio::IxtaDex.Helpers.Session;
 
 /// 003's motor and bike jobs (D9, D10, D16-D19) from the app's start through its own pages, against the local server.
 public class MotorJobsTests
 {
-    const string Qid = "28763412345";
+    const string Qid = DrarovioRun.Qid;                            // the quotes' insured is the test user
 
     // ---- one per job ----
 
@@ -155,7 +153,7 @@ public class MotorJobsTests
         Assert.Contains(polNo, run.Shown);
         run.Tap("Email Policy");
         var mail = run.Server.Outbox.Sent.Single(m => m.Kind == "EMAIL");
-        Assert.Equal("ahmed@mail.example", mail.To);
+        Assert.Equal("test@mail.example", mail.To);                 // the signed-in user's address
         var link = mail.Text[mail.Text.IndexOf("http")..];
         using var http = new HttpClient();
         var pdf = http.GetByteArrayAsync(link).GetAwaiter().GetResult();
@@ -297,14 +295,14 @@ public class MotorJobsTests
         run.Tap(product);
     }
 
-    /// What a log-in leaves in the session (LoginViewModel after AuthenticateUser), back on the product list.
-    static void SignIn(DrarovioRun run, string civilId = Qid)
+    /// Back to the login page, the test user logs in, then the dashboard's products "View All" opens the product list.
+    static void SignIn(DrarovioRun run)
     {
-        BackTo(run, "ProductListPage");
-        Session.UserId = civilId;
-        Session.UserName = "Ahmed Ali";
-        Session.EmailAddress = "ahmed@mail.example";
-        Session.MobileNo = "55512345";
+        BackTo(run, "LoginPage");
+        DrarovioRun.AddUser(run.Server);
+        run.LogIn();
+        run.Tap("View All");
+        Assert.Equal("ProductListPage", run.Screen.Page.GetType().Name);
     }
 
     static void BackTo(DrarovioRun run, string page)

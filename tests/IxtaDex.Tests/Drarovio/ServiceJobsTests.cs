@@ -1,8 +1,6 @@
-extern alias Drarovio;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xunit;
-using OtherServicePage = Drarovio::IxtaDex.App.Drarovio.Views.General.OtherServicePage;
 
 /// D20-D28: contact, tell a friend, glossary, branches, garages, rent a car, emergency, roadside, promotions.
 public class ServiceJobsTests
@@ -38,7 +36,7 @@ public class ServiceJobsTests
         run.Type("feFriendEmail", "friend@mail.example");
         run.Type("feMessage", "Have a look at this insurance app");
         run.Tap("Send");
-        var mail = Assert.Single(run.Server.Outbox.Sent);
+        var mail = Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "EMAIL");
         Assert.Equal(("friend@mail.example", "Have a look at this insurance app"), (mail.To, mail.Text));
         Assert.Contains("ALERT Success: Your Message has been successfully submitted", run.Platform.Output);
     }
@@ -49,11 +47,13 @@ public class ServiceJobsTests
         using var run = new DrarovioRun();
         run.Tap("iconfooter_call.png");
         run.Tap("Send");
+        run.Screen.Back();                                          // to the login page
+        run.Platform.Settle();
         OpenService(run, "Tell a Friend");
         run.Type("feMessage", "Have a look at this insurance app");
         run.Tap("Send");
 
-        Assert.Empty(run.Server.Outbox.Sent);
+        Assert.DoesNotContain(run.Server.Outbox.Sent, m => m.Kind == "EMAIL");
         Assert.DoesNotContain(run.Platform.Output, l => l.StartsWith("ALERT"));
     }
 
@@ -141,11 +141,13 @@ public class ServiceJobsTests
 
     static double Degrees(string s) => double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
-    /// The services page as the dashboard's "all services" opens it (DashboardPage.ViewServices_Clicked), then a tile.
+    /// From the login page: the test user logs in, the dashboard's services title opens the services page
+    /// (DashboardPage.On_ServiceAll), then a tile.
     static void OpenService(DrarovioRun run, string tile)
     {
-        run.Platform.Await(run.App.MainPage.Navigation.PushAsync(new OtherServicePage()));
-        run.Platform.Settle();
+        DrarovioRun.AddUser(run.Server);
+        run.LogIn();
+        run.Tap("Other Services");
         Assert.Equal("OtherServicePage", PageName(run));
         run.Tap(tile);
     }
