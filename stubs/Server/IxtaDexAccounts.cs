@@ -12,7 +12,8 @@ using Microsoft.AspNetCore.SignalR;
 namespace Backend;
 
 /// A 001 user. Mobile is the number with its country code, digits only ("96550000001"); PasswordHash is what the app
-/// sends at log-in: MD5 of the SHA-256 of the password, each as lower-case hex of the UTF-8 text.
+/// sends at log-in: MD5 of the SHA-256 of the password, each as lower-case hex of the UTF-8 text; Gender a gender list
+/// Value; IdNumber the identification number and Photo the Base64 picture the profile routes keep.
 public sealed class IxtaUser
 {
     public long UserId { get; set; }
@@ -28,6 +29,10 @@ public sealed class IxtaUser
     public string PasswordHash { get; set; }
     public string Device { get; set; }
     public bool WelcomeSent { get; set; }
+    public string IdNumber { get; set; }
+    public string Photo { get; set; }
+    public List<IxtaDexNotification> Notifications { get; } = new();
+    public string CorpCode => "IXTADEX";
     public string FullName => $"{FirstName} {LastName}".Trim();
     /// The account code the app calls ParentCode (its SignalR group).
     public string ParentCode => "P" + UserId.ToString(CultureInfo.InvariantCulture);
@@ -308,10 +313,8 @@ partial class Server
     /// True (and used up) when the number's code was checked and the grant has not run out.
     bool IxtaUseGrant(string mobile) => IxtaOtpGrants.TryRemove(mobile, out var until) && Clock.GetUtcNow() <= until;
 
-    static IxtaParentDetails IxtaParent(IxtaUser u) => new(u.ParentCode, u.FullName, u.Email, "IXTADEX", "MOTOR",
-        u.UserId.ToString(CultureInfo.InvariantCulture),
-        System.Text.Json.JsonSerializer.Serialize(new { u.FirstName, u.LastName, u.Email, u.Mobile, u.DateOfBirth, u.Gender, u.Nationality }),
-        null, null, false, false);
+    IxtaParentDetails IxtaParent(IxtaUser u) => new(u.ParentCode, u.FullName, u.Email, u.CorpCode, "MOTOR",
+        u.UserId.ToString(CultureInfo.InvariantCulture), IxtaDexProfileDetails(u), null, null, false, false);
 
     static IxtaMobmUser IxtaMobm(IxtaUser u, string token) => new(u.UserId.ToString(CultureInfo.InvariantCulture), u.Mobile, null, 0,
         u.FirstName, u.LastName, u.Email, u.Email, u.DateOfBirth, u.Gender, u.Nationality, u.FullName, u.Mobile, u.Email, token);

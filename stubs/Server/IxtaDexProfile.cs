@@ -1,35 +1,12 @@
 // Routes of the back-end stand-in for 001's profile, settings and information screens (jobs I21-I29): profile edit,
 // mobile-code and gender lists, profile photo, notifications, change password, rating feedback, the country list and
 // the privacy, terms and FAQ texts. Reference data comes from seed.json (IxtaDexProfile). 001's users, passwords and
-// tokens belong to the 001 accounts routes; the small store at the end of this file is what these routes read and
-// change of them (the user of a token, of a member code) until the two are joined.
+// tokens are the 001 accounts routes' (IxtaDexAccounts.cs).
 using System.Globalization;
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 
 namespace Backend;
-
-/// A 001 user. Code is the parent (member) code, the change-password UserId and the photo's MemID; Mobile is the dial
-/// code and number ("96550000001"); CountryCode the number's region ("KW"); Gender a gender list Value; Password what
-/// the app's login sends for it (IxtaDexPasswordHash); Photo the Base64 picture.
-public sealed class IxtaDexUser
-{
-    public long Id { get; set; }
-    public string Code => Id.ToString(CultureInfo.InvariantCulture);
-    public string CorpCode { get; set; } = "IXD";
-    public string Name { get; set; }
-    public string Email { get; set; }
-    public string Mobile { get; set; }
-    public string CountryCode { get; set; }
-    public string IdNumber { get; set; }
-    public string Gender { get; set; }
-    public string Password { get; set; }
-    public string Token { get; set; }
-    public string Photo { get; set; }
-    public List<IxtaDexNotification> Notifications { get; } = new();
-}
 
 /// One of a user's notifications, as the app's MobmNotification reads it.
 public sealed record IxtaDexNotification(long NfUid, string NfUsrId, string NfType, string NfDesc, DateTime NfCrDt,
@@ -74,10 +51,10 @@ partial class Server
         var seed = Seed.IxtaDexProfile;
 
         // P1: the bearer's identification number, gender, mobile (region and national number) and e-mail; Result is the
-        // user's id. Gender and region must be on the lists; the number 6 to 12 digits, not another user's; e-mail a@b.
+        // user's id. Gender and region must be on the lists; the number 6 to 12 digits; e-mail a@b; neither another user's.
         app.MapPost("/api/Users/EditProfile", (HttpRequest request, IxtaDexEditProfile r) =>
         {
-            var user = IxtaDexUserOf(request);
+            var user = IxtaUserOfToken(request);
             if (user == null) return Results.Json(Envelope(false, "Please log in again.", 0L), Json, statusCode: 401);
             var country = seed.Countries.FirstOrDefault(c => c.Code.Equals(r.CountryCode ?? "", StringComparison.OrdinalIgnoreCase));
             var number = (r.MobileNumber ?? "").Trim();
@@ -89,19 +66,24 @@ partial class Server
                 !Regex.IsMatch((r.Email ?? "").Trim(), @"^[^@\s]+@[^@\s]+\.[^@\s]+$") ? "Please enter a valid e-mail address." :
                 null;
             var mobile = country?.DialCode + number;
-            lock (IxtaDexUsers)
+            lock (IxtaUsers)
             {
-                if (error == null && IxtaDexUsers.Any(u => u != user && u.Mobile == mobile))
+                if (error == null && IxtaUsers.TryGetValue(mobile, out var other) && other != user)
                     error = "This mobile number belongs to another user.";
+                if (error == null && IxtaUserOfEmail(r.Email) is { } owner && owner != user)
+                    error = "This e-mail address is already registered.";
                 if (error != null) return Results.Json(Envelope(false, error, 0L), Json);
                 user.IdNumber = r.IdentificationNumber.Trim();
                 user.Gender = r.Gender;
-                user.CountryCode = country.Code;
+                IxtaUsers.TryRemove(user.Mobile, out _);   // the users and their tokens go by the mobile number
+                IxtaUsers[mobile] = user;
+                foreach (var token in IxtaTokens.Where(t => t.Value == user.Mobile).Select(t => t.Key).ToList()) IxtaTokens[token] = mobile;
+                user.PhoneCountryCode = country.DialCode;
                 user.Mobile = mobile;
                 user.Email = r.Email.Trim();
                 Notify(user, "P", "Your profile has been updated.");
             }
-            return Results.Json(Envelope(true, "Your profile has been updated.", user.Id), Json);
+            return Results.Json(Envelope(true, "Your profile has been updated.", user.UserId), Json);
         });
 
         // P2, P3: the mobile-code list (one group) and the gender list.
@@ -112,57 +94,57 @@ partial class Server
         });
         app.MapGet("/api/Users/GetGenderList", () => Results.Json(Envelope(true, null, seed.Genders), Json));
 
-        // P4: a photo for the member (MemID) of the company (CustomerCode); ImgByte must be Base64. Result is the user's id.
+        // P4: a photo for the member (MemID, its ParentCode) of the company (CustomerCode); ImgByte must be Base64. Result
+        // is the user's id.
         app.MapPost("/MobImage/ProfileUpdate", (IxtaDexPhotoUpdate r) =>
         {
-            IxtaDexUser user;
-            lock (IxtaDexUsers) user = IxtaDexUsers.FirstOrDefault(u => u.Code == r.MemID && u.CorpCode == r.CustomerCode);
+            var user = IxtaUsers.Values.FirstOrDefault(u => u.ParentCode == r.MemID && u.CorpCode == r.CustomerCode);
             if (user == null) return Results.Json(Envelope(false, "Member not found.", 0L), Json, statusCode: 404);
             if (string.IsNullOrEmpty(r.ImgByte) || !Convert.TryFromBase64String(r.ImgByte, new byte[r.ImgByte.Length], out var size) || size == 0)
                 return Results.Json(Envelope(false, "The picture could not be read.", 0L), Json);
-            lock (IxtaDexUsers)
+            lock (IxtaUsers)
             {
                 user.Photo = r.ImgByte;
                 Notify(user, "P", "Your profile photo has been changed.");
             }
-            return Results.Json(Envelope(true, "Your profile photo has been changed.", user.Id), Json);
+            return Results.Json(Envelope(true, "Your profile photo has been changed.", user.UserId), Json);
         });
 
         // P5: the bearer's notifications, newest first.
         app.MapGet("/api/Notification/List", (HttpRequest request) =>
         {
-            var user = IxtaDexUserOf(request);
+            var user = IxtaUserOfToken(request);
             if (user == null) return Results.Unauthorized();
-            lock (IxtaDexUsers)
+            lock (IxtaUsers)
                 return Results.Json(new { ListNotification = user.Notifications.OrderByDescending(n => n.NfCrDt).ThenByDescending(n => n.NfUid).ToList() }, Json);
         });
 
-        // P6: the bearer changes its own password (UserId must be the bearer's code); the next login takes the new one.
+        // P6: the bearer changes its own password (UserId must be the bearer's ParentCode); the next login takes the new one.
         // Status 1 with ResultData naming what changed; else Status 0.
         app.MapPost("/api/Account/ChangePassword", (HttpRequest request, IxtaDexChangePassword r) =>
         {
-            var user = IxtaDexUserOf(request);
-            if (user == null || user.Code != r.UserId) return Results.Json(new { Status = 0, StatusMessage = "Please log in again." }, Json, statusCode: 401);
+            var user = IxtaUserOfToken(request);
+            if (user == null || user.ParentCode != r.UserId) return Results.Json(new { Status = 0, StatusMessage = "Please log in again." }, Json, statusCode: 401);
             if (string.IsNullOrWhiteSpace(r.NewPassword) || r.NewPassword.Length < 8)
                 return Results.Json(new { Status = 0, StatusMessage = "The new password must have at least 8 characters." }, Json);
-            lock (IxtaDexUsers)
+            lock (IxtaUsers)
             {
-                user.Password = IxtaDexPasswordHash(r.NewPassword);
+                user.PasswordHash = IxtaHash(r.NewPassword);
                 Notify(user, "S", "Your password has been changed.");
             }
-            var changed = new[] { new[] { new { Code = user.Code, Text = "Password", Value = "Changed" } } };
+            var changed = new[] { new[] { new { Code = user.ParentCode, Text = "Password", Value = "Changed" } } };
             return Results.Json(new { Status = 1, StatusMessage = "Your password has been changed.", ResultData = changed }, Json);
         });
 
         // P7: a rating of 1 to 5 from the bearer; 4 or less needs feedback.
         app.MapPost("/api/Users/RatingFeedback", (HttpRequest request, IxtaDexRating r) =>
         {
-            var user = IxtaDexUserOf(request);
+            var user = IxtaUserOfToken(request);
             if (user == null) return Results.Json(Envelope(false, "Please log in again.", 0L), Json, statusCode: 401);
             if (r.Rating < 1 || r.Rating > 5) return Results.Json(Envelope(false, "Please rate from 1 to 5.", 0L), Json);
             if (r.Rating <= 4 && string.IsNullOrWhiteSpace(r.Feedback))
                 return Results.Json(Envelope(false, "Please tell us what we can do better.", 0L), Json);
-            lock (IxtaDexFeedbacks) IxtaDexFeedbacks.Add(new IxtaDexFeedback(user.Code, r.Rating, r.Feedback ?? "", Clock.GetUtcNow()));
+            lock (IxtaDexFeedbacks) IxtaDexFeedbacks.Add(new IxtaDexFeedback(user.ParentCode, r.Rating, r.Feedback ?? "", Clock.GetUtcNow()));
             return Results.Json(Envelope(true, "Thank you for your feedback.", (long)r.Rating), Json);
         });
 
@@ -190,55 +172,20 @@ partial class Server
 
     long _notificationUid;
 
-    /// Adds a notification for the user (call with IxtaDexUsers locked).
-    void Notify(IxtaDexUser user, string type, string text) =>
-        user.Notifications.Add(new IxtaDexNotification(Interlocked.Increment(ref _notificationUid), user.Code, type, text, Clock.GetUtcNow().UtcDateTime));
-
-    // ---- 001 users: the minimal store these routes share with the 001 accounts routes (join the two on merging) ----
-
-    /// 001's users; a test may add one directly.
-    public List<IxtaDexUser> IxtaDexUsers { get; } = new();
-
-    /// Adds a user with the next id and the password as the login sends it.
-    public IxtaDexUser AddIxtaDexUser(IxtaDexUser user, string password)
-    {
-        lock (IxtaDexUsers)
-        {
-            user.Id = 1000 + IxtaDexUsers.Count + 1;
-            user.Password = IxtaDexPasswordHash(password);
-            IxtaDexUsers.Add(user);
-        }
-        return user;
-    }
-
-    /// A new token for the user, as a login issues it (Bearer token of the app's later calls).
-    public string IxtaDexSignIn(IxtaDexUser user)
-    {
-        lock (IxtaDexUsers) return user.Token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
-    }
-
-    /// The user whose token the request's "Authorization: Bearer" header carries, or null.
-    public IxtaDexUser IxtaDexUserOf(HttpRequest request)
-    {
-        var header = request.Headers.Authorization.ToString().Trim();
-        var token = header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header[7..].Trim() : "";
-        lock (IxtaDexUsers) return token == "" ? null : IxtaDexUsers.FirstOrDefault(u => u.Token == token);
-    }
-
-    /// What the app's login sends for a password: the MD5 (hex) of the SHA-256 (hex) of its UTF-8 text.
-    public static string IxtaDexPasswordHash(string password) =>
-        Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(password))))));
+    /// Adds a notification for the user (call with IxtaUsers locked).
+    void Notify(IxtaUser user, string type, string text) =>
+        user.Notifications.Add(new IxtaDexNotification(Interlocked.Increment(ref _notificationUid), user.ParentCode, type, text, Clock.GetUtcNow().UtcDateTime));
 
     /// The login answer's ParentDetails.profileDetails: the user as the app's MobmUser (JSON), which the profile shows.
-    public string IxtaDexProfileDetails(IxtaDexUser user)
+    string IxtaDexProfileDetails(IxtaUser user)
     {
-        var country = Seed.IxtaDexProfile.Countries.FirstOrDefault(c => c.Code == user.CountryCode);
+        var country = Seed.IxtaDexProfile.Countries.FirstOrDefault(c => c.DialCode == user.PhoneCountryCode);
         var national = country != null && user.Mobile.StartsWith(country.DialCode) ? user.Mobile[country.DialCode.Length..] : user.Mobile;
-        lock (IxtaDexUsers)
+        lock (IxtaUsers)
             return JsonSerializer.Serialize(new
             {
-                UserId = user.Code, FirstName = user.Name, Email = user.Email, Mob_Num = national, UsrCountryCode = user.CountryCode,
-                UsrCivilId = user.IdNumber, UsrGender = user.Gender,
+                UserId = user.UserId.ToString(CultureInfo.InvariantCulture), user.FirstName, user.LastName, user.Email, Mob_Num = national,
+                UsrCountryCode = country?.Code, UsrCivilId = user.IdNumber, UsrGender = user.Gender, user.DateOfBirth, user.Nationality,
             }, Json);
     }
 }

@@ -11,10 +11,13 @@ namespace IxtaDex.ViewModels
         /// <summary>
         /// Makes the signed-in parent the app's member (GlobalSettings: company CorpCode, member ParentCode) and keeps
         /// it in the local store, where the settings screens look it up: its login row (UserId, for a password change)
-        /// and its settings row (remember me, fingerprint, language).
+        /// and its settings row (remember me, fingerprint, language); the phone is marked logged in with its number, so the
+        /// splash sends it to the OTP check at the next start.
         /// </summary>
         static void KeepMember()
         {
+            Settings.UserLoggedYn = true;
+            Settings.UserPhoneNumber = Session.ParentMobileNo;
             GlobalSettings.UserID = Session.ParentCode;
             GlobalSettings.CompCode = Session.CorpCode;
             GlobalSettings.ClientCode = Session.ParentCode;

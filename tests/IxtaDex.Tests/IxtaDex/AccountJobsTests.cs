@@ -7,6 +7,7 @@ using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
 using Xamarin.Forms;
 using Xunit;
+using static IxtaDexRun;
 using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
 using GlobalSettings = IxtaDexApp::IxtaDex.GlobalSettings;
 using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
@@ -18,12 +19,6 @@ using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 /// rest on (the password hash the app sends, OTP expiry and tries, one account per mobile number and e-mail).
 public class IxtaDexAccountJobsTests
 {
-    const string Mobile = "50000001";
-    const string FullMobile = "96550000001";
-    const string Password = "Secret123";
-    /// The login page's password box (a PasswordEntry) is the one entry there without a placeholder.
-    const string PasswordBox = "Entry ()";
-
     [Fact]
     public void I2_language_popup_on_the_login_page_switches_to_arabic_right_to_left_and_back()
     {
@@ -50,7 +45,7 @@ public class IxtaDexAccountJobsTests
         run.Tap("Login");
         Assert.Contains("TOAST Please select your country code.", run.Platform.Output);
 
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", Mobile);
         run.Tap("Login");
         Assert.Contains("TOAST Please enter your password.", run.Platform.Output);
@@ -66,6 +61,8 @@ public class IxtaDexAccountJobsTests
         Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
         Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
         Assert.Equal(FullMobile, Session.ParentMobileNo);
+        Assert.True(Settings.UserLoggedYn);                                     // the next start asks for the OTP (I1, I8)
+        Assert.Equal(FullMobile, Settings.UserPhoneNumber);
         Assert.True(run.Platform.RunUntil(() => run.Server.IxtaHubConnections.Values.Contains(Session.ParentCode)));
         Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "EMAIL" && m.To == "ali@mail.example");
 
@@ -74,7 +71,7 @@ public class IxtaDexAccountJobsTests
         Assert.True(run.Platform.RunUntil(() => run.Screen.Page.GetType().Name == "LoginPage"));
         run.Platform.Settle();
         Assert.Contains(FullMobile, run.Shown);
-        Assert.Contains($"Entry (): {Password}", run.Shown);
+        Assert.Contains($"{PasswordBox}: {Password}", run.Shown);
     }
 
     [Fact]
@@ -84,7 +81,7 @@ public class IxtaDexAccountJobsTests
             server => AddUser(server));
         try
         {
-            PickKuwait(run);
+            run.PickKuwait();
             run.Type("Mobile number", Mobile);
             CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
             run.Tap("Biometric ID");
@@ -103,7 +100,7 @@ public class IxtaDexAccountJobsTests
     public void I5_quick_login_with_an_otp_sent_by_sms_refuses_a_wrong_one_and_resend_replaces_it()
     {
         using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", Mobile);
         run.Tap("Log in with OTP");
         var sms = Assert.Single(run.Server.Outbox.Sent);
@@ -129,7 +126,7 @@ public class IxtaDexAccountJobsTests
         using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
         run.Tap("Forgot password?");
         Assert.Equal("ForgotPasswordByMobile", run.Screen.Page.GetType().Name);
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", Mobile);
         Acr.UserDialogs.UserDialogs.NextAnswer = "Email";
         run.Tap("Select which contact details");
@@ -137,7 +134,7 @@ public class IxtaDexAccountJobsTests
         Assert.Equal("ForgotPasswordPage", run.Screen.Page.GetType().Name);
 
         run.Tap("Via SMS");
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", "50009999");
         run.Tap("Continue");
         Assert.Contains("ALERT Error: Something went wrong. Please try again.", run.Platform.Output);
@@ -175,7 +172,7 @@ public class IxtaDexAccountJobsTests
         Assert.Equal(user.UserId.ToString(), Settings.UserId);
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);               // no fingerprint sensor: straight to log in
 
-        LogIn(run, Password);
+        run.LogIn(Password);
         Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
     }
 
@@ -201,11 +198,11 @@ public class IxtaDexAccountJobsTests
     {
         using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
         run.Tap("Forgot password?");
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", Mobile);
         run.Tap("Continue");
         run.Tap("Via SMS");
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", Mobile);
         run.Tap("Continue");
         run.Tap("Resend code");
@@ -223,9 +220,9 @@ public class IxtaDexAccountJobsTests
         Assert.Equal("ForgotPasswordByMobile", run.Screen.Page.GetType().Name);
 
         Back(run);
-        LogIn(run, Password);
+        run.LogIn(Password);
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
-        LogIn(run, "NewSecret99");
+        run.LogIn("NewSecret99");
         Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
     }
 
@@ -268,10 +265,10 @@ public class IxtaDexAccountJobsTests
         Assert.Equal(hash, run.Server.IxtaUsers[FullMobile].PasswordHash);
 
         var tokens = run.Server.IxtaTokens.Count;                               // the sign-up's own token
-        LogIn(run, Password.ToUpperInvariant());
+        run.LogIn(Password.ToUpperInvariant());
         Assert.Equal(tokens, run.Server.IxtaTokens.Count);
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
-        LogIn(run, Password);
+        run.LogIn(Password);
         Assert.Equal(tokens + 1, run.Server.IxtaTokens.Count);
         Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
     }
@@ -280,7 +277,7 @@ public class IxtaDexAccountJobsTests
     public void Otp_expires_after_five_minutes_and_a_fresh_one_works()
     {
         using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", Mobile);
         run.Tap("Log in with OTP");
         var sms = run.Server.Outbox.Sent.Last();
@@ -336,32 +333,6 @@ public class IxtaDexAccountJobsTests
 
     // ---- helpers ----
 
-    /// What an earlier use leaves: the walkthrough done, so the app starts on the login page.
-    static void IntroductionDone() =>
-        HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING);
-
-    static void AddUser(Server server) => server.IxtaUsers[FullMobile] = new IxtaUser
-    {
-        UserId = 900, Mobile = FullMobile, PhoneCountryCode = "965", FirstName = "Ali", LastName = "Salem", Email = "ali@mail.example",
-        PasswordHash = Md5Hex(Sha256Hex(Password)),
-    };
-
-    /// The country picker next to the mobile number: search, pick Kuwait (+965).
-    static void PickKuwait(IxtaDexRun run)
-    {
-        run.Tap("+");
-        run.Type("Search", "Kuwait");
-        run.Tap("Kuwait");
-    }
-
-    static void LogIn(IxtaDexRun run, string password)
-    {
-        PickKuwait(run);
-        run.Type("Mobile number", Mobile);
-        run.Type(PasswordBox, password);
-        run.Tap("Login");
-    }
-
     /// From the login page: Sign up, the form filled, terms accepted, Create account.
     static void SignUp(IxtaDexRun run, string email, string mobile)
     {
@@ -381,7 +352,7 @@ public class IxtaDexAccountJobsTests
         run.Type("First name", "Ali");
         run.Type("Last name", "Salem");
         run.Type("E-mail", email);
-        PickKuwait(run);
+        run.PickKuwait();
         run.Type("Mobile number", mobile);
         run.Type("Date of birth", "01/01/1990");
         run.Tap("Kuwait");                                                      // the nationality list shows first

@@ -2,6 +2,8 @@ extern alias IxtaDexApp;
 using Backend;
 using Headless;
 using Xamarin.Forms;
+using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
+using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
 using IxtaDexApplication = IxtaDexApp::IxtaDex.App;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 
@@ -10,6 +12,13 @@ using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 /// `stored` puts there, through the app's own settings, what earlier use left.
 public sealed class IxtaDexRun : IDisposable
 {
+    /// The test user's mobile number (Kuwait), with its country code, and password.
+    public const string Mobile = "50000001";
+    public const string FullMobile = "96550000001";
+    public const string Password = "Secret123";
+    /// The login page's password box (a PasswordEntry) is the one entry there without a placeholder.
+    public const string PasswordBox = "Entry ()";
+
     public HeadlessPlatform Platform { get; } = HeadlessPlatform.Init();
     public Server Server { get; } = Server.Start();
     public Application App { get; private set; }
@@ -37,6 +46,34 @@ public sealed class IxtaDexRun : IDisposable
     public void Tap(string target) { Screen.Tap(target); Platform.Settle(); }
     public void Type(string target, string text) { Screen.Type(target, text); Platform.Settle(); }
     public string Shown => Screen.Show();
+
+    /// What an earlier use leaves: the walkthrough done, so the app starts on the login page.
+    public static void IntroductionDone() =>
+        HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING);
+
+    /// The test user in the server's users, as sign-up and a profile edit leave one.
+    public static IxtaUser AddUser(Server server) => server.IxtaUsers[FullMobile] = new IxtaUser
+    {
+        UserId = 900, Mobile = FullMobile, PhoneCountryCode = "965", FirstName = "Ali", LastName = "Salem", Email = "ali@mail.example",
+        Gender = "M", IdNumber = "284012345678", PasswordHash = Server.IxtaHash(Password),
+    };
+
+    /// The country picker next to the mobile number: search, pick Kuwait (+965).
+    public void PickKuwait()
+    {
+        Tap("+");
+        Type("Search", "Kuwait");
+        Tap("Kuwait");
+    }
+
+    /// From the login page: Kuwait, the test user's mobile number, the password, Login.
+    public void LogIn(string password)
+    {
+        PickKuwait();
+        Type("Mobile number", Mobile);
+        Type(PasswordBox, password);
+        Tap("Login");
+    }
 
     public void Dispose() => Server.Dispose();
 }

@@ -6,11 +6,8 @@ using Backend;
 using Plugin.Media;
 using Xamarin.Essentials;
 using Xunit;
-using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
+using static IxtaDexRun;
 using CrossWorker = IxtaDexApp::IxtaDex.Other.CrossWorker;
-using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
-using LoginViewModel = IxtaDexApp::IxtaDex.ViewModels.LoginViewModel;
-using Session = IxtaDexApp::IxtaDex.Helpers.Session;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 using UpdateAppPage = IxtaDexApp::IxtaDex.Views.UpdateAppPage;
 
@@ -18,8 +15,6 @@ using UpdateAppPage = IxtaDexApp::IxtaDex.Views.UpdateAppPage;
 /// tabs and the settings page against the local server; then the rules they rest on.
 public class ProfileJobsTests
 {
-    const string Password = "Secret123";
-
     [Fact]
     public void I21_the_profile_shows_the_user_checks_the_number_and_the_server_saves_the_edit()
     {
@@ -27,9 +22,9 @@ public class ProfileJobsTests
         OpenSettings(run);
         run.Tap("Edit profile");
         var shown = run.Shown;
-        Assert.Contains("Entry (Full name): Test User", shown);
+        Assert.Contains("Entry (Full name): Ali", shown);
         Assert.Contains("Entry (Mobile number): 50000001", shown);
-        Assert.Contains("Entry (E-mail): test.user@example.com", shown);
+        Assert.Contains("Entry (E-mail): ali@mail.example", shown);
         Assert.Contains("Entry (ID number): 284012345678", shown);
         Assert.Contains("[ 965 ]", shown);
         Assert.Contains("Male", shown);
@@ -48,6 +43,10 @@ public class ProfileJobsTests
         Assert.Equal("new.mail@example.com", user.Email);
         Assert.Equal("290000000001", user.IdNumber);
         Assert.Equal("F", user.Gender);
+        run.Screen.Back();                                                      // the login's token still holds after the new number
+        run.Platform.Settle();
+        run.Tap("Notification");
+        Assert.Contains("Your profile has been updated.", run.Shown);
     }
 
     [Fact]
@@ -60,11 +59,27 @@ public class ProfileJobsTests
         run.Tap("Update");
         Assert.Contains("TOAST PLEASE ENTER ME MAIL", run.Platform.Output);
 
-        run.Type("E-mail", "test.user@example.com");
+        run.Type("E-mail", "ali@mail.example");
         run.Type("ID number", "");
         run.Tap("Update");
         Assert.Contains("TOAST PASSPORT NUMBER MANDATORY", run.Platform.Output);
         Assert.Equal("284012345678", user.IdNumber);
+        Assert.Empty(user.Notifications);
+    }
+
+    [Fact]
+    public void I21_the_mobile_number_or_the_e_mail_of_another_account_is_not_saved()
+    {
+        using var run = SignedIn(out var user);
+        run.Server.IxtaUsers["96550000002"] = new IxtaUser { UserId = 901, Mobile = "96550000002", PhoneCountryCode = "965", Email = "sara@mail.example" };
+        OpenSettings(run);
+        run.Tap("Edit profile");
+        run.Type("Mobile number", "50000002");
+        run.Tap("Update");
+        run.Type("Mobile number", Mobile);
+        run.Type("E-mail", "SARA@mail.example");
+        run.Tap("Update");
+        Assert.Equal((FullMobile, "ali@mail.example"), (user.Mobile, user.Email));
         Assert.Empty(user.Notifications);
     }
 
@@ -102,7 +117,6 @@ public class ProfileJobsTests
             run.Platform.NextAnswer = "yes";
             run.Tap("Change password");
             var chosen = Regex.Match(string.Join("\n", run.Platform.Output), @"SHEET Choose your new password: .* -> (\S+)").Groups[1].Value;
-            Assert.Equal(HelperMethod.GetMD5(HelperMethod._ComputeHash(chosen)), user.Password);   // what the next login sends
             Assert.Contains("ALERT Change password: Your password has been changed.", run.Platform.Output);
             run.Screen.Back();
             run.Platform.Settle();
@@ -115,6 +129,11 @@ public class ProfileJobsTests
             var login = Assert.Single(CrossWorker.IxtaDexEntity.MobmLogins);
             Assert.Equal("", login.UserId);
             Assert.Equal("", login.Password);
+
+            run.LogIn(Password);                                                // the next login takes the new password only
+            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
+            run.LogIn(chosen);
+            Assert.Equal("HomeTabbedPage", ((Xamarin.Forms.NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
         }
         finally
         {
@@ -127,11 +146,11 @@ public class ProfileJobsTests
     public void I22_a_cancelled_password_change_keeps_the_password()
     {
         using var run = SignedIn(out var user);
-        var before = user.Password;
+        var before = user.PasswordHash;
         OpenSettings(run);
         run.Tap("Security");
         run.Tap("Change password");
-        Assert.Equal(before, user.Password);
+        Assert.Equal(before, user.PasswordHash);
         Assert.DoesNotContain("ALERT Change password: Your password has been changed.", run.Platform.Output);
     }
 
@@ -223,7 +242,7 @@ public class ProfileJobsTests
         Assert.Contains("TOAST Thank you, your feedback has been sent.", run.Platform.Output);
         Assert.Equal(new[] { (5L, "Quick claims."), (3L, "The renewal took too long.") },
             run.Server.IxtaDexFeedbacks.Select(f => (f.Rating, f.Feedback)));
-        Assert.All(run.Server.IxtaDexFeedbacks, f => Assert.Equal(user.Code, f.UserCode));
+        Assert.All(run.Server.IxtaDexFeedbacks, f => Assert.Equal(user.ParentCode, f.UserCode));
         Assert.Empty(Settings.ListOfFailed);
     }
 
@@ -246,7 +265,7 @@ public class ProfileJobsTests
         Assert.Contains("[ 966 ]", run.Shown);
         run.Type("Mobile number", "501234567");
         run.Tap("Update");
-        Assert.Equal("SA", user.CountryCode);
+        Assert.Equal("966", user.PhoneCountryCode);
         Assert.Equal("966501234567", user.Mobile);
     }
 
@@ -263,7 +282,7 @@ public class ProfileJobsTests
         run.Type("Mobile number", "3331234567");
         run.Tap("Update");
         Assert.Contains("TOAST YOU HAVE NOT CHOSEN ANY NUMBER OR THE NUMBER YOU ENTERED IS INVALID", run.Platform.Output);
-        Assert.Equal("KW", user.CountryCode);
+        Assert.Equal(FullMobile, user.Mobile);
     }
 
     [Fact]
@@ -345,33 +364,13 @@ public class ProfileJobsTests
 
     // ---- helpers ----
 
-    static IxtaDexUser AddUser(Server server) => server.AddIxtaDexUser(new IxtaDexUser
+    /// The app after the test user logs in through the login page (I3).
+    static IxtaDexRun SignedIn(out IxtaUser user)
     {
-        Name = "Test User", Email = "test.user@example.com", Mobile = "96550000001", CountryCode = "KW", IdNumber = "284012345678", Gender = "M",
-    }, Password);
-
-    /// The app after a login (I3, LoginViewModel's login button, issue 13): started at the login page, then the session
-    /// as the login answer fills it and the phone marked logged in, then the login's own end (DoLoginConfigurations:
-    /// the member kept in the local store, the home tabs).
-    static IxtaDexRun SignedIn(out IxtaDexUser user)
-    {
-        IxtaDexUser added = null;
-        var run = new IxtaDexRun(
-            () => HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING),
-            server => added = AddUser(server));
-        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
-        user = added;
-        Session.AccessToken = run.Server.IxtaDexSignIn(user);
-        Session.ParentMobileNo = user.Mobile;
-        Session.ParentEmailId = user.Email;
-        Session.ParentFullName = user.Name;
-        Session.ParentCode = user.Code;
-        Session.CorpCode = user.CorpCode;
-        Session.ProfileDetails = run.Server.IxtaDexProfileDetails(user);
-        Settings.UserLoggedYn = true;
-        Settings.UserPhoneNumber = user.Mobile;
-        _ = new LoginViewModel().DoLoginConfigurations();   // its hub call fails here: no hub on the local server
-        run.Platform.Settle();
+        var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        user = run.Server.IxtaUsers[FullMobile];
+        run.LogIn(Password);
+        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
         return run;
     }
 
