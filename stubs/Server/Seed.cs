@@ -16,6 +16,8 @@ public sealed class Seed
     public Dictionary<string, List<LovItem>> Lists { get; set; } = new();
     /// Civil IDs the insurer refuses (GetQuote says no, GetDataFromCrm answers AssrCivilIdblockYN "1").
     public List<string> BlockedCivilIds { get; set; } = new();
+    /// The medical network's hospitals, clinics, pharmacies and laboratories (the medical network search).
+    public List<Hospital> Hospitals { get; set; } = new();
 
     /// The items of a list type, or none for an unknown type.
     public List<LovItem> List(string type) =>

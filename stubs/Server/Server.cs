@@ -46,6 +46,7 @@ public sealed partial class Server : IDisposable
         MapGeneral(_app);
         MapAccounts(_app);
         MapQuotes(_app);
+        MapMedical(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }

@@ -37,6 +37,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
         }
         
         public ICommand CmdViewPol { protected set; get; }
+        public ICommand CmdViewRenew { protected set; get; }
         public List<SearchFilterItems> LstFilteritems { get; set; }
 
         public bool RenewYn
@@ -55,6 +56,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
         {
             this.PolicyList = new ObservableCollection<PolicyByProd>();
             this.CmdViewPol = new Xamarin.Forms.Command(async y => await this.OnCmdViewPol_ClickAsync(y));
+            // A renewal opens as the policy summary's renew opens it: the new quote's summary.
+            this.CmdViewRenew = new Xamarin.Forms.Command(y => { if (y is MobtPolicyListItem item) new TransDomesticSummaryViewModel { pPoluid = item.PolUid }.CmdStepRenew.Execute(null); });
 
         }
         public void LoadPolicyDetails()

@@ -52,6 +52,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
         public List<MobtPolicyListItem> LstPolicyListItems;
         public List<SearchFilterItems> LstFilteritems { get; set; }
         public ICommand CmdViewPol { get; protected set; }
+        public ICommand CmdViewRenew { get; protected set; }
         private void NotifyPropertyChanged([CallerMemberName] String propertyName = "")
         {
         }
@@ -61,6 +62,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
             LstPolicyListItems = new List<MobtPolicyListItem>();           
             // Assigning commands
             CmdViewPol = new Command(async (y) => await OnCmdViewPol_ClickAsync(y));
+            // A renewal opens as the policy summary's renew opens it: the new quote's summary.
+            CmdViewRenew = new Command(y => { if (y is MobtPolicyListItem item) new TransHomeSummaryViewModel { pPoluid = item.PolUid }.CmdStepRenew.Execute(null); });
         }
 
         private async Task OnCmdViewPol_ClickAsync(object obj)

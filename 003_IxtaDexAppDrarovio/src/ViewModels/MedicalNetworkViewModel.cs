@@ -12,7 +12,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
     public class MedicalNetworkViewModel : BaseViewModel
     {
         #region Variables
-        public ICommand CmdSearchNetwork { protected get; set; }
+        public ICommand CmdSearchNetwork { get; set; }
         private bool isSearchByCatgChecked;
         private List<DropDownListItem> lstRegion;
         private List<DropDownListItem> lstType;
@@ -22,6 +22,10 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
         #region Properties
         public List<IxtaDex.Shared.AppEntities.MobmHospitalNetwork> SearchResult { get; set; }
+        public DropDownListItem SelectedRegion { get; set; }
+        public DropDownListItem SelectedType { get; set; }
+        public DropDownListItem SelectedArea { get; set; }
+        public DropDownListItem SelectedNetwork { get; set; }
         public event PropertyChangedEventHandler PropertyChanged;
         private void onPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string name = "")
         {
@@ -54,8 +58,20 @@ namespace IxtaDex.App.Drarovio.ViewModels
             IsSearchByCatgChecked = true;
             CmdSearchNetwork = new Command(onNetworkSearch);
         }
+        /// <summary>
+        /// Searches the network on the chosen region, type, area and network (one not chosen matches
+        /// all). The search button's Clicked handler opens the results after this command, so the
+        /// search is waited for here.
+        /// </summary>
         protected void onNetworkSearch(object obj)
         {
+            Task.Run(async () =>
+            {
+                using (var response = await _httpClient.GetAsync($"/Api/General/SearchMedicalNetwork?region={Uri.EscapeDataString(SelectedRegion?.Code ?? "")}&type={Uri.EscapeDataString(SelectedType?.Code ?? "")}&area={Uri.EscapeDataString(SelectedArea?.Code ?? "")}&network={Uri.EscapeDataString(SelectedNetwork?.Code ?? "")}"))
+                {
+                    SearchResult = response.IsSuccessStatusCode ? await JsonHelper.ConvertToObjectAsync<List<IxtaDex.Shared.AppEntities.MobmHospitalNetwork>>(response) : null;
+                }
+            }).Wait();
         }
         #region To load dropdown here
         public List<DropDownListItem> LstRegion

@@ -124,6 +124,10 @@ namespace IxtaDex.App.Drarovio.ViewModels
         public DropDownListItem SelectedEngineType { get { return selectedEngineType; } set { selectedEngineType = value; } }
         public DropDownListItem SelectedEngineHorsepower { get { return slectedEngineHorsepower; } set { slectedEngineHorsepower = value; } }
         public string QuoteNumber { get; set; }
+        /// <summary>
+        /// The registration card photo step 4 binds.
+        /// </summary>
+        public string VehImg1 { get; set; }
         public string vehImg2 { get; set; }
         public string VehImg2
         {

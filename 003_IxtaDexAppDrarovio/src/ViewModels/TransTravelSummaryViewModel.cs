@@ -37,6 +37,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
         public MobtPolicy PolicyInfo { get => policyInfo; set => policyInfo = value; }
         public ICommand CmdBenefits { get; protected set; }
         public ICommand CmdEmailPolicy { get; protected set; }
+        public ICommand CmdStepRenew { get; protected set; }
         public string pIsRenew { get; set; }
         public bool btnvisible { get; set; }
         public bool btnRenewvisible { get; set; }
@@ -50,6 +51,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             CmdProceedPay = new Command(async () => await OnPayment_ClickAsync());
             CmdBenefits = new Command(async () => await OnBenefits_ClickAsync());
             CmdEmailPolicy = new Command(async () => await OnEmailPolicy_ClickAsync());
+            CmdStepRenew = new Command(async () => await OnRenew_ClickAsync());
             policyInfo = new MobtPolicy();
         }
 
@@ -115,6 +117,37 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                     }
 
+                }
+            }
+        }
+        /// <summary>
+        /// Renews the policy into a new quote and shows that quote's summary with this view model.
+        /// </summary>
+        private async Task OnRenew_ClickAsync()
+        {
+            using (UserDialogs.Instance.Loading("Loading", null, null, true, MaskType.Black))
+            {
+                RenewPolicyRequest req = new RenewPolicyRequest();
+                req.pPolSysId = Convert.ToString(pPoluid);
+                req.pSessionId = Session.ApiAuthToken;
+                req.pLang = Session.Language;
+                req.pUsrId = Session.UserId;
+                req.pLobCode = "40";
+                using (var response = await _httpClient.PostAsJsonAsync("/Api/Policy/RenewPolicy", req))
+                {
+                    if (response.IsSuccessStatusCode)
+                    {
+                        var res = await response.Content.ReadAsAsync<RenewPolicyResponse>();
+                        if (res.PropMobtPolicy != null)
+                        {
+                            // The new quote's uid replaces pPoluid; it loads as a quote, so edit
+                            // and pay show.
+                            pPoluid = res.PropMobtPolicy.PolUid;
+                            Task.Run(async () => await FetchPolicyDetails(pPoluid, "Q")).Wait();
+                            Task.Run(async () => await OnLoadAsync(pPoluid)).Wait();
+                            await Application.Current.MainPage.Navigation.PushAsync(new TravelSummaryPage(this));
+                        }
+                    }
                 }
             }
         }

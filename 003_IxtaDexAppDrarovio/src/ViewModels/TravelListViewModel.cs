@@ -58,10 +58,13 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
         }
         public ICommand CmdViewPol { get; protected set; }
+        public ICommand CmdViewRenew { get; protected set; }
         public TravelListViewModel()
         {
             PolicyList = new ObservableCollection<PolicyByProd>();
             CmdViewPol = new Command(async (y) => await OnCmdViewPol_ClickAsync(y));
+            // A renewal opens as the policy summary's renew opens it: the new quote's summary.
+            CmdViewRenew = new Command(y => { if (y is MobtPolicyListItem item) new TransTravelSummaryViewModel { pPoluid = item.PolUid }.CmdStepRenew.Execute(null); });
         }
 
         public void LoadPolicyDetails()

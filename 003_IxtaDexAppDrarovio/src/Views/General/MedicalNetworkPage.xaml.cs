@@ -34,10 +34,8 @@ namespace IxtaDex.App.Drarovio.Views.General
 
         void SearchNetwork_Clicked(System.Object sender, System.EventArgs e)
         {
-            var srchRslt = new List<MobmHospitalNetwork>();
-            srchRslt.Add(new MobmHospitalNetwork { HnetName = "KIMS", HnetAddress = "Venpalavattom" });
-            srchRslt.Add(new MobmHospitalNetwork { HnetName = "NIMS", HnetAddress = "Neyattinkara" });
-            srchRslt.Add(new MobmHospitalNetwork { HnetName = "SUT", HnetAddress = "Pattom" });
+            // What the search (CmdSearchNetwork, run before this handler) found.
+            var srchRslt = vm.SearchResult ?? new List<MobmHospitalNetwork>();
 
             // Set before navigating, because the results page is built from this view model.
             vm.SearchResult = srchRslt;
