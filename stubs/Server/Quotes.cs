@@ -117,6 +117,8 @@ partial class Server
                 if (body["PropMobtVehicle"] is JsonObject v) q.Vehicle = Js.Obj(v);
                 if (body["PropMobtShipment"] is JsonObject s) q.Shipment = Js.Obj(s);
                 q.Passengers = body["PropMobtPassenger"] is JsonArray pas ? (JsonArray)pas.DeepClone() : new JsonArray();
+                // a traveller's risk date is the date of birth the cover is rated on (the app's edit reads it back as such)
+                foreach (var t in q.Passengers.OfType<JsonObject>()) t["PassRiskDt"] ??= t["PasDob"]?.DeepClone();
                 var images = (body["PropMobtImages"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(Js.Obj).ToList();
                 if (images.Count > 0) q.Images = images;
                 Choose(q, picked);

@@ -8,7 +8,6 @@ using PleasureBoatViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.Pleasure
 using TravelListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.TravelListPage;
 using HomeListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.HomeListPage;
 using DomesticWorkersListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.DomesticWorkersListPage;
-using PleasureBoatListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.PleasureBoatListPage;
 
 /// 003's travel, home, pleasure boat, domestic workers and medical jobs (D11-D15) and these lines' lists (D16), from
 /// the app's start through its own pages against the local server; then the rules they rest on.
@@ -68,6 +67,9 @@ public class OtherLinesJobsTests
         Assert.Contains("QAR 1,400.00", run.Shown);                 // building 1,000 + contents 250 + liability 150
         run.Tap("Edit");
         Assert.Equal("HomePage", Page(run));
+        run.Type("Insured Value of home ( QAR)", "0");
+        run.Tap("Next");
+        Assert.Contains("ALERT Please enter the insured value of the home", run.Platform.Output);
         run.Type("Insured Value of home ( QAR)", "1200000");
         run.Tap("Next");
         Assert.Contains("QAR 1,200.00", run.Shown);                 // 0.10% of the building's value
@@ -86,7 +88,7 @@ public class OtherLinesJobsTests
     {
         using var run = new DrarovioRun();
         Guest(run, "Pleasure Boat Insurance");
-        BoatStep1(run, "Private pleasure", "Yacht", "200000", "2020");
+        BoatStep1(run, "Private pleasure", "Yacht", "200000", (DateTime.Today.Year - 6).ToString());
         Assert.Contains("QAR 3,000.00", run.Shown);                 // hull: 1.5% of 200,000
         CheckAfter(run, "HULL AND LIABILITY");
         CheckAfter(run, "HULL AND LIABILITY", "Personal Effects");
@@ -297,6 +299,32 @@ public class OtherLinesJobsTests
     }
 
     [Fact]
+    public void Editing_a_travel_quote_brings_back_its_plan_and_travellers_as_saved()
+    {
+        using var run = new DrarovioRun();
+        Guest(run, "Travel Insurance");
+        TravelStep1(run, "Asia", "India", "7 days", "2");
+        CheckAfter(run, "PREMIUM");
+        run.Tap("Buy Now");
+        TravelStep3(run);
+        Traveller(run, "Fatima Ali", "28863412346", "Spouse", "P7654321");
+        run.Tap("Save");
+        run.Tap(Line(run, "[ Next ]"));
+        run.Tap("Edit");
+        Assert.Equal("TravelPage", Page(run));
+        Assert.Contains("Picker (): Asia", run.Shown);
+        run.Tap("Next");
+        Assert.Equal("CheckBox [x]", run.Screen.Lines()[int.Parse(Line(run, "CheckBox", Line(run, "PREMIUM"))) - 1].Text);
+        run.Tap("Buy Now");
+        run.Tap("Next");
+        var card = run.Shown;
+        foreach (var saved in new[] { "Fatima Ali", "28863412346", "Date: 10/05/1992", "Spouse", "P7654321" }) Assert.Contains(saved, card);
+        run.Tap(Line(run, "[ Next ]"));
+        Assert.Equal("TravelSummaryPage", Page(run));
+        Assert.Single(run.Server.QuotesOf(Qid));
+    }
+
+    [Fact]
     public void Boat_hull_premium_rises_a_quarter_after_ten_years_and_third_party_usage_gets_no_hull_cover()
     {
         using var run = new DrarovioRun();
@@ -342,7 +370,7 @@ public class OtherLinesJobsTests
         Guest(run, "Travel Insurance");
         run.Tap("BUY INSURANCE");
         run.Tap("Next");
-        Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT") && l.Contains("zone", StringComparison.OrdinalIgnoreCase));
+        Assert.Contains("ALERT Please select the travel zone", run.Platform.Output);
         TravelStep1(run, "GCC countries", "Oman", "7 days", "1");
         run.Tap("Buy Now");
         Assert.Contains("ALERT Error: Please select one product", run.Platform.Output);
@@ -372,6 +400,7 @@ public class OtherLinesJobsTests
         var domestic = PortalQuote(run, "50", new() { ["PolWorkerType"] = "CK", ["PolPeriod"] = "12" }, "50001");
         foreach (var uid in new[] { travel, home, domestic }) run.Server.IssuePolicy(uid, DateTime.Today.AddYears(-1).AddDays(10));
         LogIn(run);
+        // nothing opens these pages with "R" (the product homes open renewals for motor only): pushed as the app would
         foreach (var (list, summary) in new (Func<Xamarin.Forms.Page>, string)[]
         {
             (() => new TravelListPage("R"), "TravelSummaryPage"),
