@@ -44,14 +44,15 @@ public sealed partial class Server : IDisposable
             finally { Interlocked.Decrement(ref _inFlight); }
         });
         MapGeneral(_app);
+        MapMedical(_app);
         MapAccounts(_app);
         MapQuotes(_app);
-        MapMedical(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }
 
-    public void Dispose() => Task.Run(() => _app.StopAsync()).GetAwaiter().GetResult();
+    /// Stops the server and lets go of what it holds (its configuration's file watchers too: a test run starts many).
+    public void Dispose() => Task.Run(async () => { await _app.StopAsync(); await _app.DisposeAsync(); }).GetAwaiter().GetResult();
 
     static JsonSerializerOptions Configure(JsonSerializerOptions o)
     {
