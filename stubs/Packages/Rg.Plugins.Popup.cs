@@ -36,8 +36,9 @@ namespace Rg.Plugins.Popup.Services
             KeyValuePair<PopupPage, INavigation> top;
             lock (stack)
             {
+                // as Rg.Plugins.Popup 2 (the one for Xamarin.Forms 5) does: the task fails, the call does not throw
                 if (stack.Count == 0)
-                    throw new IndexOutOfRangeException("No Page in PopupStack");
+                    return Task.FromException(new IndexOutOfRangeException("No Page in PopupStack"));
                 top = stack[stack.Count - 1];
                 stack.RemoveAt(stack.Count - 1);
             }

@@ -3,7 +3,7 @@ using System.Text.Json;
 
 namespace Backend;
 
-public sealed class Seed
+public sealed partial class Seed
 {
     public Versions Versions { get; set; } = new();
 

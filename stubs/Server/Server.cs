@@ -36,6 +36,7 @@ public sealed partial class Server : IDisposable
         builder.Logging.SetMinimumLevel(LogLevel.Error);
         builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port));
         builder.Services.ConfigureHttpJsonOptions(o => Configure(o.SerializerOptions));
+        builder.Services.AddSignalR();
         _app = builder.Build();
         _app.Use(async (context, next) =>
         {
@@ -45,6 +46,7 @@ public sealed partial class Server : IDisposable
         });
         MapGeneral(_app);
         MapAccounts(_app);
+        MapIxtaDexPolicies(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }

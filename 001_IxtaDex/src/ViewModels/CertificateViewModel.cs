@@ -65,9 +65,7 @@ namespace IxtaDex.ViewModels
                 PolicyDocument LPolicyDocument = new PolicyDocument();
 
 
-                // Assigns the field, not DocumentList, so bindings are not told the collection was
-                // replaced.
-                documentList = new ObservableCollection<Document>();
+                DocumentList = new ObservableCollection<Document>();
                 foreach (var item in vResMsg)
                 {
                     LPolicyDocument = new PolicyDocument();
@@ -81,6 +79,8 @@ namespace IxtaDex.ViewModels
                     if (LPolicyDocument != null)
                     documentList.Add(item: new Document {Base64=LPolicyDocument.DocumentBase64, SrlNo=1 }); 
                 }
+                // The first document is the certificate saved below.
+                PolicyDocument = documentList.Count > 0 ? documentList[0].Base64 : null;
                 
             }
             #endregion

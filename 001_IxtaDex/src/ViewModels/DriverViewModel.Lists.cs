@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using IxtaDex.Models;
 using IxtaDex.Services;
+using IxtaDex.Shared.Entities;
 using IxtaDex.Shared.Models;
 
 namespace IxtaDex.ViewModels
@@ -31,6 +32,14 @@ namespace IxtaDex.ViewModels
             List<ComboboxItem> drivers = await ApiHttp.GetJsonAsync<List<ComboboxItem>>("/api/Driver/List");
             this.DriverList = new ObservableCollection<ComboboxItem>(drivers ?? new List<ComboboxItem>());
             return this.driverList;
+        }
+
+        /// <summary>
+        /// The stored driver with this serial number, for the form to edit.
+        /// </summary>
+        async Task<MobtDriver> GetDriverAsync(long srlNo)
+        {
+            return await ApiHttp.GetJsonAsync<MobtDriver>("/api/Driver/" + srlNo);
         }
 
         /// <summary>

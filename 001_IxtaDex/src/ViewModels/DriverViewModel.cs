@@ -57,7 +57,7 @@ namespace IxtaDex.ViewModels
         public long SrlNo { get { return this.srlNum; } set { this.srlNum = value; } }
 
         private MobtDriver mobilityDriver;
-        public MobtDriver mobtDriver { get { return this.mobilityDriver; } set { this.mobilityDriver = value; } }
+        public MobtDriver mobtDriver { get { return this.mobilityDriver; } set { this.mobilityDriver = value; OnPropertyChanged(); } }
 
         private DropDownListItem selDrvrNat;
         public DropDownListItem DdliSelDrvrNation { get { return this.selDrvrNat; } set { this.selDrvrNat = value; } }
@@ -66,16 +66,16 @@ namespace IxtaDex.ViewModels
         public DropDownListItem DdliSelMobileCode { get { return this.selMobCode; } set { this.selMobCode = value; } }
 
         private List<DropDownListItem> listAssrNationality;
-        public List<DropDownListItem> ListAssrNationality { get { return this.listAssrNationality; } set { this.listAssrNationality = value; } }
+        public List<DropDownListItem> ListAssrNationality { get { return this.listAssrNationality; } set { this.listAssrNationality = value; OnPropertyChanged(); } }
 
         private List<DropDownListItem> listMobileCode;
-        public List<DropDownListItem> ListMobileCode { get { return this.listMobileCode; } set { this.listMobileCode = value; } }
+        public List<DropDownListItem> ListMobileCode { get { return this.listMobileCode; } set { this.listMobileCode = value; OnPropertyChanged(); } }
 
         private CountryModel selectedCountry;
         public CountryModel SelectedCountry { get { return this.selectedCountry; } set { this.selectedCountry = value; } }
 
         private ObservableCollection<ComboboxItem> driverList;
-        public ObservableCollection<ComboboxItem> DriverList { get { return this.driverList; } set { this.driverList = value; } }
+        public ObservableCollection<ComboboxItem> DriverList { get { return this.driverList; } set { this.driverList = value; OnPropertyChanged(); } }
 
 
         #endregion
@@ -107,6 +107,8 @@ namespace IxtaDex.ViewModels
                     if (srlNo == Definitions.Number.Zero)
                     {
                         this.mobtDriver = new MobtDriver();
+                        await this.GetNationalityList();
+                        await this.GetMobCodeList();
                         // FirstOrDefault returns null when no item matches, and selDrvrNat.Code is
                         // read a few lines below, so at least one matching item must be present.
                         this.DdliSelDrvrNation = this.listAssrNationality.Where(i => i.AlphaCode == Constants.ProfileStatusEnum.I.ToString()).FirstOrDefault();
@@ -126,6 +128,7 @@ namespace IxtaDex.ViewModels
                         await this.GetNationalityList();
                         await this.FetchAllDriverAsync();
                         await this.GetMobCodeList();
+                        this.mobtDriver = await this.GetDriverAsync(srlNo);
                     }
                 });
         }

@@ -41,6 +41,7 @@ namespace IxtaDex.ViewModels
 
             set
             {
+                this.SetProperty(ref this.activePolicyList, value);
             }
         }
 
@@ -53,6 +54,7 @@ namespace IxtaDex.ViewModels
 
             set
             {
+                this.SetProperty(ref this.pendingPolicyList, value);
             }
         }
 
@@ -65,6 +67,7 @@ namespace IxtaDex.ViewModels
 
             set
             {
+                this.SetProperty(ref this.expiredPolicyList, value);
             }
         }
 
@@ -125,11 +128,7 @@ namespace IxtaDex.ViewModels
             // This compares references, so the result is null unless the tapped item is the same
             // instance held in the active list. In that case null is passed to InitWithPolicy.
             var policy = this.activePolicyList.FirstOrDefault(p => p == item);
-            var route = $"{nameof(MotorInsurancePolicyDetailsPage)}";
-            // Navigation must finish before CurrentPage is read, so that the cast below reaches
-            // the details page. The cast throws if any other page is current.
-            await Shell.Current.GoToAsync(route);
-            ((MotorInsurancePolicyDetailsViewModel)((MotorInsurancePolicyDetailsPage)Shell.Current.CurrentPage).BindingContext).InitWithPolicy(policy);
+            await this.OpenDetailsAsync(policy);
             // The dialog is hidden only when navigation and initialisation succeed. An exception
             // here leaves it shown.
             progressDialog.Hide();
@@ -141,9 +140,7 @@ namespace IxtaDex.ViewModels
             await Task.Delay(0);
             // This also uses reference lookup, so an item not in the pending list gives null.
             var policy = this.pendingPolicyList.FirstOrDefault(p => p == item);
-            var route = $"{nameof(MotorInsurancePolicyDetailsPage)}";
-            await Shell.Current.GoToAsync(route);
-            ((MotorInsurancePolicyDetailsViewModel)((MotorInsurancePolicyDetailsPage)Shell.Current.CurrentPage).BindingContext).InitWithPolicy(policy);
+            await this.OpenDetailsAsync(policy);
             progressDialog.Hide();
         }
 
@@ -153,9 +150,7 @@ namespace IxtaDex.ViewModels
             await Task.Delay(0);
             // This also uses reference lookup, so an item not in the expired list gives null.
             var policy = this.expiredPolicyList.FirstOrDefault(p => p == item);
-            var route = $"{nameof(MotorInsurancePolicyDetailsPage)}";
-            await Shell.Current.GoToAsync(route);
-            ((MotorInsurancePolicyDetailsViewModel)((MotorInsurancePolicyDetailsPage)Shell.Current.CurrentPage).BindingContext).InitWithPolicy(policy);
+            await this.OpenDetailsAsync(policy);
             progressDialog.Hide();
         }
 
@@ -179,7 +174,7 @@ namespace IxtaDex.ViewModels
             var policyList = fetchPolicyResponse.Data;
             // Status is matched exactly and with case. A policy whose status matches none of the
             // three filters appears in no list.
-            this.activePolicyList = policyList.Where(x => x.Status == "ACTIVE").Select(item =>
+            this.ActivePolicyList = policyList.Where(x => x.Status == "ACTIVE").Select(item =>
             {
                 var status = new PolicyExpirationStatus();
                 // A null expiry status becomes an empty string, which fails to parse. When parsing
@@ -202,7 +197,7 @@ namespace IxtaDex.ViewModels
             }).ToObservableCollection();
             // A policy counts as pending only if it has no status and its policy number is exactly
             // empty. A null policy number does not match.
-            this.pendingPolicyList = policyList.Where(x => string.IsNullOrEmpty(x.Status) && x.PolicyNo == string.Empty).Select(item =>
+            this.PendingPolicyList = policyList.Where(x => string.IsNullOrEmpty(x.Status) && x.PolicyNo == string.Empty).Select(item =>
             {
                 var status = new PolicyExpirationStatus();
                 Enum.TryParse<PolicyExpirationStatus>(item.PolicyExpiryStatus ?? string.Empty, out status);
@@ -221,7 +216,7 @@ namespace IxtaDex.ViewModels
                     item.Model,
                     item.TpinExpired);
             }).ToObservableCollection();
-            this.expiredPolicyList = policyList.Where(x => x.Status == "EXPIRED").Select(item =>
+            this.ExpiredPolicyList = policyList.Where(x => x.Status == "EXPIRED").Select(item =>
             {
                 var status = new PolicyExpirationStatus();
                 Enum.TryParse<PolicyExpirationStatus>(item.PolicyExpiryStatus ?? string.Empty, out status);
@@ -240,8 +235,6 @@ namespace IxtaDex.ViewModels
                     item.Model,
                     item.TpinExpired);
             }).ToObservableCollection();
-            // The fields are assigned directly rather than through the properties, so no change
-            // notification is raised from this method.
             progressDialog.Hide();
             return;
         }

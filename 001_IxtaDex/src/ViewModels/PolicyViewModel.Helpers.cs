@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using IxtaDex.Custom;
 using IxtaDex.Helpers;
@@ -34,6 +35,31 @@ namespace IxtaDex.ViewModels
         string policyECountDesc;
         string policyTCountDesc;
         DateTime? scopeMinVehValue;
+
+        /// <summary>
+        /// What the page picks from: the user's vehicles and drivers and the policy periods. A new policy (no PolUid yet)
+        /// starts blank, as the motor product (2, the one the policy types are asked for), with its barcode, the policy
+        /// types to choose from and the vehicle value, birth dates and add-ons open to it.
+        /// </summary>
+        async Task LoadListsAsync()
+        {
+            App.PolProdCode = 2;
+            if (PolUid == 0)
+            {
+                Policy = new MobtPolicy { PolProdCode = "2", MobtBarcode = new MobtBarcode { BarType = "MOT" } };
+                ListPolicyType = await LoadPolicyTypeList();
+                ShowPolicyTypeSection = IsPolicyTypeEnabled = isPolicyTypeEnabled = true;
+                ShowVehicleValue = ShowChassisNumber = ShowOwnerDob = ShowDriverDob = true;
+                IsEnableRsa = IsEnableRac = true;
+                IsRacVisible = CommonVariables.SelAgent != null && CommonVariables.SelAgent.AgtRacTmaYn;
+                RsaImage = RacImage = "checkbox_unchecked.png";
+                ApplicableCountryList = new ObservableCollection<DropDownListItem>();
+                SelectedApplicableCountriesList = new ObservableCollection<DropDownListItem>();
+            }
+            ListSelVehicle = await LoadVehicleListAsync();
+            ListSelDriver = await LoadDriverListAsync();
+            ListPeriodType = (await new DataService().ExecutePeriodTypesWebApi(Settings.UserId))?.Data;
+        }
 
         /// <summary>
         /// Shows the message with an OK button, without waiting for it to be closed.

@@ -620,13 +620,15 @@ namespace IxtaDex.ViewModels
                 #endregion
                 #endregion
 
-                // Checks end here. The method shows the loading dialog and releases it in finally
-                // without saving.
+                // Checks end here. The policy is saved under the loading dialog, released in finally,
+                // and its summary opens.
                 if (AppResources.ShowProgressDialog.ToLower() == "yes")
                 {
                     IsBusy = false;
                     progressDialog = UserDialogs.Instance.Loading(AppResources.PleaseWaitMsg);
                 }
+                if (await SavePolicyDetailsAsync())
+                    await Application.Current.MainPage.Navigation.PushAsync(new Views.SummaryPage(PolUid, PageType, null));
             }
             catch (Exception ex)
             {
@@ -2865,6 +2867,7 @@ namespace IxtaDex.ViewModels
 
                     if (objResponse != null && objResponse.IsError == false)
                     {
+                        PolUid = Convert.ToInt64(objResponse.Result);
                         IsBusy = false;
                         return true;
                     }
@@ -2901,6 +2904,7 @@ namespace IxtaDex.ViewModels
                 }
 
                 #region Initial Actions
+                await LoadListsAsync();
                 if (String.IsNullOrWhiteSpace(this.PolUid.ToString()) == false)
                 {
                     Driver = AppResources.Driver;

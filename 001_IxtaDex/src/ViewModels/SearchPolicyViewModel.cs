@@ -17,7 +17,7 @@ using Xamarin.Forms;
 
 namespace IxtaDex.ViewModels
 {
-    public class SearchPolicyViewModel : BaseViewModel
+    public partial class SearchPolicyViewModel : BaseViewModel
     {
         #region Properties
         private bool showNationalityList;

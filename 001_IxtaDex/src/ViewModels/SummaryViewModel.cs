@@ -406,7 +406,7 @@ namespace IxtaDex.ViewModels
                     // go back to this screen.
                     if (returnResult != null)
                     {
-                        var redirectPage = new PayStatusPage();
+                        var redirectPage = new PayStatusPage(returnResult);
                         App.Current.MainPage = redirectPage;
                     }
                 }

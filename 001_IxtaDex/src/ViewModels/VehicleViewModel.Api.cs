@@ -16,6 +16,38 @@ namespace IxtaDex.ViewModels
 {
     public partial class VehicleViewModel
     {
+        List<DropDownListItem> listVehPlate10;
+        List<DropDownListItem> listVehPlate21;
+
+        /// <summary>
+        /// The choices of plate parts 10 and 21 (the registration's sequence number and serial) the plate lookup gave.
+        /// </summary>
+        public List<DropDownListItem> ListVehPlate10 { get => listVehPlate10; set { listVehPlate10 = value; OnPropertyChanged(); } }
+        public List<DropDownListItem> ListVehPlate21 { get => listVehPlate21; set { listVehPlate21 = value; OnPropertyChanged(); } }
+
+        /// <summary>
+        /// The form's lists: nationalities, classes of use, vehicle types, years of manufacture, models and colours.
+        /// The owner ID's page loads them again once the ID is entered, since a changed ID clears the year and model lists.
+        /// </summary>
+        internal async Task LoadLists()
+        {
+            this.ListVehNationality = await ApiHttp.GetJsonAsync<List<DropDownListItem>>("/api/Lov/VehicleNationality");
+            this.ListClassOfUse = await ApiHttp.GetJsonAsync<List<DropDownListItem>>("/api/Lov/ClassOfUse/vehicle");
+            this.ListVehType = await ApiHttp.GetJsonAsync<List<DropDownListItem>>("/api/Lov/VehicleType");
+            this.ListVehMakeYear = await ApiHttp.GetJsonAsync<List<DropDownListItem>>("/api/Lov/MakeYear");
+            this.ListVehModel = await ApiHttp.GetJsonAsync<List<DropDownListItem>>("/api/Lov/VehicleModel");
+            this.ListColor = await ApiHttp.GetJsonAsync<List<DropDownListItem>>("/api/Lov/Colour");
+        }
+
+        /// <summary>
+        /// Opens the form: the stored vehicle with this serial number (above 0), then the lists.
+        /// </summary>
+        internal async Task LoadForm(long srlNo)
+        {
+            if (srlNo > 0)
+                await LoadVehicle(srlNo);
+            await LoadLists();
+        }
         /// <summary>
         /// Loads the user's vehicles (Text the plate, Value the serial number) under the list's
         /// first entry, the one asking to add a vehicle.
@@ -43,8 +75,25 @@ namespace IxtaDex.ViewModels
 
             this.SrlNo = srlNo;
             this.mobtVehicle = vehicle;
+
+            // the stored choices, as the form's selections (before the ID, which only then counts as changed)
+            DropDownListItem Chosen(string value, string text) => new DropDownListItem { Value = value, Code = value, Desc = text, Description = text };
+            this.DdliSelVehNation = Chosen(vehicle.NationalityId, null);
+            this.DdliSelClassOfUse = Chosen(vehicle.ClassOfUseId, null);
+            this.DdliSelVehType = Chosen(vehicle.VehTypeId, null);
+            this.DdliSelMakeYear = Chosen(vehicle.MaidYearId, vehicle.VehManfYear);
+            this.DdliSelVehModel = Chosen(vehicle.ModelId, vehicle.VehModel);
+            this.DdliSelVehColor = Chosen(vehicle.ColourId, vehicle.VehColor);
+            this.DdliSelPlate1 = Chosen(vehicle.PlateRef1, vehicle.PlateRef1);
+            this.DdliSelPlate2 = Chosen(vehicle.PlateRef2, vehicle.PlateRef2);
+            this.DdliSelPlate3 = Chosen(vehicle.PlateRef3, vehicle.PlateRef3);
+            this.DdliSelPlate10 = Chosen(vehicle.PlateRef10, vehicle.PlateRef10);
+            this.DdliSelPlate21 = Chosen(vehicle.PlateRef20, vehicle.PlateRef20);
             this.RegNo = vehicle.VehRegNo;
             this.OwnerId = vehicle.OwnerId;
+            this.MakeYear = vehicle.VehManfYear;
+            this.Model = vehicle.VehModel;
+            this.Colour = vehicle.VehColor;
         }
 
         /// <summary>

@@ -339,12 +339,12 @@ namespace IxtaDex.ViewModels
         public string RegNo
         {
             get { return this._regNo; }
-            set { _regNo=value; OnPropertyChanged(); }
+            set { _regNo=value; if (this.mobtVehicle!=null) this.mobtVehicle.VehRegNo=value; OnPropertyChanged(); }
         }
         public string OwnerId
         {
             get { return this._ownerId; }
-            set { _ownerId=value; OnPropertyChanged(); }
+            set { _ownerId=value; if (this.mobtVehicle!=null) this.mobtVehicle.OwnerId=value; OnPropertyChanged(); }
         }
         public string OwnerName
         {
@@ -1072,6 +1072,8 @@ namespace IxtaDex.ViewModels
 
                                             ListVehPlate3=new List<DropDownListItem>();
                                             ListVehPlate3=apiResponse.Result.PlateRef3;
+                                            ListVehPlate10=apiResponse.Result.PlateRef10;
+                                            ListVehPlate21=apiResponse.Result.PlateRef20;
 
                                             // The search text is cleared so a filter typed against
                                             // the old lists does not hide items in the new ones.
@@ -1709,6 +1711,8 @@ namespace IxtaDex.ViewModels
 
                                             ListVehPlate3=new List<DropDownListItem>();
                                             ListVehPlate3=apiResponse.Result.PlateRef3;
+                                            ListVehPlate10=apiResponse.Result.PlateRef10;
+                                            ListVehPlate21=apiResponse.Result.PlateRef20;
                                         
                                             this.SearchText="";
                                         }

@@ -18,6 +18,7 @@ namespace IxtaDex.Views
         {
             InitializeComponent();
             BindingContext = new VehicleViewModel(pageType, srlNo);
+            _ = Model.LoadForm(srlNo);
         }
 
         void OwnerId_TextChanged(object sender, TextChangedEventArgs e)
@@ -28,6 +29,7 @@ namespace IxtaDex.Views
         void OwnerId_Unfocused(object sender, FocusEventArgs e)
         {
             Model.IdUnfocusedCommand.Execute(null);
+            _ = Model.LoadLists();
         }
 
         void Plate1_SelectedIndexChanged(object sender, EventArgs e)

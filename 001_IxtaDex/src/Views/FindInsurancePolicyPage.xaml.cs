@@ -26,5 +26,10 @@ namespace IxtaDex.Views
 			base.OnAppearing();
 
 		}
+
+		async void SearchByPlate_Clicked(object sender, EventArgs e)
+		{
+			await Navigation.PushAsync(new SearchPolicyPage());
+		}
 	}
 }

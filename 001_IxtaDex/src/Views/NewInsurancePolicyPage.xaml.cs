@@ -24,9 +24,12 @@ namespace IxtaDex.Views
         /// </summary>
         bool FocusLock = false;
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
+            var model = (PolicyViewModel)BindingContext;
+            if (!model.PageLoaded)
+                model.PageLoaded = await model.LoadPageDetailsAsync();
         }
 
         /// <summary>

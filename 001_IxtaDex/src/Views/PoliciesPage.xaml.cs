@@ -37,6 +37,7 @@ namespace IxtaDex.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            _ = (BindingContext as PolicyListViewModel)?.RefreshAsync(null);
         }
 
         private void PoliciesActiveList_ItemSelected(object sender, SelectedItemChangedEventArgs e)

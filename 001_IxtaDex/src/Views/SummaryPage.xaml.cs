@@ -19,9 +19,10 @@ namespace IxtaDex.Views
             BindingContext = new SummaryViewModel(pPolUid, pGotoType, pFlag);
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
+            await ((SummaryViewModel)BindingContext).LoadPolicyAsync();
         }
 
     }

@@ -1,3 +1,5 @@
+using System;
+using IxtaDex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +14,15 @@ namespace IxtaDex.Views.Insurance.MotorInsurance
         public MotorInsurancePolicyDetailsPage()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// An issued policy's certificate (its policy number is the number the certificate page asks for).
+        /// </summary>
+        async void Certificate_Clicked(object sender, EventArgs e)
+        {
+            if (long.TryParse(((MotorInsurancePolicyDetailsViewModel)BindingContext).Policy?.PolicyNo, out long number))
+                await Navigation.PushAsync(new PolicyCertificatePage(number));
         }
     }
 }
