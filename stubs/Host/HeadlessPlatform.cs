@@ -1,6 +1,6 @@
 // Stands in for a phone's Xamarin.Forms platform (what Forms.Init and the renderers do): platform services, a
 // main-thread queue with its SynchronizationContext, answers to DisplayAlert / DisplayActionSheet / prompts, and page
-// Appearing/Disappearing on start, push, pop, modals, MainPage and Flyout Detail changes. Used by stubs/Host and the tests.
+// Appearing/Disappearing on start, push, pop, modals, MainPage, Flyout Detail and tab changes. Used by stubs/Host and the tests.
 using System.Collections.Concurrent;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -94,6 +94,12 @@ public sealed class HeadlessPlatform : IPlatformServices
                 nav.Pushed += (_, e) => { var s = nav.Navigation.NavigationStack; if (s.Count > 1) s[s.Count - 2].SendDisappearing(); e.Page.SendAppearing(); };
                 nav.Popped += (_, e) => { e.Page.SendDisappearing(); nav.CurrentPage.SendAppearing(); };
                 nav.PoppedToRoot += (_, e) => { ((PoppedToRootEventArgs)e).PoppedPages.LastOrDefault()?.SendDisappearing(); nav.CurrentPage.SendAppearing(); };
+            }
+            if (pg is TabbedPage tabs)
+            {
+                // The renderer shows the tab the user picks: the old one disappears, the new one appears.
+                tabs.PropertyChanging += (_, e) => { if (e.PropertyName == nameof(tabs.CurrentPage)) tabs.CurrentPage?.SendDisappearing(); };
+                tabs.CurrentPageChanged += (_, _) => tabs.CurrentPage?.SendAppearing();
             }
             if (pg is FlyoutPage flyout)
             {

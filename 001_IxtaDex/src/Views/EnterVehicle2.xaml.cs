@@ -19,6 +19,8 @@ namespace IxtaDex.Views
         {
             InitializeComponent();
             BindingContext = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault()?.BindingContext as VehicleViewModel;
+            // after the form's current nationality is shown as selected, so that only a pick closes the popup
+            nationalityList.SelectionChanged += Nationality_SelectionChanged;
         }
 
         async void Nationality_SelectionChanged(object sender, SelectionChangedEventArgs e)
