@@ -180,13 +180,11 @@ public sealed record IxtaDexPremium(decimal VehicleValue, decimal Annual, decima
 
 /// The app's hub: SaveParent joins the connection to its user's group, SendMessage passes a message to the user's other
 /// connections ("ReceiveMessage").
-public sealed class IxtaDexHub : Hub
+public sealed class IxtaDexHub(Server server) : Hub
 {
-    Server Server => (Server)Context.GetHttpContext()?.Items[nameof(IxtaDexHub)];
-
     public Task SaveParent(string token, string parentCode, string corpCode)
     {
-        var user = Server?.IxtaDexUserOfToken(token);
+        var user = server.IxtaDexUserOfToken(token);
         if (user == null) return Task.CompletedTask;
         Context.Items["user"] = user;
         return Groups.AddToGroupAsync(Context.ConnectionId, user);
@@ -195,7 +193,7 @@ public sealed class IxtaDexHub : Hub
     public async Task SendMessage(string message)
     {
         var user = Context.Items.TryGetValue("user", out var known) ? (string)known
-            : Server?.IxtaDexUserOfToken(Context.GetHttpContext()?.Request.Query["access_token"]);
+            : server.IxtaDexUserOfToken(Context.GetHttpContext()?.Request.Query["access_token"]);
         if (user == null) return;
         if (!Context.Items.ContainsKey("user"))
         {
@@ -265,8 +263,6 @@ partial class Server
         MapIxtaDexMobt(app);
         MapIxtaDexPolicyLists(app);
         MapIxtaDexPayments(app);
-        // the hub finds this server on its connection's request
-        app.Use((context, next) => { context.Items[nameof(IxtaDexHub)] = this; return next(context); });
         app.MapHub<IxtaDexHub>("/hubs/app");
     }
 

@@ -36,17 +36,18 @@ public sealed partial class Server : IDisposable
         builder.Logging.SetMinimumLevel(LogLevel.Error);
         builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port));
         builder.Services.ConfigureHttpJsonOptions(o => Configure(o.SerializerOptions));
-        builder.Services.AddSignalR();
+        builder.Services.AddSingleton(this).AddSignalR();
         _app = builder.Build();
         _app.Use(async (context, next) =>
         {
+            if (context.Request.Path.StartsWithSegments("/hubs")) { await next(context); return; }   // a hub connection stays open
             Interlocked.Increment(ref _inFlight);
             try { await next(context); }
             finally { Interlocked.Decrement(ref _inFlight); }
         });
         MapGeneral(_app);
-        MapAccounts(_app);
         MapIxtaDexPolicies(_app);
+        MapAccounts(_app);
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }

@@ -300,7 +300,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void Period_and_dates_are_checked_by_the_app_and_a_past_start_by_the_server()
+    public void Period_dates_and_owner_age_are_checked_by_the_app_and_a_past_start_by_the_server()
     {
         using var run = LoggedIn(Garage);
         StartPolicy(run);
@@ -327,14 +327,10 @@ public class PolicyJobsTests
         SetDate(run, "End date", "endDatePicker", Today.AddDays(60));
         run.Tap("Continue");
         Assert.Contains("The request could not be completed. Please try again.", run.Shown);
-        Assert.Empty(run.Server.IxtaDexPolicyStore);
-    }
 
-    [Fact]
-    public void Owner_under_21_is_refused_by_the_app()
-    {
-        using var run = LoggedIn(Garage);
-        BuyPolicy(run, type: "Third party liability", driver: "Teen Driver");
+        SetDate(run, "Start date", "startDatePicker", Today.AddDays(1));
+        Choose(run, "Driver", "Teen Driver");
+        run.Tap("Continue");
         Assert.Contains("The owner must be at least 21 years old.", run.Shown);
         Assert.Empty(run.Server.IxtaDexPolicyStore);
     }
