@@ -328,6 +328,15 @@ partial class Server
 
 /// The app's hub: SaveParent joins a connection to its user's group (the access token must be the user's);
 /// SendMessage passes a text on to the user's other connections as "ReceiveMessage".
+partial class Server
+{
+    // What the 001 policy routes (IxtaDexPolicies.cs) ask of the user store: the user (by number) a token was issued to.
+    partial void IxtaDexUserOf(string token, ref string user)
+    {
+        user = IxtaTokens.TryGetValue(token, out var mobile) ? mobile : null;
+    }
+}
+
 public sealed class IxtaDexHub(Server server) : Hub
 {
     public async Task SaveParent(string accessToken, string parentCode, string corpCode)
@@ -345,8 +354,16 @@ public sealed class IxtaDexHub(Server server) : Hub
         return base.OnDisconnectedAsync(exception);
     }
 
-    public Task SendMessage(string message) =>
-        Context.Items.TryGetValue("parent", out var parent)
-            ? Clients.OthersInGroup((string)parent).SendAsync("ReceiveMessage", message)
-            : throw new HubException("Please log in first.");
+    public async Task SendMessage(string message)
+    {
+        // a connection that did not SaveParent (the driver screens' own) is known by the token it connected with
+        if (!Context.Items.ContainsKey("parent"))
+        {
+            var token = Context.GetHttpContext()?.Request.Query["access_token"].ToString();
+            var user = token != null && server.IxtaTokens.TryGetValue(token, out var mobile) && server.IxtaUsers.TryGetValue(mobile, out var u) ? u : null;
+            if (user == null) throw new HubException("Please log in first.");
+            await SaveParent(token, user.ParentCode, null);
+        }
+        await Clients.OthersInGroup((string)Context.Items["parent"]).SendAsync("ReceiveMessage", message);
+    }
 }

@@ -47,6 +47,7 @@ public sealed partial class Server : IDisposable
         });
         MapGeneral(_app);
         MapMedical(_app);
+        MapIxtaDexPolicies(_app);
         MapAccounts(_app);
         MapQuotes(_app);
         MapIxtaDexProfile(_app);
