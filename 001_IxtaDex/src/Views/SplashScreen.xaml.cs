@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -24,6 +25,24 @@ namespace IxtaDex.Views
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    // A version the server no longer supports (status 3) opens the forced update page;
+                    // an unreachable server lets the start go on.
+                    try
+                    {
+                        using (var client = new HttpClient())
+                        {
+                            var check = await client.GetAsync(Helpers.Settings.UrlApi + "/Api/General/VerifyAPKVersion/" + typeof(App).Assembly.GetName().Version);
+                            if (check.IsSuccessStatusCode && (await check.Content.ReadAsAsync<Shared.Models.ApiResponse<string>>()).Status == 3)
+                            {
+                                Application.Current.MainPage = new UpdateAppPage();
+                                return;
+                            }
+                        }
+                    }
+                    catch (HttpRequestException)
+                    {
+                    }
+
                     // Order matters: a first-time user sees the walkthrough even if valid;
                     // IsLoggedIn is read but never used in routing.
                     var IsFirstTimeuse = App.Model.IsFirstTimeUser;

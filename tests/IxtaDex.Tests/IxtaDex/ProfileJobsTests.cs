@@ -9,7 +9,6 @@ using Xunit;
 using static IxtaDexRun;
 using CrossWorker = IxtaDexApp::IxtaDex.Other.CrossWorker;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
-using UpdateAppPage = IxtaDexApp::IxtaDex.Views.UpdateAppPage;
 
 /// 001's profile, settings and information jobs (I21-I29), each from the app's start and a login through the home
 /// tabs and the settings page against the local server; then the rules they rest on.
@@ -299,18 +298,17 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I27_the_forced_update_page_offers_the_store_and_exit()
+    public void I27_a_version_below_the_servers_minimum_opens_the_update_page_with_store_and_exit()
     {
-        // Nothing in 001 opens the page (see the report); it is shown here as a forced update would show it. Its buttons
-        // end the process (Environment.Exit), so they are not tapped.
-        using var run = SignedIn(out _);
-        run.App.MainPage = new UpdateAppPage();
-        run.Platform.Settle();
+        // The app's version (its assembly's, 1.0.0.0) is below the minimum the server now asks.
+        using var run = new IxtaDexRun(IxtaDexRun.IntroductionDone, server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "2");
         var shown = run.Shown;
         Assert.Contains("== UpdateAppPage: An update is available. ==", shown);
         Assert.Contains("You are using an older version of the app.", shown);
-        Assert.Contains("[ Update ]", shown);
-        Assert.Contains("[ Exit ]", shown);
+        run.Tap("Update");
+        Assert.Contains("OPEN https://play.google.com/store/apps/details?id=com.elletra.dorvario", run.Platform.Output);
+        run.Tap("Exit");
+        Assert.Contains("QUIT", run.Platform.Output);
     }
 
     [Fact]
