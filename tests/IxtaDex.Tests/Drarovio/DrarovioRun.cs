@@ -58,5 +58,51 @@ public sealed class DrarovioRun : IDisposable
 
     public static string OtpOf(Backend.Message sms) => Regex.Match(sms.Text, @"\b\d{4}\b").Value;
 
+    // ---- screen helpers of the job tests ----
+
+    /// "Continue as Guest", then the product's home.
+    public static void Guest(DrarovioRun run, string product)
+    {
+        run.Tap("Continue as Guest");
+        run.Tap(product);
+    }
+
+    public static void BackTo(DrarovioRun run, string page)
+    {
+        while (run.Screen.Page.GetType().Name != page) { run.Screen.Back(); run.Platform.Settle(); }
+    }
+
+    public static void Date(DrarovioRun run, string label, string date)
+    {
+        run.Screen.Date(Line(run, "Date:", Line(run, label)), date);
+        run.Platform.Settle();
+    }
+
+    /// Toggles the first check box after the lines holding each text in turn (a product, then one of its covers).
+    public static void CheckAfter(DrarovioRun run, params string[] texts)
+    {
+        var at = "0";
+        foreach (var t in texts) at = Line(run, t, at);
+        run.Screen.Check(Line(run, "CheckBox", at));
+        run.Platform.Settle();
+    }
+
+    /// The number of the first screen line after line `after` whose text holds `text`.
+    public static string Line(DrarovioRun run, string text, string after = "0")
+    {
+        var lines = run.Screen.Lines();
+        for (var i = int.Parse(after); i < lines.Count; i++)
+            if (lines[i].Text.Contains(text)) return (i + 1).ToString();
+        throw new Xunit.Sdk.XunitException($"no line '{text}' after line {after} on\n{run.Shown}");
+    }
+
+    public static string Photo()
+    {
+        var path = Path.Combine(Path.GetTempPath(), "ixtadex-photo.png");
+        if (!File.Exists(path))
+            File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+        return path;
+    }
+
     public void Dispose() => Server.Dispose();
 }

@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using Xunit;
+using static DrarovioRun;
 
 /// 003's motor and bike jobs (D9, D10, D16-D19) from the app's start through its own pages, against the local server.
 public class MotorJobsTests
@@ -288,13 +289,6 @@ public class MotorJobsTests
 
     // ---- helpers ----
 
-    /// "Continue as Guest", then the product's home.
-    static void Guest(DrarovioRun run, string product)
-    {
-        run.Tap("Continue as Guest");
-        run.Tap(product);
-    }
-
     /// Back to the login page, the test user logs in, then the dashboard's products "View All" opens the product list.
     static void SignIn(DrarovioRun run)
     {
@@ -303,11 +297,6 @@ public class MotorJobsTests
         run.LogIn();
         run.Tap("View All");
         Assert.Equal("ProductListPage", run.Screen.Page.GetType().Name);
-    }
-
-    static void BackTo(DrarovioRun run, string page)
-    {
-        while (run.Screen.Page.GetType().Name != page) { run.Screen.Back(); run.Platform.Settle(); }
     }
 
     /// A guest's saved motor quote (comprehensive, roadside and driver's accident covers), left on its summary.
@@ -362,38 +351,6 @@ public class MotorJobsTests
         run.Tap("Continue");
     }
 
-    static void Date(DrarovioRun run, string label, string date)
-    {
-        run.Screen.Date(Line(run, "Date:", Line(run, label)), date);
-        run.Platform.Settle();
-    }
-
-    /// Toggles the first check box after the lines holding each text in turn (a product, then one of its covers).
-    static void CheckAfter(DrarovioRun run, params string[] texts)
-    {
-        var at = "0";
-        foreach (var t in texts) at = Line(run, t, at);
-        run.Screen.Check(Line(run, "CheckBox", at));
-        run.Platform.Settle();
-    }
-
-    /// The number of the first screen line after line `after` whose text holds `text`.
-    static string Line(DrarovioRun run, string text, string after = "0")
-    {
-        var lines = run.Screen.Lines();
-        for (var i = int.Parse(after); i < lines.Count; i++)
-            if (lines[i].Text.Contains(text)) return (i + 1).ToString();
-        throw new Xunit.Sdk.XunitException($"no line '{text}' after line {after} on\n{run.Shown}");
-    }
-
     /// The year of manufacture of a vehicle that many years old.
     static string Year(int age) => (DateTime.Today.Year - age).ToString();
-
-    static string Photo()
-    {
-        var path = Path.Combine(Path.GetTempPath(), "ixtadex-photo.png");
-        if (!File.Exists(path))
-            File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
-        return path;
-    }
 }

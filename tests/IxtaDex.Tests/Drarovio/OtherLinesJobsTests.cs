@@ -1,9 +1,9 @@
 extern alias Drarovio;
 using System.Net.Http.Json;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using Backend;
 using Xunit;
+using static DrarovioRun;
 using PleasureBoatViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.PleasureBoatViewModel;
 using TravelListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.TravelListPage;
 using HomeListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.HomeListPage;
@@ -54,10 +54,10 @@ public class OtherLinesJobsTests
     [Fact]
     public void D12_home_entry_points_say_coming_soon_and_a_home_quote_on_the_dashboard_is_edited_through_steps_1_to_4()
     {
-        using var run = new DrarovioRun(AddUser);
+        using var run = new DrarovioRun(server => AddUser(server));
         PortalQuote(run, "30", new() { ["PolInsuredValue"] = 1000000, ["PolContentsValue"] = 100000, ["PolMaterialsContents"] = "FUR", ["PolJewlerryCoverYn"] = "N",
             ["PolBuilddingType"] = "VIL", ["PolZone"] = "38", ["PollLocation"] = "DOH", ["PolStreetNo"] = "12", ["PolBuildingNo"] = "7" }, "30001", "LIA");
-        LogIn(run);
+        run.LogIn();
         run.Tap(Line(run, "- Home"));
         Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Information: We want you to have the best digital experience"));
         Assert.Equal("DashboardPage", Page(run));
@@ -164,8 +164,8 @@ public class OtherLinesJobsTests
     [Fact]
     public void D15_medical_network_search_shows_the_places_of_the_chosen_region_type_area_and_network()
     {
-        using var run = new DrarovioRun(AddUser);
-        LogIn(run);
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.LogIn();
         run.Tap("Medical Network");
         Assert.Equal("MedicalNetworkPage", Page(run));
         Pick(run, "City", "Doha");
@@ -191,14 +191,14 @@ public class OtherLinesJobsTests
     [Fact]
     public void D16_travel_boat_and_domestic_lists_search_and_open_quotes_and_policies_and_renew_a_due_policy()
     {
-        using var run = new DrarovioRun(AddUser);
+        using var run = new DrarovioRun(server => AddUser(server));
         var travel = PortalQuote(run, "40", TravelInputs("Z1", "OMN", 7, 2), "40001");
         var travelPolicy = run.Server.IssuePolicy(PortalQuote(run, "40", TravelInputs("Z3", "FRA", 10, 1), "40001"));
         var boat = PortalQuote(run, "20", new() { ["PolLcSi1"] = 100000 }, "20002", shipment: Vessel("1001", "2015"));
         var domestic = PortalQuote(run, "50", new() { ["PolWorkerType"] = "HM", ["PolPeriod"] = "12" }, "50001");
         var boatPolicy = run.Server.IssuePolicy(boat, DateTime.Today.AddYears(-1).AddDays(10));
         var domesticPolicy = run.Server.IssuePolicy(domestic, DateTime.Today.AddYears(-1).AddDays(10));
-        LogIn(run);
+        run.LogIn();
 
         run.Tap(Line(run, "- Travel"));
         run.Tap("MY QUOTES");
@@ -394,12 +394,12 @@ public class OtherLinesJobsTests
     [Fact]
     public void Renewal_lists_no_tile_opens_renew_a_due_travel_home_or_domestic_policy_into_a_quote()
     {
-        using var run = new DrarovioRun(AddUser);
+        using var run = new DrarovioRun(server => AddUser(server));
         var travel = PortalQuote(run, "40", TravelInputs("Z2", "IND", 10, 1), "40001");
         var home = PortalQuote(run, "30", new() { ["PolInsuredValue"] = 500000 }, "30001");
         var domestic = PortalQuote(run, "50", new() { ["PolWorkerType"] = "CK", ["PolPeriod"] = "12" }, "50001");
         foreach (var uid in new[] { travel, home, domestic }) run.Server.IssuePolicy(uid, DateTime.Today.AddYears(-1).AddDays(10));
-        LogIn(run);
+        run.LogIn();
         // nothing opens these pages with "R" (the product homes open renewals for motor only): pushed as the app would
         foreach (var (list, summary) in new (Func<Xamarin.Forms.Page>, string)[]
         {
@@ -419,27 +419,6 @@ public class OtherLinesJobsTests
     }
 
     // ---- helpers ----
-
-    static void AddUser(Server server) =>
-        server.Users[Qid] = new User { CivilId = Qid, Name = "Sara Nasser", Email = "sara@mail.example", Mobile = Mobile, WhatsappYn = "N", FingerprintYn = "N" };
-
-    /// From the login page: the QID, Get OTP, the OTP from the SMS the server sent, Continue: the dashboard.
-    static void LogIn(DrarovioRun run)
-    {
-        run.Type("feCivilId", Qid);
-        run.Tap("Get OTP");
-        var otp = Regex.Match(run.Server.Outbox.Sent.Last(m => m.Kind == "SMS").Text, @"\b\d{4}\b").Value;
-        for (var i = 0; i < 4; i++) run.Type("feOtp" + (i + 1), otp[i].ToString());
-        run.Tap("Continue");
-        Assert.Equal("DashboardPage", Page(run));
-    }
-
-    /// "Continue as Guest", then the product's home.
-    static void Guest(DrarovioRun run, string product)
-    {
-        run.Tap("Continue as Guest");
-        run.Tap(product);
-    }
 
     /// Travel step 1 from the product home (or, with the page open, changing only what is given), then Next.
     static void TravelStep1(DrarovioRun run, string zone, string destination, string days, string travellers, bool sports = false)
@@ -553,48 +532,11 @@ public class OtherLinesJobsTests
 
     static IEnumerable<string> Stack(DrarovioRun run) => run.App.MainPage.Navigation.NavigationStack.Select(p => p.GetType().Name);
 
-    static void BackTo(DrarovioRun run, string page)
-    {
-        while (Page(run) != page) { run.Screen.Back(); run.Platform.Settle(); }
-    }
-
     /// Picks the item in the picker after the label `label`.
     static void Pick(DrarovioRun run, string label, string item)
     {
         var at = run.Screen.Lines().FindIndex(l => l.Text == label);
         run.Screen.Pick(Line(run, "Picker", (at + 1).ToString()), item);
         run.Platform.Settle();
-    }
-
-    static void Date(DrarovioRun run, string label, string date)
-    {
-        run.Screen.Date(Line(run, "Date:", Line(run, label)), date);
-        run.Platform.Settle();
-    }
-
-    /// Toggles the first check box after the lines holding each text in turn (a product, then one of its covers).
-    static void CheckAfter(DrarovioRun run, params string[] texts)
-    {
-        var at = "0";
-        foreach (var t in texts) at = Line(run, t, at);
-        run.Screen.Check(Line(run, "CheckBox", at));
-        run.Platform.Settle();
-    }
-
-    /// The number of the first screen line after line `after` whose text holds `text`.
-    static string Line(DrarovioRun run, string text, string after = "0")
-    {
-        var lines = run.Screen.Lines();
-        for (var i = int.Parse(after); i < lines.Count; i++)
-            if (lines[i].Text.Contains(text)) return (i + 1).ToString();
-        throw new Xunit.Sdk.XunitException($"no line '{text}' after line {after} on\n{run.Shown}");
-    }
-
-    static string Photo()
-    {
-        var path = Path.Combine(Path.GetTempPath(), "ixtadex-photo.png");
-        if (!File.Exists(path))
-            File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
-        return path;
     }
 }
