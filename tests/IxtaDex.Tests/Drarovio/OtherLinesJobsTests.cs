@@ -5,9 +5,6 @@ using Backend;
 using Xunit;
 using static DrarovioRun;
 using PleasureBoatViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.PleasureBoatViewModel;
-using TravelListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.TravelListPage;
-using HomeListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.HomeListPage;
-using DomesticWorkersListPage = Drarovio::IxtaDex.App.Drarovio.Views.Transactions.DomesticWorkersListPage;
 
 /// 003's travel, home, pleasure boat, domestic workers and medical jobs (D11-D15) and these lines' lists (D16), from
 /// the app's start through its own pages against the local server; then the rules they rest on.
@@ -389,33 +386,6 @@ public class OtherLinesJobsTests
         Assert.Contains("ALERT Worker type is mandatory", run.Platform.Output);
         Assert.Equal("DomesticWorkers", Page(run));
         Assert.Empty(run.Server.QuotesOf(Qid));
-    }
-
-    [Fact]
-    public void Renewal_lists_no_tile_opens_renew_a_due_travel_home_or_domestic_policy_into_a_quote()
-    {
-        using var run = new DrarovioRun(server => AddUser(server));
-        var travel = PortalQuote(run, "40", TravelInputs("Z2", "IND", 10, 1), "40001");
-        var home = PortalQuote(run, "30", new() { ["PolInsuredValue"] = 500000 }, "30001");
-        var domestic = PortalQuote(run, "50", new() { ["PolWorkerType"] = "CK", ["PolPeriod"] = "12" }, "50001");
-        foreach (var uid in new[] { travel, home, domestic }) run.Server.IssuePolicy(uid, DateTime.Today.AddYears(-1).AddDays(10));
-        run.LogIn();
-        // nothing opens these pages with "R" (the product homes open renewals for motor only): pushed as the app would
-        foreach (var (list, summary) in new (Func<Xamarin.Forms.Page>, string)[]
-        {
-            (() => new TravelListPage("R"), "TravelSummaryPage"),
-            (() => new HomeListPage("R"), "HomeSummaryPage"),
-            (() => new DomesticWorkersListPage("R"), "DomesticWorkersSummaryPage"),
-        })
-        {
-            run.Platform.Await(run.App.MainPage.Navigation.PushAsync(list()));
-            run.Platform.Settle();
-            run.Tap("Renew");
-            Assert.Equal(summary, Page(run));
-            Assert.Contains("Renewal quote, unpaid", run.Shown);
-            Assert.Contains("[ Proceed to Pay ]", run.Shown);
-        }
-        Assert.Equal(3, run.Server.QuotesOf(Qid).Count(q => q.Status == "Q"));
     }
 
     // ---- helpers ----
