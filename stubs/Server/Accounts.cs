@@ -69,7 +69,7 @@ partial class Server
         {
             var user = UserOf(r.CivilId);
             if (user == null) return Answer(0, "This Qatar ID is not registered. Please register first.");
-            var code = RandomNumberGenerator.GetInt32(10000).ToString("0000");
+            var code = NewOtpCode();
             lock (Otps) Otps[user.CivilId] = new Otp { Code = code, Expires = Clock.GetUtcNow() + Otp.Lifetime };
             Outbox.Sms(user.Mobile, $"Your login OTP is {code}. It is valid for {Otp.Lifetime.TotalMinutes:0} minutes.");
             return Answer(1, $"An OTP has been sent to your mobile number ending {Last(user.Mobile, 4)}.");
@@ -136,26 +136,32 @@ partial class Server
 
     /// Null when the OTP is right (it is then consumed), else what the user is told. A wrong OTP counts a try; the
     /// last allowed try, like expiry, ends the OTP.
-    string CheckOtp(string civilId, string code)
+    string CheckOtp(string civilId, string code) => CheckOtp(Otps, civilId, code, "Invalid OTP");
+
+    /// The check for either app's OTPs, by key; invalid is the app's text for a wrong or unknown code.
+    string CheckOtp(IDictionary<string, Otp> otps, string key, string code, string invalid)
     {
-        lock (Otps)
+        lock (otps)
         {
-            if (!Otps.TryGetValue(civilId, out var otp)) return "Invalid OTP";
+            if (!otps.TryGetValue(key, out var otp)) return invalid;
             if (Clock.GetUtcNow() > otp.Expires)
             {
-                Otps.Remove(civilId);
+                otps.Remove(key);
                 return "The OTP has expired. Please request a new OTP.";
             }
             if (code == otp.Code)
             {
-                Otps.Remove(civilId);
+                otps.Remove(key);
                 return null;
             }
-            if (++otp.Tries < Otp.MaxTries) return "Invalid OTP";
-            Otps.Remove(civilId);
-            return "Invalid OTP. Too many attempts: please request a new OTP.";
+            if (++otp.Tries < Otp.MaxTries) return invalid;
+            otps.Remove(key);
+            return invalid.TrimEnd('.') + ". Too many attempts: please request a new OTP.";
         }
     }
+
+    /// A new 4-digit OTP code.
+    static string NewOtpCode() => RandomNumberGenerator.GetInt32(10000).ToString("0000", CultureInfo.InvariantCulture);
 
     static string Invalid(UserRegisterationRequest r)
     {

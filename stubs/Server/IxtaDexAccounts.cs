@@ -38,18 +38,6 @@ public sealed class IxtaUser
     public string ParentCode => "P" + UserId.ToString(CultureInfo.InvariantCulture);
 }
 
-/// A code sent to a mobile number: valid until Expires, for at most MaxTries wrong entries, consumed on use.
-public sealed class IxtaOtp
-{
-    public const int MaxTries = 3;
-    public static readonly TimeSpan Lifetime = TimeSpan.FromMinutes(5);
-    /// How long a checked code lets the number log in, finish signing up or set a new password.
-    public static readonly TimeSpan GrantLifetime = TimeSpan.FromMinutes(10);
-    public string Code { get; set; }
-    public DateTimeOffset Expires { get; set; }
-    public int Tries { get; set; }
-}
-
 public sealed record IxtaLoginRequest(string PhoneNo, string Password, string Device, int IsSendWelcomeEmail);
 public sealed record IxtaOtpRequest(string ParentMobileNumber, string StartSmsWithCountry, string OtpMsg);
 public sealed record IxtaValidateOtpRequest(string PhoneNumber, string Otp, string MsgType);
@@ -77,7 +65,9 @@ partial class Server
     /// Access tokens (32 hex characters, sent as the Bearer token) -> the user's mobile number.
     public ConcurrentDictionary<string, string> IxtaTokens { get; } = new();
     /// Codes sent and not yet used, by mobile number.
-    public ConcurrentDictionary<string, IxtaOtp> IxtaOtps { get; } = new();
+    public ConcurrentDictionary<string, Otp> IxtaOtps { get; } = new();
+    /// How long a checked code lets the number log in, finish signing up or set a new password.
+    static readonly TimeSpan IxtaGrantLifetime = TimeSpan.FromMinutes(10);
     /// Mobile numbers whose code was checked -> until when that lets them log in, sign up or set a password (once).
     public ConcurrentDictionary<string, DateTimeOffset> IxtaOtpGrants { get; } = new();
     /// Captcha tokens handed out and not yet verified -> until when they may be verified.
@@ -122,7 +112,7 @@ partial class Server
             if (user == null) return IxtaFail<bool>(404, "This phone number is not registered.");
             var code = IxtaNewOtp(user.Mobile);
             Outbox.Sms(user.Mobile, $"{r.StartSmsWithCountry} {code} {r.OtpMsg}".Trim());
-            return IxtaOk(true, "The OTP has been sent.", (int)IxtaOtp.Lifetime.TotalSeconds);
+            return IxtaOk(true, "The OTP has been sent.", (int)Otp.Lifetime.TotalSeconds);
         });
 
         // Form {sPhone, type}: a new code by SMS for the number (sign-up, or again for a log-in).
@@ -133,7 +123,7 @@ partial class Server
             if (mobile.Length < 8) return IxtaFail<string>(400, "Please enter a valid mobile number.");
             var code = IxtaNewOtp(mobile);
             Outbox.Sms(mobile, $"IxtaDex: {code} is your one-time password.");
-            return IxtaOk<string>(null, "The OTP has been sent.", (int)IxtaOtp.Lifetime.TotalSeconds);
+            return IxtaOk<string>(null, "The OTP has been sent.", (int)Otp.Lifetime.TotalSeconds);
         });
 
         // /{phone}/{otp}: checks the code sent to the number; a right one lets the number finish signing up.
@@ -280,8 +270,8 @@ partial class Server
     /// A new 4-digit code for the number (the app's PIN page has four boxes); it replaces any earlier one.
     string IxtaNewOtp(string mobile)
     {
-        var code = RandomNumberGenerator.GetInt32(10000).ToString("0000", CultureInfo.InvariantCulture);
-        IxtaOtps[mobile] = new IxtaOtp { Code = code, Expires = Clock.GetUtcNow() + IxtaOtp.Lifetime };
+        var code = NewOtpCode();
+        IxtaOtps[mobile] = new Otp { Code = code, Expires = Clock.GetUtcNow() + Otp.Lifetime };
         return code;
     }
 
@@ -290,24 +280,9 @@ partial class Server
     /// expiry, ends the code.
     string IxtaCheckOtp(string mobile, string code)
     {
-        lock (IxtaOtps)
-        {
-            if (!IxtaOtps.TryGetValue(mobile, out var otp)) return "The OTP is not valid.";
-            if (Clock.GetUtcNow() > otp.Expires)
-            {
-                IxtaOtps.TryRemove(mobile, out _);
-                return "The OTP has expired. Please request a new OTP.";
-            }
-            if (code == otp.Code)
-            {
-                IxtaOtps.TryRemove(mobile, out _);
-                IxtaOtpGrants[mobile] = Clock.GetUtcNow() + IxtaOtp.GrantLifetime;
-                return null;
-            }
-            if (++otp.Tries < IxtaOtp.MaxTries) return "The OTP is not valid.";
-            IxtaOtps.TryRemove(mobile, out _);
-            return "The OTP is not valid. Too many attempts: please request a new OTP.";
-        }
+        var error = CheckOtp(IxtaOtps, mobile, code, "The OTP is not valid.");
+        if (error == null) IxtaOtpGrants[mobile] = Clock.GetUtcNow() + IxtaGrantLifetime;
+        return error;
     }
 
     /// True (and used up) when the number's code was checked and the grant has not run out.

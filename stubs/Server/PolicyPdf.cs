@@ -29,6 +29,12 @@ public static class PolicyPdf
             "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica-Bold >>",
             $"<< /Length {content.Length} >>\nstream\n{Encoding.ASCII.GetString(content)}endstream",
         };
+        return Write(objects);
+    }
+
+    /// The PDF file of the objects (ASCII, object 1 the catalog): header, numbered objects, cross-reference table, trailer.
+    public static byte[] Write(string[] objects)
+    {
         var pdf = new StringBuilder("%PDF-1.4\n");
         var offsets = new List<int>();
         for (var i = 0; i < objects.Length; i++)
