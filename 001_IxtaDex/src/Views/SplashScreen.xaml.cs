@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -27,20 +26,11 @@ namespace IxtaDex.Views
                 {
                     // A version the server no longer supports (status 3) opens the forced update page;
                     // an unreachable server lets the start go on.
-                    try
+                    var version = await Services.ApiHttp.GetEnvelopeAsync<Shared.Models.ApiResponse<string>>("/Api/General/VerifyAPKVersion/" + typeof(App).Assembly.GetName().Version);
+                    if (version.Status == 3)
                     {
-                        using (var client = new HttpClient())
-                        {
-                            var check = await client.GetAsync(Helpers.Settings.UrlApi + "/Api/General/VerifyAPKVersion/" + typeof(App).Assembly.GetName().Version);
-                            if (check.IsSuccessStatusCode && (await check.Content.ReadAsAsync<Shared.Models.ApiResponse<string>>()).Status == 3)
-                            {
-                                Application.Current.MainPage = new UpdateAppPage();
-                                return;
-                            }
-                        }
-                    }
-                    catch (HttpRequestException)
-                    {
+                        Application.Current.MainPage = new UpdateAppPage();
+                        return;
                     }
 
                     // Order matters: a first-time user sees the walkthrough even if valid;
