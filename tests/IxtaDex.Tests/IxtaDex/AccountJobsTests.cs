@@ -179,8 +179,7 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I8_known_user_at_start_gets_the_otp_check_empty_code_refused_resend_sends_one_continue_logs_in()
     {
-        using var run = new IxtaDexRun(() => { IntroductionDone(); Settings.UserLoggedYn = true; Settings.UserPhoneNumber = FullMobile; },
-            server => AddUser(server));
+        using var run = new IxtaDexRun(LoggedInBefore, server => AddUser(server));
         Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
         run.Tap("Verify");
         Assert.True(Saw(run, "ALERT Please enter the OTP."));
@@ -294,8 +293,7 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void Otp_ends_after_three_wrong_tries_and_is_used_once()
     {
-        using var run = new IxtaDexRun(() => { IntroductionDone(); Settings.UserLoggedYn = true; Settings.UserPhoneNumber = FullMobile; },
-            server => AddUser(server));
+        using var run = new IxtaDexRun(LoggedInBefore, server => AddUser(server));
         run.Tap("Resend code");
         var code = OtpOf(run.Server.Outbox.Sent.Last());
         for (var i = 0; i < 3; i++) EnterOtp(run, Wrong(code));

@@ -51,6 +51,22 @@ public sealed class IxtaDexRun : IDisposable
     public static void IntroductionDone() =>
         HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING);
 
+    /// What a login leaves on the phone: the introduction done, the user logged in with the test user's phone number.
+    public static void LoggedInBefore()
+    {
+        IntroductionDone();
+        Settings.UserLoggedYn = true;
+        Settings.UserPhoneNumber = FullMobile;
+    }
+
+    /// The app after the test user logs in through the login page (I3); configure sets the server's state first.
+    public static IxtaDexRun LoggedIn(Action<Server> configure = null)
+    {
+        var run = new IxtaDexRun(IntroductionDone, s => { AddUser(s); configure?.Invoke(s); });
+        run.LogIn(Password);
+        return run;
+    }
+
     /// The test user in the server's users, as sign-up and a profile edit leave one.
     public static IxtaUser AddUser(Server server) => server.IxtaUsers[FullMobile] = new IxtaUser
     {

@@ -3,6 +3,7 @@ using System.Globalization;
 using Backend;
 using Xamarin.Forms;
 using Xunit;
+using static IxtaDexRun;
 using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
 using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
 using HomeTabbedPage = IxtaDexApp::IxtaDex.Views.HomeTabbedPage;
@@ -423,15 +424,6 @@ public class PolicyJobsTests
     }
 
     // ---- private helpers ----
-
-    /// The app started by a user who has logged in: the introduction done, and what a login leaves (the session's
-    /// token, the home tabs). configure sets the server's state first.
-    static IxtaDexRun LoggedIn(Action<Server> configure = null)
-    {
-        var run = new IxtaDexRun(IxtaDexRun.IntroductionDone, s => { IxtaDexRun.AddUser(s); configure?.Invoke(s); });
-        run.LogIn(IxtaDexRun.Password);
-        return run;
-    }
 
     /// The user's two vehicles (last year's, five photos each) and drivers, as earlier use left them on the server;
     /// two more people in the civil registry: a driver of 22 and one of 18.

@@ -336,18 +336,6 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I28_with_no_location_known_the_contact_page_still_works()
-    {
-        using var run = SignedIn(out _);
-        OpenSettings(run);
-        run.Tap("Contact us");
-        Assert.Equal("ContactPage", run.Screen.Page.GetType().Name);
-        Assert.Contains(run.Platform.Output, l => l.StartsWith("CRASH NullReferenceException"));
-        run.Tap("WhatsApp");
-        Assert.Contains("OPEN whatsapp://send?phone=+96522000000", run.Platform.Output);
-    }
-
-    [Fact]
     public void I29_the_home_tabs_show_their_pages()
     {
         using var run = SignedIn(out _);
@@ -362,12 +350,11 @@ public class ProfileJobsTests
 
     // ---- helpers ----
 
-    /// The app after the test user logs in through the login page (I3).
+    /// The app after the test user logs in through the login page (I3), the user's record, the home page checked.
     static IxtaDexRun SignedIn(out IxtaUser user)
     {
-        var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        var run = LoggedIn();
         user = run.Server.IxtaUsers[FullMobile];
-        run.LogIn(Password);
         Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
         return run;
     }

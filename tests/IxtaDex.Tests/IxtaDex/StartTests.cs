@@ -1,22 +1,10 @@
 extern alias IxtaDexApp;
 using Xunit;
-using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
-using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
+using static IxtaDexRun;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 
 public class IxtaDexStartTests
 {
-    /// What a login leaves on the phone: the introduction done, the user logged in with a phone number.
-    static void IntroductionDone() =>
-        HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING);
-
-    static void LoggedIn()
-    {
-        IntroductionDone();
-        Settings.UserLoggedYn = true;
-        Settings.UserPhoneNumber = "96550000001";
-    }
-
     [Fact]
     public void I1_first_use_shows_the_walkthrough_and_skip_leads_to_login()
     {
@@ -29,7 +17,7 @@ public class IxtaDexStartTests
     [Fact]
     public void I1_known_user_gets_the_OTP_check()
     {
-        using var run = new IxtaDexRun(LoggedIn);
+        using var run = new IxtaDexRun(LoggedInBefore);
         Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
     }
 
