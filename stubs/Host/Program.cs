@@ -65,9 +65,10 @@ bool Run(string line)
         case "answer": platform.NextAnswer = rest; SetAnswer(rest); break;
         case "photo": SetPhoto(rest); break;
         case "finger": SetFinger(rest.Equals("ok", StringComparison.OrdinalIgnoreCase)); break;
+        case "location": SetLocation(rest); break;
         case "quit": return false;
         default:
-            Console.WriteLine("? show | tap N|text | type N|name TEXT | pick N|name ITEM | date N|name dd/MM/yyyy | check N|name | back | answer yes|no|TEXT | photo PATH | finger ok|fail | quit");
+            Console.WriteLine("? show | tap N|text | type N|name TEXT | pick N|name ITEM | date N|name dd/MM/yyyy | check N|name | back | answer yes|no|TEXT | photo PATH | finger ok|fail | location LAT LON PLACE | quit");
             break;
     }
     return true;
@@ -77,8 +78,10 @@ partial class Program
 {
     // Apps.cs: which app each start argument creates, its API setting pointed at the server's base URL.
     static partial void AddApps(Dictionary<string, Func<string, Application>> apps);
-    // Devices.cs: the answers of the package stand-ins' devices (gallery/camera, fingerprint sensor, their dialogs).
+    // Devices.cs: the answers of the package stand-ins' devices (gallery/camera, fingerprint sensor, GPS and geocoder,
+    // their dialogs).
     static partial void SetPhoto(string path);
     static partial void SetFinger(bool ok);
+    static partial void SetLocation(string position);
     static partial void SetAnswer(string answer);
 }

@@ -78,7 +78,8 @@ public sealed class Screen(HeadlessPlatform platform, Application app)
                 return;
             case Button b: Add($"[ {Transform(b.Text, b.TextTransform)} ]", b.Text); return;
             case ImageButton ib: Add($"[ image {ImageName(ib.Source)} ]", ImageName(ib.Source)); return;
-            case Image i when i.GestureRecognizers.Any(): Add($"(image {ImageName(i.Source)})", ImageName(i.Source)); return;
+            case Image i when i.GestureRecognizers.Any() || i.Parent is Layout { GestureRecognizers.Count: > 0 }:
+                Add($"(image {ImageName(i.Source)})", ImageName(i.Source)); return;
             case InputView input:
                 var hint = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder ?? (input as SearchBar)?.Placeholder;
                 Add($"{input.GetType().Name} ({hint}): {OneLine(input.Text)}", hint);

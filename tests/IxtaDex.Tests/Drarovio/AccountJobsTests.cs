@@ -206,12 +206,12 @@ public class AccountJobsTests
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
         run.Tap("iconfooter_locator.png");
         Assert.Equal("OfficeBranch", run.Screen.Page.GetType().Name);
-        TapFooterHome(run);
+        run.Tap("home.png");
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
 
         run.LogIn();
         run.Tap("iconfooter_call.png");
-        TapFooterHome(run);
+        run.Tap("home.png");
         Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
     }
 
@@ -313,14 +313,6 @@ public class AccountJobsTests
     static string Wrong(string otp) => ((int.Parse(otp) + 1) % 10000).ToString("0000");
 
     static void Back(DrarovioRun run) { run.Screen.Back(); run.Platform.Settle(); }
-
-    /// The footer's home button is a tap on the layout around its image.
-    static void TapFooterHome(DrarovioRun run)
-    {
-        var home = (View)run.Screen.Page.Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "home.png").Parent;
-        foreach (var tap in home.GestureRecognizers.OfType<TapGestureRecognizer>()) tap.SendTapped(home);
-        run.Platform.Settle();
-    }
 
     /// What an earlier profile save or fingerprint test left on the "device".
     static void ForgetDevice()
