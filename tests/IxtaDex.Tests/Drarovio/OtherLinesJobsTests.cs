@@ -55,7 +55,7 @@ public class OtherLinesJobsTests
         PortalQuote(run, "30", new() { ["PolInsuredValue"] = 1000000, ["PolContentsValue"] = 100000, ["PolMaterialsContents"] = "FUR", ["PolJewlerryCoverYn"] = "N",
             ["PolBuilddingType"] = "VIL", ["PolZone"] = "38", ["PollLocation"] = "DOH", ["PolStreetNo"] = "12", ["PolBuildingNo"] = "7" }, "30001", "LIA");
         run.LogIn();
-        run.Tap(Line(run, "- Home"));
+        run.Tap("Product_Home.png");
         Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Information: We want you to have the best digital experience"));
         Assert.Equal("DashboardPage", Page(run));
 
@@ -197,7 +197,7 @@ public class OtherLinesJobsTests
         var domesticPolicy = run.Server.IssuePolicy(domestic, DateTime.Today.AddYears(-1).AddDays(10));
         run.LogIn();
 
-        run.Tap(Line(run, "- Travel"));
+        run.Tap("Product_Travel.png");
         run.Tap("MY QUOTES");
         Assert.Equal("TravelListPage", Page(run));
         var quotNo = run.Server.QuotesOf(Qid).Single(q => q.PolUid == travel).QuotNo;
@@ -217,7 +217,7 @@ public class OtherLinesJobsTests
         Assert.Contains("France", run.Shown);
         BackTo(run, "DashboardPage");
 
-        run.Tap(Line(run, "- Pleasure Boat"));
+        run.Tap("Product_PleasureBoat.png");
         run.Tap("My Policies");
         Assert.Equal("PleasureBoatListPage", Page(run));
         Assert.Contains(boatPolicy, run.Shown);
@@ -228,7 +228,7 @@ public class OtherLinesJobsTests
         Assert.Contains("Renewal quote, unpaid", run.Shown);
         BackTo(run, "DashboardPage");
 
-        run.Tap(Line(run, "- Domestic Worker"));
+        run.Tap("Product_DomesticWorker.png");
         run.Tap("My Policies");
         Assert.Contains(domesticPolicy, run.Shown);
         run.Tap("View Details");
