@@ -53,7 +53,8 @@ namespace IxtaDex.Services
         /// <summary>
         /// Reads a reply envelope (ApiResponse and the like). When the body does not say its
         /// HttpCode, the transport's status code is put there; a body that is not a JSON object
-        /// gives an envelope holding only that code.
+        /// gives an envelope holding only that code. A status that is not a success gives
+        /// IsError true and IsSuccess false, as a call that never got a reply does.
         /// </summary>
         internal static async Task<T> ReadEnvelopeAsync<T>(HttpResponseMessage response)
         {
@@ -73,6 +74,13 @@ namespace IxtaDex.Services
                 envelope = new JObject { ["Message"] = response.ReasonPhrase };
             if (envelope.Property("HttpCode", StringComparison.OrdinalIgnoreCase) == null)
                 envelope["HttpCode"] = (int)response.StatusCode;
+            if (!response.IsSuccessStatusCode)
+            {
+                envelope.Property("IsError", StringComparison.OrdinalIgnoreCase)?.Remove();
+                envelope.Property("IsSuccess", StringComparison.OrdinalIgnoreCase)?.Remove();
+                envelope["IsError"] = true;
+                envelope["IsSuccess"] = false;
+            }
 
             return envelope.ToObject<T>();
         }
@@ -82,7 +90,7 @@ namespace IxtaDex.Services
         /// </summary>
         internal static T FailedEnvelope<T>(Exception ex)
         {
-            return new JObject { ["HttpCode"] = 0, ["Message"] = ex.Message }.ToObject<T>();
+            return new JObject { ["HttpCode"] = 0, ["Message"] = ex.Message, ["IsError"] = true }.ToObject<T>();
         }
 
         /// <summary>

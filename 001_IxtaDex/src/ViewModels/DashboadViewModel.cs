@@ -72,7 +72,7 @@ namespace IxtaDex.ViewModels
         {
             get => noActivePolicyPlaceHolder;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetProperty(ref noActivePolicyPlaceHolder, value);
+            set => SetProperty(ref noActivePolicyPlaceHolder, value, onChanged: () => OnPropertyChanged(nameof(NoActivePolicyPlaceHolderSrc)));
         }
 
 
@@ -81,7 +81,7 @@ namespace IxtaDex.ViewModels
         {
             get => adsPlaceHolder;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetProperty(ref adsPlaceHolder, value);
+            set => SetProperty(ref adsPlaceHolder, value, onChanged: () => OnPropertyChanged(nameof(AdsPlaceHolderSrc)));
         }
 
         /// <summary>

@@ -294,7 +294,7 @@ namespace IxtaDex.ViewModels
                     {
                         await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                        await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
+                        await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage(this.CountryCode, this.MobileNo, this.Email));
                     }
                     else
                     {
@@ -310,7 +310,7 @@ namespace IxtaDex.ViewModels
 
                     await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                    await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
+                    await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage(this.CountryCode, this.MobileNo, this.Email));
                 }
 
                 UserDialogs.Instance.HideLoading();
@@ -870,7 +870,7 @@ namespace IxtaDex.ViewModels
 
             await Application.Current.MainPage.Navigation.PopAsync();
 
-            await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
+            await Application.Current.MainPage.Navigation.PushAsync(new LoginPage(this.SelectedCountry.Code, this.MobileNo, this.Email));
         }
 
         private  async void ExecuteGotoFingerPrintCommand()

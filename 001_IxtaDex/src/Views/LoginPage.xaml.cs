@@ -17,11 +17,22 @@ namespace IxtaDex.Views
 	{
 		LoginViewModel Model { set { BindingContext = value; } }
 
+		readonly string countryCode, mobileNo;
+
 		public LoginPage()
 		{
 			InitializeComponent();   
 
         }
+
+		/// <summary>
+		/// The login page after sign-up: the new user's country code and mobile number filled in.
+		/// </summary>
+		public LoginPage(string countryCode, string mobileNo, string email) : this()
+		{
+			this.countryCode = countryCode;
+			this.mobileNo = mobileNo;
+		}
 
 		async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
 		{
@@ -42,7 +53,11 @@ namespace IxtaDex.Views
 		protected async override void OnAppearing()
 		{
 			await JSONHelper.SaveUserSave("LoginPage");
-			Model = new LoginViewModel(this.Navigation, passwordEntry);
+			var model = new LoginViewModel(this.Navigation, passwordEntry);
+			if (App.listAllCountryModel.FirstOrDefault(country => country.Code == countryCode) is { } selected)
+				model.CountryCodeSelectedCommand.Execute(selected);
+			model.MobileNo = mobileNo;
+			Model = model;
 			List<UsrLogInDetails> LoginDetails = SimpleObjectStorageService.GetObjectStorageService<List<UsrLogInDetails>>(App.CurrentEntityInformation.EntityName + SimpleObjectStorageService.Keys.SAVEDLOGINDETAILS);
 			if(LoginDetails !=null && LoginDetails.Count > 0)
 			{

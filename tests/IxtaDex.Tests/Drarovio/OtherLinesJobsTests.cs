@@ -29,6 +29,9 @@ public class OtherLinesJobsTests
         Assert.Equal("TravelStep4Page", Page(run));
         Assert.Contains("Traveller :2", run.Shown);
         Traveller(run, "Fatima Ali", "28863412346", "Spouse", "P7654321");
+        var born = new DateTime(1992, 5, 10);                      // the card's age follows its date of birth
+        var age = DateTime.Today.Year - born.Year - (born.AddYears(DateTime.Today.Year - born.Year) > DateTime.Today ? 1 : 0);
+        Assert.Equal(age.ToString(), run.Screen.Lines()[int.Parse(Line(run, "Age"))].Text);
         run.Tap("Save");
         run.Tap(Line(run, "[ Next ]"));
         Assert.Equal("TravelSummaryPage", Page(run));

@@ -73,6 +73,7 @@ public class PolicyJobsTests
         using var run = LoggedIn(Garage);
         run.Tap("Dashboard");
         Assert.Contains("No list found", run.Shown);
+        Assert.Equal("no_active_policy.png", Advert(run));                  // the adverts route's placeholders
         var issued = BuyPolicy(run);
         run.Server.IssueIxtaDexPolicy(issued);
         BuyPolicy(run);
@@ -82,6 +83,7 @@ public class PolicyJobsTests
         run.Tap("Dashboard");
         Assert.DoesNotContain("No list found", run.Shown);
         Assert.Single(run.Screen.Lines(), l => l.Text == "- " + PolicyNo(run, issued));
+        Assert.Equal("ads_placeholder.png", Advert(run));
 
         run.Tap("...");
         run.Tap("Bought Policy");
@@ -132,6 +134,13 @@ public class PolicyJobsTests
         Assert.Empty(run.Server.IxtaDexPolicyStore);
 
         run.Type("Vehicle value", "120000");
+        var page = PageName(run);
+        var tokens = run.Server.IxtaTokens.ToArray();
+        run.Server.IxtaTokens.Clear();                                      // the login has expired: the save is refused (401)
+        run.Tap("Continue");
+        Assert.Equal(page, PageName(run));
+        Assert.Contains("The request could not be completed. Please try again.", run.Shown);
+        foreach (var token in tokens) run.Server.IxtaTokens[token.Key] = token.Value;
         run.Tap("Continue");
         Assert.Equal("SummaryPage", PageName(run));
         var stored = Assert.Single(run.Server.IxtaDexPolicyStore);
@@ -533,6 +542,10 @@ public class PolicyJobsTests
     }
 
     static string PageName(IxtaDexRun run) => run.Screen.Page.GetType().Name;
+
+    /// The file of the one image the page shows (the screen lists no plain image).
+    static string Advert(IxtaDexRun run) =>
+        (run.Screen.Page.Descendants().OfType<Image>().Single(i => i.IsVisible).Source as FileImageSource)?.File;
 
     /// Back to the home tabs, as the back button takes a user.
     static void ToTabs(IxtaDexRun run)

@@ -136,8 +136,8 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
                 ageLabel.SetDynamicResource(VisualElement.StyleProperty, "FormLabel");
 
                 var ageValue = new FlexLabel { HorizontalTextAlignment = TextAlignment.Center };
-                // The age is only displayed; it is expected to be computed by the item from PasDob
-                // and has no input of its own.
+                // The age is only displayed: the item computes it from PasDob (PasAge), and it has no
+                // input of its own.
                 ageValue.SetBinding(Label.TextProperty, new Binding("PasAge"));
 
                 var ageFrame = new Frame
