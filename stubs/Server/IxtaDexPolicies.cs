@@ -545,10 +545,20 @@ partial class Server
                 return Mobt<DateTime?>(null, $"Full comprehensive cover is for vehicles up to {IxSeed.Rates.FcMaxAge} years old.");
             return Mobt<DateTime?>(oldest);
         });
-        app.MapGet("/api/Mobt/GetPolScopeCovDateDis", (string polType, string year) =>
-            Results.Json(new { MinValue = new DateTime(IxToday.Year - IxSeed.Rates.FcMaxAge, 1, 1), MaxValue = IxToday }, Json));
-        // the sum insured's share of the vehicle value ("share_discount%")
-        app.MapGet("/api/Mobt/GetPolScopeRateDisc", () => Results.Json("1_0", Json));
+        // the dates of manufacture the type covers on the day dt (dd-MMM-yyyy, else today): FC from 1 January FcMaxAge years
+        // back, TPL any (no MinValue); 404 for another type, or for FC a year it does not cover
+        app.MapGet("/api/Mobt/GetPolScopeCovDateDis", (string polType, string year, string dt) =>
+        {
+            var day = DateTime.TryParseExact(dt, "dd-MMM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : IxToday;
+            var oldest = new DateTime(day.Year - IxSeed.Rates.FcMaxAge, 1, 1);
+            if (IxSeed.PolicyTypes.All(t => t.Code != polType) || polType == "FC" && (!int.TryParse(year, out var y) || y < oldest.Year))
+                return Results.NotFound();
+            return Results.Json(new { MinValue = polType == "FC" ? oldest : (DateTime?)null, MaxValue = day }, Json);
+        });
+        // the sum insured's share of the vehicle value and the discount % ("share_discount") of a type the insurer writes:
+        // the premium is rated on the whole value (IxtaDexPrice) and the rates hold no discount; 404 for another type
+        app.MapGet("/api/Mobt/GetPolScopeRateDisc", (string typecrcdptype) =>
+            IxSeed.PolicyTypes.Any(t => t.Code == typecrcdptype) ? Results.Json("1_0", Json) : Results.NotFound());
         // the add-ons' prices ("price_discount%")
         app.MapGet("/api/Mobt/GetRsaOptDisc", () => Mobt(Money(IxSeed.Rates.Rsa) + "_0"));
         app.MapGet("/api/Mobt/GetTmaMobAsstOptDisc", () => Mobt(Money(IxSeed.Rates.Rac) + "_0"));
@@ -556,8 +566,12 @@ partial class Server
             Mobt(IxSeed.PlateTypes.FirstOrDefault(t => t.Desc.Equals(pVehPlateType, StringComparison.OrdinalIgnoreCase))?.Desc ?? pVehPlateType));
         app.MapGet("/api/Mobt/GetCodeName", (string paracode, string partype) =>
             Results.Json(paracode == "POLTYPECRD" ? LovText(IxSeed.PolicyTypes, partype) : null, Json));
-        // the user's own registered details are kept by 001's accounts, not here
-        app.MapGet("/api/Mobt/GetMobcUserInfoWithImages", () => Results.NotFound());
+        // the registered user whose account code (ParentCode, the app's user name) is schemaName: the birth date the
+        // policy takes; 404 for an unknown one
+        app.MapGet("/api/Mobt/GetMobcUserInfoWithImages", (string schemaName) =>
+            IxtaUsers.Values.FirstOrDefault(u => u.ParentCode == schemaName) is { } u
+                ? Results.Json(new { MobcUserInfo = new { BirthDate = DateTime.TryParse(u.DateOfBirth, CultureInfo.InvariantCulture, DateTimeStyles.None, out var dob) ? dob : (DateTime?)null } }, Json)
+                : Results.NotFound());
 
         app.MapGet("/api/Mobt/GetMobtPolicy", (HttpRequest request, long id) =>
             PolicyOf(IxtaDexUser(request), id) is { } p ? Mobt(p.Body) : Mobt<JsonObject>(null, "No such policy."));

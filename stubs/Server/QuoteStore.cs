@@ -13,7 +13,7 @@ public sealed class Quote
     public long? VehUid { get; init; }
     /// Line of business: 10 motor (bikes too), 20 boat, 30 home, 40 travel, 50 domestic workers.
     public string Lob { get; init; } = "";
-    public string QuotNo { get; init; } = "";
+    public string QuotNo { get; set; } = "";
     public string PolNo { get; set; }
     public string Status { get; set; } = "Draft";
     /// The civil ID of the user who saved it (the signed-in user, else the insured).
@@ -145,6 +145,14 @@ static class Js
 
     public static void SetDate(JsonObject o, string name, DateTime d) =>
         o[name] = d.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+
+    /// Each date field (a name ending in "Dt") given as a number of days becomes that day counted from today.
+    public static void FromToday(JsonObject o)
+    {
+        foreach (var (name, value) in o.ToList())
+            if (name.EndsWith("Dt", StringComparison.OrdinalIgnoreCase) && value is JsonValue v && v.TryGetValue<int>(out var days))
+                SetDate(o, name, DateTime.Today.AddDays(days));
+    }
 
     public static string Day(DateTime? d) => d?.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) ?? "";
 

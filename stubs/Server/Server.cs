@@ -52,6 +52,7 @@ public sealed partial class Server : IDisposable
         MapQuotes(_app);
         MapIxtaDexProfile(_app);
         MapIxtaDexAccounts(_app);
+        AddCustomers();
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
     }
