@@ -32,6 +32,8 @@ public sealed class IxtaDexRun : IDisposable
         Platform.Busy = () => Server.Busy;
         Platform.LeaveDialogsOpen = leaveDialogsOpen;
         HeadlessPlatform.Store.Clear();
+        // a back end without the seed's customer (the Host's): the tests' users, vehicles, drivers and policies only
+        Server.IxtaUsers.Clear(); Server.IxtaDexVehicles.Clear(); Server.IxtaDexDrivers.Clear(); Server.IxtaDexPolicyStore.Clear();
         configure?.Invoke(Server);
         Settings.UrlApi = Server.BaseUrl;
         App = new IxtaDexApplication();
