@@ -49,6 +49,9 @@ public sealed class IxtaDexLov
     public string AlphaCode { get; set; }
     public string Make { get; set; }
     public decimal TplRate { get; set; }
+    /// A policy type's share of the vehicle value that a high-value vehicle is insured for, and its discount %.
+    public decimal Share { get; set; }
+    public decimal Discount { get; set; }
 }
 
 /// A registered plate: letters and number, plate type, the registration's sequence number and serial, the chassis.
@@ -555,10 +558,11 @@ partial class Server
                 return Results.NotFound();
             return Results.Json(new { MinValue = polType == "FC" ? oldest : (DateTime?)null, MaxValue = day }, Json);
         });
-        // the sum insured's share of the vehicle value and the discount % ("share_discount") of a type the insurer writes:
-        // the premium is rated on the whole value (IxtaDexPrice) and the rates hold no discount; 404 for another type
+        // the sum insured's share of the vehicle value and the discount % ("share_discount") of a type the insurer writes,
+        // from the seed's policy types; 404 for another type
         app.MapGet("/api/Mobt/GetPolScopeRateDisc", (string typecrcdptype) =>
-            IxSeed.PolicyTypes.Any(t => t.Code == typecrcdptype) ? Results.Json("1_0", Json) : Results.NotFound());
+            IxSeed.PolicyTypes.FirstOrDefault(t => t.Code == typecrcdptype) is { } t
+                ? Results.Json(string.Create(CultureInfo.InvariantCulture, $"{t.Share}_{t.Discount}"), Json) : Results.NotFound());
         // the add-ons' prices ("price_discount%")
         app.MapGet("/api/Mobt/GetRsaOptDisc", () => Mobt(Money(IxSeed.Rates.Rsa) + "_0"));
         app.MapGet("/api/Mobt/GetTmaMobAsstOptDisc", () => Mobt(Money(IxSeed.Rates.Rac) + "_0"));
