@@ -91,5 +91,8 @@ public sealed class IxtaDexRun : IDisposable
         Tap("Login");
     }
 
-    public void Dispose() => Server.Dispose();
+    public void Dispose() =>
+        // The app's hub connection reconnects when the stopping server closes it, and the server then waits out its
+        // 30 s grace period for it: the server stops in the background.
+        _ = Task.Run(Server.Dispose);
 }
