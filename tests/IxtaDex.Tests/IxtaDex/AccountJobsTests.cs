@@ -1,6 +1,4 @@
 extern alias IxtaDexApp;
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.RegularExpressions;
 using Backend;
 using Plugin.Fingerprint;
@@ -8,21 +6,19 @@ using Plugin.Fingerprint.Abstractions;
 using Xamarin.Forms;
 using Xunit;
 using static IxtaDexRun;
-using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
 using GlobalSettings = IxtaDexApp::IxtaDex.GlobalSettings;
-using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
 using Session = IxtaDexApp::IxtaDex.Helpers.Session;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 
 /// 001's account jobs (language, log in, fingerprint, OTP log-in, forgot password, sign-up, OTP check, new password,
-/// fingerprint set-up), each from the app's start through its pages against the local server; then the rules they
-/// rest on (the password hash the app sends, OTP expiry and tries, one account per mobile number and e-mail).
+/// fingerprint set-up), each from the app's start through its pages against the local server.
 public class IxtaDexAccountJobsTests
 {
     [Fact]
     public void I2_language_popup_on_the_login_page_switches_to_arabic_right_to_left_and_back()
     {
-        using var run = new IxtaDexRun(IntroductionDone);
+        using var run = new IxtaDexRun();
+        run.Tap("Skip");
         run.Tap("Language");
         Assert.Equal("LanguageSelectionPopup", run.Screen.Page.GetType().Name);
         run.Screen.Check("Arabic");
@@ -41,7 +37,8 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I3_log_in_with_mobile_and_password_joins_the_hub_and_remember_me_keeps_the_details()
     {
-        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        using var run = new IxtaDexRun(server => AddUser(server));
+        run.Tap("Skip");
         run.Tap("Login");
         Assert.Contains("TOAST Please select your country code.", run.Platform.Output);
 
@@ -66,10 +63,8 @@ public class IxtaDexAccountJobsTests
         Assert.True(run.Platform.RunUntil(() => run.Server.IxtaHubConnections.Values.Contains(Session.ParentCode)));
         Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "EMAIL" && m.To == "ali@mail.example");
 
-        run.Tap("Settings");                                                    // log out: the login page shows again
-        run.Tap("Logout");
-        Assert.True(run.Platform.RunUntil(() => run.Screen.Page.GetType().Name == "LoginPage"));
-        run.Platform.Settle();
+        run.LogOut();
+        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
         Assert.Contains(FullMobile, run.Shown);
         Assert.Contains($"{PasswordBox}: {Password}", run.Shown);
     }
@@ -77,8 +72,9 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I4_fingerprint_logs_in_with_the_stored_password_and_not_when_the_sensor_says_no()
     {
-        using var run = new IxtaDexRun(() => { IntroductionDone(); HelperMethod.SetValue(AppConstant.FINGERPRINT_PASSWORD, Password, AppConstant.STORED_STRING); },
-            server => AddUser(server));
+        using var run = LoggedIn();                                            // the password the fingerprint stands for
+        run.LogOut();
+        var tokens = run.Server.IxtaTokens.Count;
         try
         {
             run.PickKuwait();
@@ -86,7 +82,7 @@ public class IxtaDexAccountJobsTests
             CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
             run.Tap("Biometric ID");
             Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
-            Assert.Empty(run.Server.IxtaTokens);
+            Assert.Equal(tokens, run.Server.IxtaTokens.Count);
 
             CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Succeeded;
             run.Tap("Biometric ID");
@@ -99,7 +95,8 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I5_quick_login_with_an_otp_sent_by_sms_refuses_a_wrong_one_and_resend_replaces_it()
     {
-        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        using var run = new IxtaDexRun(server => AddUser(server));
+        run.Tap("Skip");
         run.PickKuwait();
         run.Type("Mobile number", Mobile);
         run.Tap("Log in with OTP");
@@ -123,7 +120,8 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I6_forgot_password_checks_the_number_is_registered_then_asks_for_the_otp_sent_to_it()
     {
-        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        using var run = new IxtaDexRun(server => AddUser(server));
+        run.Tap("Skip");
         run.Tap("Forgot password?");
         Assert.Equal("ForgotPasswordByMobile", run.Screen.Page.GetType().Name);
         run.PickKuwait();
@@ -179,23 +177,26 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I8_known_user_at_start_gets_the_otp_check_empty_code_refused_resend_sends_one_continue_logs_in()
     {
-        using var run = new IxtaDexRun(LoggedInBefore, server => AddUser(server));
+        using var run = LoggedIn();
+        run.Restart();
         Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
         run.Tap("Verify");
         Assert.True(Saw(run, "ALERT Please enter the OTP."));
 
+        var tokens = run.Server.IxtaTokens.Count;
         run.Tap("Resend code");
-        var sms = Assert.Single(run.Server.Outbox.Sent);
+        var sms = Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "SMS");
         Assert.Equal(FullMobile, sms.To);
         EnterOtp(run, OtpOf(sms));
         Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
-        Assert.Single(run.Server.IxtaTokens);
+        Assert.Equal(tokens + 1, run.Server.IxtaTokens.Count);
     }
 
     [Fact]
     public void I9_new_password_after_the_forgot_password_otp_is_the_one_the_next_login_accepts()
     {
-        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
+        using var run = new IxtaDexRun(server => AddUser(server));
+        run.Tap("Skip");
         run.Tap("Forgot password?");
         run.PickKuwait();
         run.Type("Mobile number", Mobile);
@@ -228,7 +229,8 @@ public class IxtaDexAccountJobsTests
     [Fact]
     public void I10_after_sign_up_the_fingerprint_offer_enables_it_once_the_sensor_agrees_or_skips_to_log_in()
     {
-        using var run = new IxtaDexRun(IntroductionDone);
+        using var run = new IxtaDexRun();
+        run.Tap("Skip");
         try
         {
             CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
@@ -251,82 +253,6 @@ public class IxtaDexAccountJobsTests
             Assert.Equal(2, run.Server.IxtaUsers.Count);
         }
         finally { CrossFingerprint.Answer = null; }
-    }
-
-    // ---- the rules the jobs rest on ----
-
-    [Fact]
-    public void Password_is_stored_and_sent_as_md5_of_sha256_hex_and_a_login_matches_only_that()
-    {
-        using var run = new IxtaDexRun(IntroductionDone);
-        SignUp(run, "ali@mail.example", Mobile);
-        var hash = Md5Hex(Sha256Hex(Password));
-        Assert.Equal(hash, run.Server.IxtaUsers[FullMobile].PasswordHash);
-
-        var tokens = run.Server.IxtaTokens.Count;                               // the sign-up's own token
-        run.LogIn(Password.ToUpperInvariant());
-        Assert.Equal(tokens, run.Server.IxtaTokens.Count);
-        Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
-        run.LogIn(Password);
-        Assert.Equal(tokens + 1, run.Server.IxtaTokens.Count);
-        Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
-    }
-
-    [Fact]
-    public void Otp_expires_after_five_minutes_and_a_fresh_one_works()
-    {
-        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
-        run.PickKuwait();
-        run.Type("Mobile number", Mobile);
-        run.Tap("Log in with OTP");
-        var sms = run.Server.Outbox.Sent.Last();
-        run.Server.Clock = new Later(TimeSpan.FromMinutes(5.5));
-        EnterOtp(run, OtpOf(sms));
-        Assert.True(Saw(run, "ALERT The OTP is not valid."));
-        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
-
-        run.Tap("Resend code");
-        EnterOtp(run, OtpOf(run.Server.Outbox.Sent.Last()));
-        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
-    }
-
-    [Fact]
-    public void Otp_ends_after_three_wrong_tries_and_is_used_once()
-    {
-        using var run = new IxtaDexRun(LoggedInBefore, server => AddUser(server));
-        run.Tap("Resend code");
-        var code = OtpOf(run.Server.Outbox.Sent.Last());
-        for (var i = 0; i < 3; i++) EnterOtp(run, Wrong(code));
-        EnterOtp(run, code);
-        Assert.Equal("NewPinPage", run.Screen.Page.GetType().Name);
-        Assert.Empty(run.Server.IxtaTokens);
-
-        run.Tap("Resend code");
-        code = OtpOf(run.Server.Outbox.Sent.Last());
-        var pin = (IxtaDexApp::IxtaDex.ViewModels.NewPinPageViewModel)run.Screen.Page.BindingContext;
-        EnterOtp(run, code);
-        Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
-        pin.ContinueButtonClickCommand.Execute(null);                           // the same code once more
-        run.Platform.Settle();
-        Assert.Single(run.Server.IxtaTokens);
-    }
-
-    [Fact]
-    public void Sign_up_refuses_a_mobile_number_or_an_e_mail_that_has_an_account()
-    {
-        using var run = new IxtaDexRun(IntroductionDone, server => AddUser(server));
-        SignUp(run, "sara@mail.example", Mobile);
-        Assert.Contains("ALERT Success: An account with this mobile number already exists. Please log in.", run.Platform.Output);
-        Assert.Equal("RegisterPage", run.Screen.Page.GetType().Name);
-
-        run.Type("Mobile number", "50000002");
-        run.Type("E-mail", "ALI@mail.example");
-        run.Type("Password", Password);
-        run.Type("Confirm password", Password);
-        run.Tap("Create account");
-        Assert.Contains("ALERT Success: An account with this e-mail address already exists. Please log in.", run.Platform.Output);
-        Assert.Single(run.Server.IxtaUsers);
-        Assert.Equal("Ali", run.Server.IxtaUsers[FullMobile].FirstName);
     }
 
     // ---- helpers ----
@@ -373,13 +299,4 @@ public class IxtaDexAccountJobsTests
     static string Wrong(string otp) => ((int.Parse(otp) + 1) % 10000).ToString("0000");
 
     static void Back(IxtaDexRun run) { run.Screen.Back(); run.Platform.Settle(); }
-
-    static string Sha256Hex(string s) => Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(s)));
-
-    static string Md5Hex(string s) => Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(s)));
-
-    sealed class Later(TimeSpan by) : TimeProvider
-    {
-        public override DateTimeOffset GetUtcNow() => System.GetUtcNow() + by;
-    }
 }

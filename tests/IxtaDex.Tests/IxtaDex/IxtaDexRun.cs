@@ -2,14 +2,12 @@ extern alias IxtaDexApp;
 using Backend;
 using Headless;
 using Xamarin.Forms;
-using AppConstant = IxtaDexApp::IxtaDex.Helpers.AppConstant;
-using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
 using IxtaDexApplication = IxtaDexApp::IxtaDex.App;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 
 /// 001 started as the Host starts it: headless platform, the back end on a free local port, new App(), OnStart.
-/// Each run is a phone on which the app was never used (the saved Application.Properties are cleared) unless
-/// `stored` puts there, through the app's own settings, what earlier use left.
+/// Each run is a phone on which the app was never used (the saved Application.Properties are cleared); Restart starts
+/// the app again on the same phone, with what its use left there.
 public sealed class IxtaDexRun : IDisposable
 {
     /// The test user's mobile number (Kuwait), with its country code, and password.
@@ -24,18 +22,21 @@ public sealed class IxtaDexRun : IDisposable
     public Application App { get; private set; }
     public Screen Screen { get; private set; }
 
-    /// stored: runs once the App exists and before it starts (Application.Current.Properties can be written);
     /// configure: what the test changes in the server's state before the app starts; leaveDialogsOpen: dialogs are
     /// shown and never answered.
-    public IxtaDexRun(Action stored = null, Action<Server> configure = null, bool leaveDialogsOpen = false)
+    public IxtaDexRun(Action<Server> configure = null, bool leaveDialogsOpen = false)
     {
         Platform.Busy = () => Server.Busy;
         Platform.LeaveDialogsOpen = leaveDialogsOpen;
         HeadlessPlatform.Store.Clear();
         configure?.Invoke(Server);
         Settings.UrlApi = Server.BaseUrl;
+        Start();
+    }
+
+    void Start()
+    {
         App = new IxtaDexApplication();
-        stored?.Invoke();
         Screen = new Screen(Platform, App);
         Platform.Start(App);
         // the splash waits a second off the main thread, then routes
@@ -43,28 +44,36 @@ public sealed class IxtaDexRun : IDisposable
         Platform.Settle();
     }
 
+    /// The user leaves the app, which saves its Application.Properties as a phone does on sleep, and starts it again:
+    /// a second App on the same phone.
+    public void Restart()
+    {
+        App.SendSleep();
+        Platform.Settle();
+        Start();
+    }
+
     public void Tap(string target) { Screen.Tap(target); Platform.Settle(); }
     public void Type(string target, string text) { Screen.Type(target, text); Platform.Settle(); }
     public string Shown => Screen.Show();
 
-    /// What an earlier use leaves: the walkthrough done, so the app starts on the login page.
-    public static void IntroductionDone() =>
-        HelperMethod.SetValue(AppConstant.APP_INTRODUCTION, AppConstant.APP_INTRODUCTION_COMPLETED, AppConstant.STORED_STRING);
-
-    /// What a login leaves on the phone: the introduction done, the user logged in with the test user's phone number.
-    public static void LoggedInBefore()
-    {
-        IntroductionDone();
-        Settings.UserLoggedYn = true;
-        Settings.UserPhoneNumber = FullMobile;
-    }
-
-    /// The app after the test user logs in through the login page (I3); configure sets the server's state first.
+    /// The app after the test user skips the walkthrough and logs in through the login page (I3); configure sets the
+    /// server's state first.
     public static IxtaDexRun LoggedIn(Action<Server> configure = null)
     {
-        var run = new IxtaDexRun(IntroductionDone, s => { AddUser(s); configure?.Invoke(s); });
+        var run = new IxtaDexRun(s => { AddUser(s); configure?.Invoke(s); });
+        run.Tap("Skip");
         run.LogIn(Password);
         return run;
+    }
+
+    /// Settings, Logout: the login page shows again.
+    public void LogOut()
+    {
+        Tap("Settings");
+        Tap("Logout");
+        Platform.RunUntil(() => Screen.Page.GetType().Name == "LoginPage");
+        Platform.Settle();
     }
 
     /// The test user in the server's users, as sign-up and a profile edit leave one.

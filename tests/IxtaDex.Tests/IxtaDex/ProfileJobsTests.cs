@@ -183,8 +183,12 @@ public class ProfileJobsTests
     [Fact]
     public void I23_in_arabic_the_texts_are_the_arabic_ones()
     {
-        using var run = SignedIn(out _);
-        Settings.CurrentLang = "ar";
+        using var run = new IxtaDexRun(server => AddUser(server));
+        run.Tap("Skip");
+        run.Tap("Language");
+        run.Screen.Check("Arabic");
+        run.Tap("Save");
+        run.LogIn(Password);
         OpenSettings(run);
         run.Tap("Privacy policy");
         Assert.Contains(run.Server.Seed.IxtaDexProfile.PrivacyPolicy["ar"], run.Shown);
@@ -301,7 +305,7 @@ public class ProfileJobsTests
     public void I27_a_version_below_the_servers_minimum_opens_the_update_page_with_store_and_exit()
     {
         // The app's version (its assembly's, 1.0.0.0) is below the minimum the server now asks.
-        using var run = new IxtaDexRun(IxtaDexRun.IntroductionDone, server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "2");
+        using var run = new IxtaDexRun(server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "2");
         var shown = run.Shown;
         Assert.Contains("== UpdateAppPage: An update is available. ==", shown);
         Assert.Contains("You are using an older version of the app.", shown);
