@@ -1,4 +1,5 @@
 extern alias IxtaDexApp;
+using System.Diagnostics;
 using Backend;
 using Headless;
 using Xamarin.Forms;
@@ -21,6 +22,9 @@ public sealed class IxtaDexRun : IDisposable
     public Server Server { get; } = Server.Start();
     public Application App { get; private set; }
     public Screen Screen { get; private set; }
+    /// What the app asked of the server, one "METHOD /path status" a request, as its HttpClient reports them.
+    public List<string> Requests { get; } = new();
+    readonly ActivityListener _requests;
 
     /// configure: what the test changes in the server's state before the app starts; leaveDialogsOpen: dialogs are
     /// shown and never answered.
@@ -28,6 +32,17 @@ public sealed class IxtaDexRun : IDisposable
     {
         Platform.Busy = () => Server.Busy;
         Platform.LeaveDialogsOpen = leaveDialogsOpen;
+        _requests = new ActivityListener
+        {
+            ShouldListenTo = source => source.Name == "System.Net.Http",
+            Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
+            ActivityStopped = a =>
+            {
+                var path = a.GetTagItem("url.full") is string url ? new Uri(url).AbsolutePath : a.DisplayName;
+                lock (Requests) Requests.Add($"{a.GetTagItem("http.request.method")} {path} {a.GetTagItem("http.response.status_code")}");
+            },
+        };
+        ActivitySource.AddActivityListener(_requests);
         HeadlessPlatform.Store.Clear();
         configure?.Invoke(Server);
         Settings.UrlApi = Server.BaseUrl;
@@ -100,8 +115,11 @@ public sealed class IxtaDexRun : IDisposable
         Tap("Login");
     }
 
-    public void Dispose() =>
+    public void Dispose()
+    {
+        _requests.Dispose();
         // The app's hub connection reconnects when the stopping server closes it, and the server then waits out its
         // 30 s grace period for it: the server stops in the background.
         _ = Task.Run(Server.Dispose);
+    }
 }
