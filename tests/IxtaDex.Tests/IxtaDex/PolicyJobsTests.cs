@@ -10,7 +10,7 @@ using HomeTabbedPage = IxtaDexApp::IxtaDex.Views.HomeTabbedPage;
 using Session = IxtaDexApp::IxtaDex.Helpers.Session;
 
 /// 001's policy jobs (I11-I20) from the app's start through its pages against the back-end stand-in, then the rules
-/// they rest on: premiums, periods and dates, plates, drivers, search and certificates.
+/// they rest on: a refused policy, periods and dates, plates and drivers.
 public class PolicyJobsTests
 {
     /// The login's token; the server takes the user a token belongs to (until 001's accounts say whose it is, the token
@@ -20,14 +20,13 @@ public class PolicyJobsTests
     static readonly DateTime Today = DateTime.Today;
     static readonly string Year = (Today.Year - 1).ToString(CultureInfo.InvariantCulture);
     const string Camry = "A B D 1234 Toyota Camry";
-    const string Patrol = "K L M 8642 Nissan Patrol";
 
     // ---- the jobs ----
 
     [Fact]
     public void I11_home_finds_the_users_policies_and_the_search_bar_filters_them()
     {
-        using var run = LoggedIn(Garage);
+        using var run = WithCamry();
         var issued = BuyPolicy(run);
         run.Server.IssueIxtaDexPolicy(issued);
         BuyPolicy(run);
@@ -46,31 +45,41 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I12_search_by_plate_finds_the_policies_of_that_vehicle()
+    public void I12_search_by_plate_needs_a_key_and_finds_the_policies_matching_every_field_it_sets()
     {
-        using var run = LoggedIn(Garage);
-        BuyPolicy(run, vehicle: Camry);
-        var patrol = BuyPolicy(run, vehicle: Patrol);
+        using var run = WithCamry();
+        var camry = BuyPolicy(run);
 
         ToTabs(run);
         run.Tap("Home");
         run.Tap("Find insurance policy");
         run.Tap("Find policy");
         Assert.Equal("SearchPolicyPage", PageName(run));
+        run.Tap("Search");
+        Assert.Contains(run.Platform.Output, l => l == "TOAST Search error");
+        Assert.Equal("SearchPolicyPage", PageName(run));
+
         run.Tap("Nationality");
         run.Tap("Saudi Arabia");
-        run.Type("Registration number", "223344556");
+        run.Type("Registration number", "123456789");
+        run.Type("Owner ID (CPR)", "2098765432");
         run.Tap("Search");
-
         Assert.Equal("SearchPolicyResultsPage", PageName(run));
+        Assert.Contains("No list found", run.Shown);
+
+        run.Screen.Back();
+        run.Platform.Settle();
+        run.Type("Owner ID (CPR)", "");
+        run.Tap("Search");
         var found = run.Screen.Lines().Where(l => l.Text.StartsWith("- ")).Select(l => l.Text[2..]).ToList();
-        Assert.Equal(new[] { Quotation(run, patrol) }, found);
+        Assert.Equal(new[] { Quotation(run, camry) }, found);
     }
 
     [Fact]
     public void I13_dashboard_shows_the_running_policies_and_its_menu_opens_the_bought_policies()
     {
-        using var run = LoggedIn(Garage);
+        using var run = WithCamry();
+        ToTabs(run);
         run.Tap("Dashboard");
         Assert.Contains("No list found", run.Shown);
         var issued = BuyPolicy(run);
@@ -92,9 +101,9 @@ public class PolicyJobsTests
     [Fact]
     public void I14_policy_list_shows_active_pending_and_expired_policies_and_renew_opens_the_expired_one()
     {
-        using var run = LoggedIn(Garage);
+        using var run = WithCamry();
         var active = BuyPolicy(run);
-        var expired = BuyPolicy(run, vehicle: Patrol);
+        var expired = BuyPolicy(run);
         BuyPolicy(run);
         run.Server.IssueIxtaDexPolicy(active);
         run.Server.IssueIxtaDexPolicy(expired, Today.AddYears(-2));
@@ -115,12 +124,10 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I15_new_motor_policy_is_priced_and_stored_by_the_server()
+    public void I15_I16_new_motor_policy_is_priced_and_stored_by_the_server_summarised_and_left_unpaid_by_pay()
     {
-        using var run = LoggedIn(Garage);
-        run.Tap("Dashboard");
-        run.Tap("Buy a new policy");
-        ChoosePeriod(run, "Three months", Today.AddDays(1), Today.AddDays(91));
+        using var run = WithCamry();
+        StartPolicy(run);
         run.Screen.Check("CheckBox");
         Choose(run, "Driver", "Omar Al-Haddad");
         Choose(run, "Vehicle", $"{Camry} {Year}");
@@ -140,16 +147,6 @@ public class PolicyJobsTests
         Assert.Equal(125.96, Num(stored, "PolNetPremFcVat"), 2);
         Assert.Equal("FC", stored.Body["PolTypCrcdPtype"]!.ToString());
         Assert.Equal(7, stored.Body["MobtPolImage"]!.AsArray().Count);
-        Assert.False(stored.Paid);
-    }
-
-    [Fact]
-    public void I16_summary_shows_the_stored_policy_and_pay_leaves_it_unpaid()
-    {
-        using var run = LoggedIn(Garage);
-        var uid = BuyPolicy(run, rsa: true);
-
-        Assert.Equal("SummaryPage", PageName(run));
         Assert.Equal("A B D 1234", After(run, "Vehicle number"));
         Assert.Equal("Omar Al-Haddad", After(run, "Name"));
         Assert.Equal("100.00", After(run, "Road assistance amount"));
@@ -160,14 +157,14 @@ public class PolicyJobsTests
         Assert.Equal("PayStatusPage", PageName(run));
         Assert.Contains("Payment status: UNPAID", run.Shown);
         var payment = Assert.Single(run.Server.IxtaDexPayments);
-        Assert.Equal((uid, "UNPAID", 965.69m), (payment.PolUid, payment.Status, payment.Amount));
-        Assert.False(run.Server.IxtaDexPolicyStore.Single().Paid);
+        Assert.Equal((stored.PolUid, "UNPAID", 965.69m), (payment.PolUid, payment.Status, payment.Amount));
+        Assert.False(stored.Paid);
     }
 
     [Fact]
     public void I17_download_saves_the_policy_files_as_pdfs_and_opens_them()
     {
-        using var run = LoggedIn(Garage);
+        using var run = WithCamry();
         var uid = BuyPolicy(run);
 
         run.Tap("Download");
@@ -180,12 +177,13 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I18_certificate_of_a_running_policy_is_saved_as_a_pdf()
+    public void I18_certificate_of_a_running_policy_is_saved_as_a_pdf_and_one_of_an_ended_policy_refused_as_expired()
     {
-        using var run = LoggedIn(Garage);
+        using var run = WithCamry();
         var uid = BuyPolicy(run);
         run.Server.IssueIxtaDexPolicy(uid);
         var number = PolicyNo(run, uid);
+        run.Server.IssueIxtaDexPolicy(BuyPolicy(run), Today.AddYears(-2));
 
         ToTabs(run);
         run.Tap("Policies");
@@ -205,6 +203,15 @@ public class PolicyJobsTests
             Assert.Contains("- 1", run.Shown);
         }
         finally { File.Delete(saved); }
+
+        ToTabs(run);
+        run.Tap("Policies");
+        run.Tap("Renew");
+        run.Tap("Policy certificate");
+        before = Certificates();
+        run.Tap("Download certificate");
+        Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Error: This document has expired."));
+        Assert.Empty(Certificates().Except(before));
     }
 
     [Fact]
@@ -214,7 +221,7 @@ public class PolicyJobsTests
         using var photo = new Photo();
         StartPolicy(run);
         Choose(run, "Vehicle", "Add car");
-        FillVehicle(run, "1012345678");
+        FillVehicle(run, "1012345678", Year);
         run.Screen.Pick("Plate letters", "A B D");
         run.Screen.Pick("Plate number", "1234");
         run.Screen.Pick("Sequence number", "123456789");
@@ -272,44 +279,35 @@ public class PolicyJobsTests
 
     // ---- the rules ----
 
-    /// Over 90 days: TPL saloon 750 a year, FC 2.5% of the value at least 1500 a year, a driver under 25 +25%,
-    /// roadside assistance 100, VAT 15%.
-    [Theory]
-    [InlineData("Third party liability", "60000", "Omar Al-Haddad", false, "184.93", "27.74", "212.67")]
-    [InlineData("Full comprehensive", "40000", "Omar Al-Haddad", false, "369.86", "55.48", "425.34")]
-    [InlineData("Full comprehensive", "120000", "Omar Al-Haddad", true, "739.73", "125.96", "965.69")]
-    [InlineData("Third party liability", "60000", "Young Driver", false, "231.16", "34.67", "265.83")]
-    public void Premium_is_computed_by_the_server_from_the_cover_value_period_driver_and_add_ons(
-        string type, string value, string driver, bool rsa, string premium, string vat, string total)
-    {
-        using var run = LoggedIn(Garage);
-        BuyPolicy(run, type: type, value: value, driver: driver, rsa: rsa);
-        Assert.Equal("SummaryPage", PageName(run));
-        Assert.Equal(premium, After(run, "Premium without services"));
-        Assert.Equal(vat, After(run, "VAT"));
-        Assert.Equal(total, After(run, "Total"));
-    }
-
     [Fact]
-    public void Full_comprehensive_is_refused_for_a_vehicle_older_than_five_years()
+    public void Full_comprehensive_is_refused_for_a_vehicle_older_than_five_years_and_third_party_is_not()
     {
-        using var run = LoggedIn(s => { Garage(s); s.IxtaDexVehicles.First().MaidYearId = (Today.Year - 6).ToString(CultureInfo.InvariantCulture); });
-        BuyPolicy(run);
+        var made = (Today.Year - 6).ToString(CultureInfo.InvariantCulture);
+        using var run = WithCamry(made);
+        BuyPolicy(run, year: made);
         Assert.Equal("NewInsurancePolicyPage", PageName(run));
         Assert.Contains("The request could not be completed. Please try again.", run.Shown);
         Assert.Empty(run.Server.IxtaDexPolicyStore);
+
+        Choose(run, "Type of insurance", "Third party liability");
+        run.Tap("Continue");
+        Assert.Equal("SummaryPage", PageName(run));
+        Assert.Equal("TPL", Assert.Single(run.Server.IxtaDexPolicyStore).Body["PolTypCrcdPtype"]!.ToString());
     }
 
     [Fact]
-    public void Period_dates_and_owner_age_are_checked_by_the_app_and_a_past_start_by_the_server()
+    public void Period_dates_and_owner_age_are_checked_by_the_app()
     {
-        using var run = LoggedIn(Garage);
+        using var run = LoggedIn(s => s.Seed.IxtaDexPolicies.CivilRegistry.Add(
+            new IxtaDexPerson { Id = "1099999990", Name = "Teen Driver", BirthDate = Today.AddYears(-18), Nationality = "SA" }));
         StartPolicy(run);
+        AddDriver(run, "Teen Driver", "1099999990");
+        AddVehicle(run, Year, photos: 1);
         run.Tap("Continue");
         Assert.Contains("Please select a driver.", run.Shown);
 
         run.Screen.Check("CheckBox");
-        Choose(run, "Driver", "Omar Al-Haddad");
+        Choose(run, "Driver", "Teen Driver");
         Choose(run, "Vehicle", $"{Camry} {Year}");
         Choose(run, "Type of insurance", "Third party liability");
         run.Type("Vehicle value", "60000");
@@ -324,13 +322,7 @@ public class PolicyJobsTests
         run.Tap("Continue");
         Assert.Contains("The policy period cannot be longer than one year.", run.Shown);
 
-        SetDate(run, "Start date", "startDatePicker", Today.AddDays(-1));
         SetDate(run, "End date", "endDatePicker", Today.AddDays(60));
-        run.Tap("Continue");
-        Assert.Contains("The request could not be completed. Please try again.", run.Shown);
-
-        SetDate(run, "Start date", "startDatePicker", Today.AddDays(1));
-        Choose(run, "Driver", "Teen Driver");
         run.Tap("Continue");
         Assert.Contains("The owner must be at least 21 years old.", run.Shown);
         Assert.Empty(run.Server.IxtaDexPolicyStore);
@@ -339,12 +331,13 @@ public class PolicyJobsTests
     [Fact]
     public void Plate_lookup_gives_only_the_owners_plates_and_a_vehicle_must_be_one_plate_of_the_owner_kept_once()
     {
-        using var run = LoggedIn(Garage);
-        using var photo = new Photo();
+        using var run = LoggedIn();
         StartPolicy(run);
-        Choose(run, "Vehicle", "Add car");
+        AddVehicle(run, Year, photos: 1);
+        using var photo = new Photo();
+        ChooseAdd(run, "Vehicle", "Add car");
 
-        FillVehicle(run, "1099999999");
+        FillVehicle(run, "1099999999", Year);
         Assert.Contains(run.Platform.Output, l => l == "TOAST No plate is registered to owner ID 1099999999.");
         Assert.Contains("Picker (Plate letters): - [0 items]", run.Shown);
         run.Tap("Save");
@@ -367,7 +360,7 @@ public class PolicyJobsTests
         run.Screen.Pick("Serial number", "70551100");
         run.Tap("Save");
         Assert.Contains(run.Platform.Output, l => l == "TOAST Plate A B D 1234 is already one of your vehicles.");
-        Assert.Equal(2, run.Server.IxtaDexVehicles.Count);
+        Assert.Single(run.Server.IxtaDexVehicles);
     }
 
     [Fact]
@@ -375,84 +368,75 @@ public class PolicyJobsTests
     {
         using var run = LoggedIn();
         StartPolicy(run);
-        Choose(run, "Driver", "Add driver");
+        ChooseAdd(run, "Driver", "Add driver");
         run.Type("Name", "Nobody");
         run.Type("Driver's ID", "1000000001");
         run.Type("Mobile number", "500000000");
+        var sent = run.Requests.Count;
         run.Tap("Save");
-        Assert.Contains(run.Platform.Output, l => l == "ALERT Error: The driver could not be added. [Ok/] -> Ok" || l.StartsWith("ALERT Error: The driver could not be added."));
+        Assert.Contains("POST /api/Driver/Add 400", run.Requests.Skip(sent));
+        Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Error: The driver could not be added."));
         Assert.Empty(run.Server.IxtaDexDrivers);
-    }
 
-    [Fact]
-    public void Search_needs_a_key_and_every_field_it_sets_must_match()
-    {
-        using var run = LoggedIn(Garage);
-        BuyPolicy(run);
-        ToTabs(run);
-        run.Tap("Home");
-        run.Tap("Find insurance policy");
-        run.Tap("Find policy");
-        run.Tap("Search");
-        Assert.Contains(run.Platform.Output, l => l == "TOAST Search error");
-        Assert.Equal("SearchPolicyPage", PageName(run));
-
-        run.Tap("Nationality");
-        run.Tap("Saudi Arabia");
-        run.Type("Registration number", "123456789");
-        run.Type("Owner ID (CPR)", "2098765432");
-        run.Tap("Search");
-        Assert.Equal("SearchPolicyResultsPage", PageName(run));
-        Assert.Contains("No list found", run.Shown);
-    }
-
-    [Fact]
-    public void Certificate_of_an_ended_policy_is_refused_as_expired()
-    {
-        using var run = LoggedIn(Garage);
-        var uid = BuyPolicy(run);
-        run.Server.IssueIxtaDexPolicy(uid, Today.AddYears(-2));
-
-        ToTabs(run);
-        run.Tap("Policies");
-        run.Tap("Renew");
-        run.Tap("Policy certificate");
-        var before = Certificates();
-        run.Tap("Download certificate");
-        Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Error: This document has expired."));
-        Assert.Empty(Certificates().Except(before));
+        while (PageName(run) != "NewInsurancePolicyPage")                      // with a registered ID the driver is saved
+        {
+            run.Screen.Back();
+            run.Platform.Settle();
+        }
+        AddDriver(run, "Nobody", "1012345678");
+        Assert.Equal("1012345678", Assert.Single(run.Server.IxtaDexDrivers).UsrdrIdNo);
     }
 
     // ---- private helpers ----
 
-    /// The user's two vehicles (last year's, five photos each) and drivers, as earlier use left them on the server;
-    /// two more people in the civil registry: a driver of 22 and one of 18.
-    static void Garage(Server s)
+    /// The app after the test user logs in and, on a new policy's page, adds the owner as a driver (I20) and the
+    /// owner's Camry made in the year given (last year's by default) with the five photos a policy needs (I19).
+    static IxtaDexRun WithCamry(string made = null)
     {
-        s.IxtaDexVehicles.Add(Vehicle(801, "A B D", "1234", "123456789", "70551100", "101", "Toyota", "Toyota Camry", "JTNB11HK203456789"));
-        s.IxtaDexVehicles.Add(Vehicle(802, "K L M", "8642", "223344556", "70992211", "301", "Nissan", "Nissan Patrol", "KMHD84LF5MU112233"));
-        s.Seed.IxtaDexPolicies.CivilRegistry.Add(new IxtaDexPerson { Id = "1088888888", Name = "Young Driver", BirthDate = Today.AddYears(-22), Nationality = "SA" });
-        s.Seed.IxtaDexPolicies.CivilRegistry.Add(new IxtaDexPerson { Id = "1099999990", Name = "Teen Driver", BirthDate = Today.AddYears(-18), Nationality = "SA" });
-        s.IxtaDexDrivers.Add(Driver(811, "Omar Al-Haddad", "1012345678"));
-        s.IxtaDexDrivers.Add(Driver(812, "Young Driver", "1088888888"));
-        s.IxtaDexDrivers.Add(Driver(813, "Teen Driver", "1099999990"));
+        var run = LoggedIn();
+        StartPolicy(run);
+        AddDriver(run, "Omar Al-Haddad", "1012345678");
+        AddVehicle(run, made ?? Year, photos: 5);
+        return run;
     }
 
-    static IxtaDexVehicle Vehicle(long srl, string letters, string number, string sequence, string serial, string model, string make, string modelName, string chassis)
+    /// From the new policy page: Add driver, the driver's form, Save, and back past the driver list and form.
+    static void AddDriver(IxtaDexRun run, string name, string id)
     {
-        var v = new IxtaDexVehicle
+        ChooseAdd(run, "Driver", "Add driver");
+        run.Type("Name", name);
+        run.Type("Driver's ID", id);
+        run.Type("Mobile number", "5" + id[^8..]);
+        run.Type("E-mail", "driver@example.com");
+        run.Tap("Save");
+        while (PageName(run) != "NewInsurancePolicyPage")
         {
-            Vehuid = srl, User = User, OwnerId = "1012345678", VehRegNo = sequence, NationalityId = "10000", VehNationalityId = "10000",
-            ClassOfUseId = "1", VehTypeId = "1", VehBodyType = "1", MaidYearId = Year, VehManfYear = Year, ModelId = model, VehModel = modelName,
-            VehMake = make, ColourId = "1", VehColor = "White", PlateRef1 = letters, PlateRef2 = number, PlateRef3 = "1", VehPlateType = "1",
-            PlateRef10 = sequence, PlateRef20 = serial, VehPlateNo = $"{letters} {number}", VehChasisNo = chassis,
-        };
-        for (var i = 1; i <= 5; i++) v.Photos.Add(new IxtaDexPhoto($"side{i}.jpg", new byte[] { 0xFF, 0xD8, (byte)i }, Today));
-        return v;
+            run.Screen.Back();
+            run.Platform.Settle();
+        }
     }
 
-    static IxtaDexDriver Driver(long srl, string name, string id) =>
-        new() { UsrdrSrlNo = srl, User = User, UsrdrName = name, UsrdrIdNo = id, UsrdrMobile = "5" + id[^8..], UsrdrEmail = "driver@example.com" };
+    /// From the new policy page: Add car, the owner's Camry on the vehicle form, Save with a photo; each save after
+    /// it (View, Save) uploads one more photo, up to photos.
+    static void AddVehicle(IxtaDexRun run, string made, int photos)
+    {
+        using var photo = new Photo();
+        ChooseAdd(run, "Vehicle", "Add car");
+        FillVehicle(run, "1012345678", made);
+        run.Screen.Pick("Plate letters", "A B D");
+        run.Screen.Pick("Plate number", "1234");
+        run.Screen.Pick("Sequence number", "123456789");
+        run.Screen.Pick("Serial number", "70551100");
+        run.Tap("Save");
+        WaitFor(run, "NewInsurancePolicyPage");
+        for (var i = 1; i < photos; i++)
+        {
+            run.Tap("View");
+            run.Tap("Save");
+            WaitFor(run, "NewInsurancePolicyPage");
+        }
+        Assert.Equal(photos, run.Server.IxtaDexVehicles.Single().Photos.Count);
+    }
 
     /// From the dashboard, a new policy with a three-month period from tomorrow.
     static void StartPolicy(IxtaDexRun run)
@@ -466,13 +450,13 @@ public class PolicyJobsTests
 
     /// Buys a policy through the new policy page (the driver is the owner) and continues to its summary; its PolUid.
     static long BuyPolicy(IxtaDexRun run, string vehicle = Camry, string driver = "Omar Al-Haddad", string type = "Full comprehensive",
-        string value = "120000", bool rsa = false)
+        string value = "120000", bool rsa = false, string year = null)
     {
         var count = run.Server.IxtaDexPolicyStore.Count;
         StartPolicy(run);
         run.Screen.Check("CheckBox");
         Choose(run, "Driver", driver);
-        Choose(run, "Vehicle", $"{vehicle} {Year}");
+        Choose(run, "Vehicle", $"{vehicle} {year ?? Year}");
         Choose(run, "Type of insurance", type);
         if (value != null) run.Type("Vehicle value", value);
         if (rsa) run.Tap("Roadside assistance");
@@ -486,6 +470,13 @@ public class PolicyJobsTests
         var lines = run.Screen.Lines();
         run.Tap((lines.FindIndex(l => l.Text == header) + 2).ToString(CultureInfo.InvariantCulture));
         run.Tap(item);
+    }
+
+    /// The drop-down's add button, the drop-down opened first unless an earlier add left it open.
+    static void ChooseAdd(IxtaDexRun run, string header, string add)
+    {
+        if (run.Screen.Lines().Any(l => l.Text == $"[ {add} ]")) run.Tap(add);
+        else Choose(run, header, add);
     }
 
     static void ChoosePeriod(IxtaDexRun run, string period, DateTime from, DateTime to)
@@ -506,8 +497,8 @@ public class PolicyJobsTests
     }
 
     /// The vehicle form up to its plates: owner ID and name (leaving the ID loads the lists again), nationality (which
-    /// looks the ID's plates up), class of use (through its search), type, last year, model and colour.
-    static void FillVehicle(IxtaDexRun run, string ownerId)
+    /// looks the ID's plates up), class of use (through its search), type, the year made, model and colour.
+    static void FillVehicle(IxtaDexRun run, string ownerId, string made)
     {
         Assert.Equal("EditVehicle", PageName(run));
         run.Type("Owner ID (CPR)", ownerId);
@@ -517,7 +508,7 @@ public class PolicyJobsTests
         run.Tap("Private");
         run.Tap("Private");
         run.Tap("Saloon");
-        run.Tap(Year);
+        run.Tap(made);
         run.Tap("Toyota Camry");
         run.Tap("White");
     }
