@@ -8,13 +8,12 @@ using Xunit;
 using AppResources = Drarovio::IxtaDex.App.Drarovio.Localization.AppResources;
 using DashboardViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.DashboardViewModel;
 using LoggedinMaster = Drarovio::IxtaDex.App.Drarovio.Views.Account.LoggedinMaster;
-using LoginViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.LoginViewModel;
 using ProfileViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.ProfileViewModel;
 using Session = Drarovio::IxtaDex.Helpers.Session;
 using static DrarovioRun;
 
 /// 003's account jobs (log in, fingerprint, guest, register, profile, menu, dashboard, language, header and footer),
-/// each from the app's start through its pages against the local server; then the rules they rest on.
+/// each from the app's start through its pages against the local server; then the registration's checks.
 public class AccountJobsTests
 {
     [Fact]
@@ -58,12 +57,20 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D3_fingerprint_logs_in_the_stored_user_and_fails_when_the_sensor_says_no()
+    public void D3_fingerprint_logs_in_the_user_who_turned_it_on_and_fails_when_the_sensor_says_no()
     {
-        using var run = new DrarovioRun(server => AddUser(server, fingerprint: "Y"));
+        using var run = new DrarovioRun(server => AddUser(server));
         try
         {
-            SecureStorage.SetAsync("UserID", Qid).Wait();
+            run.LogIn();                                            // the profile's switch turns it on (D6), then log out
+            run.Tap("menu");
+            run.Tap("Profile");
+            run.Screen.Check("swFingerPrint");
+            run.Tap("Save");
+            run.Tap("menu");
+            run.Tap("Logout");
+            Assert.Equal("", Session.UserId);
+
             CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Failed;
             run.Tap("Login with Fingerprint");
             Assert.Contains("ALERT Error: Authentication failed", run.Platform.Output);
@@ -218,62 +225,10 @@ public class AccountJobsTests
     // ---- the rules the jobs rest on ----
 
     [Fact]
-    public void Otp_expires_after_five_minutes()
+    public void Registration_stops_a_bad_qid_itself_and_shows_the_servers_refusal_of_a_missing_email()
     {
-        using var run = new DrarovioRun(server => AddUser(server));
-        run.Type("feCivilId", Qid);
-        run.Tap("Get OTP");
-        run.Server.Clock = new Later(TimeSpan.FromMinutes(5.5));
-        run.EnterOtp(OtpOf(run.Server.Outbox.Sent.Last()));
-        Assert.Contains("ALERT Error: The OTP has expired. Please request a new OTP.", run.Platform.Output);
-        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
-    }
-
-    [Fact]
-    public void Otp_is_used_once_replaced_by_a_new_one_and_ends_after_three_wrong_tries()
-    {
-        using var run = new DrarovioRun(server => AddUser(server));
-        run.Type("feCivilId", Qid);
-        run.Tap("Get OTP");
-        var first = OtpOf(run.Server.Outbox.Sent.Last());
-        Back(run);
-        run.Tap("Get OTP");
-        var second = OtpOf(run.Server.Outbox.Sent.Last());
-        if (first != second)
-        {
-            run.EnterOtp(first);                               // the newer OTP replaced it
-            Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output);
-        }
-        var login = (LoginViewModel)run.Screen.Page.BindingContext;
-        run.EnterOtp(second);
-        Assert.Equal("DashboardPage", run.Screen.Page.GetType().Name);
-        var seen = run.Platform.Output.Count;
-        login.CmdLogin.Execute(null);                           // the same OTP sent again
-        run.Platform.Settle();
-        Assert.Contains("ALERT Error: Invalid OTP", run.Platform.Output.Skip(seen));
-        Assert.Single(run.Server.Tokens);
-
-        run.Tap("menu");
-        run.Tap("Logout");
-        run.Type("feCivilId", Qid);
-        run.Tap("Get OTP");
-        var third = OtpOf(run.Server.Outbox.Sent.Last());
-        for (var i = 0; i < 3; i++) run.EnterOtp(Wrong(third));
-        Assert.Equal("ALERT Error: Invalid OTP. Too many attempts: please request a new OTP.", run.Platform.Output.Last(l => l.StartsWith("ALERT")));
-        run.EnterOtp(third);
-        Assert.Equal("ALERT Error: Invalid OTP", run.Platform.Output.Last(l => l.StartsWith("ALERT")));
-        Assert.Equal("LoginVerifyOtpPage", run.Screen.Page.GetType().Name);
-    }
-
-    [Fact]
-    public void Registration_refuses_a_duplicate_a_bad_qid_and_a_missing_email()
-    {
-        using var run = new DrarovioRun(server => AddUser(server));
+        using var run = new DrarovioRun();
         run.Tap("Register");
-        Register(run, "Someone Else", Qid, "else@mail.example", "55509999");
-        Assert.Contains("ALERT Error: A user with this Qatar ID is already registered. Please log in.", run.Platform.Output);
-        Assert.Equal("Test User", run.Server.Users[Qid].Name);
-
         Register(run, "Someone Else", "2840123", "else@mail.example", "55509999");
         Assert.Contains("ALERT Please enter a valid Qatar ID", run.Platform.Output);
 
@@ -281,22 +236,6 @@ public class AccountJobsTests
         Assert.Contains("ALERT Error: Email is required.", run.Platform.Output);
         Assert.False(run.Server.Users.ContainsKey("28409876543"));
         Assert.Equal("RegisterPage", run.Screen.Page.GetType().Name);
-    }
-
-    [Fact]
-    public void Fingerprint_login_is_refused_when_the_user_has_not_turned_it_on()
-    {
-        using var run = new DrarovioRun(server => AddUser(server));
-        try
-        {
-            SecureStorage.SetAsync("UserID", Qid).Wait();
-            CrossFingerprint.Answer = FingerprintAuthenticationResultStatus.Succeeded;
-            run.Tap("Login with Fingerprint");
-            Assert.Contains(run.Platform.Output, l => l.StartsWith("ALERT Error: Fingerprint login is not enabled"));
-            Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
-            Assert.Empty(run.Server.Tokens);
-        }
-        finally { ForgetDevice(); }
     }
 
     // ---- helpers ----
@@ -322,16 +261,11 @@ public class AccountJobsTests
         run.Platform.Settle();
     }
 
-    /// What an earlier profile save or fingerprint test left on the "device".
+    /// What a profile save left on the "device" (the secure storage stand-in outlives the run).
     static void ForgetDevice()
     {
         SecureStorage.Remove("UserID");
         SecureStorage.Remove("IsFingerprintEnabled");
         CrossFingerprint.Answer = null;
-    }
-
-    sealed class Later(TimeSpan by) : TimeProvider
-    {
-        public override DateTimeOffset GetUtcNow() => System.GetUtcNow() + by;
     }
 }

@@ -38,9 +38,9 @@ public sealed class DrarovioRun : IDisposable
     public void Type(string target, string text) { Screen.Type(target, text); Platform.Settle(); }
     public string Shown => Screen.Show();
 
-    /// The test user in the server's users, as registration leaves one; fingerprint: "Y" once turned on in the profile.
-    public static void AddUser(Server server, string fingerprint = "N") =>
-        server.Users[Qid] = new User { CivilId = Qid, Name = "Test User", Email = "test@mail.example", Mobile = Mobile, WhatsappYn = "N", FingerprintYn = fingerprint };
+    /// The test user in the server's users, as registration leaves one.
+    public static void AddUser(Server server) =>
+        server.Users[Qid] = new User { CivilId = Qid, Name = "Test User", Email = "test@mail.example", Mobile = Mobile, WhatsappYn = "N", FingerprintYn = "N" };
 
     /// From the login page: the QID, Get OTP, the OTP from the SMS the server sent, Continue.
     public void LogIn()

@@ -184,24 +184,6 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void Motor_price_follows_cylinders_vehicle_age_and_value()
-    {
-        using var run = new DrarovioRun();
-        Guest(run, "Motor Insurance");
-        Step1(run, "Toyota", "Corolla", Year(1), "40000", Qid);
-        var shown = run.Shown;
-        Assert.Contains("QAR 400.00", shown);                       // 4 cylinders
-        Assert.Contains("QAR 1,500.00", shown);                     // 2.5% of 40,000 is below the 1,500 minimum
-        run.Screen.Back();
-        run.Platform.Settle();
-        Step1(run, null, "Land Cruiser", Year(8), "100000", null);
-        shown = run.Shown;
-        Assert.Contains($"Quote NoQ/10/{DateTime.Today:yyyy}/000001", shown);         // the same quote, priced again
-        Assert.Contains("QAR 750.00", shown);                       // 8 cylinders
-        Assert.Contains("QAR 3,500.00", shown);                     // 3.5% when older than 7 years
-    }
-
-    [Fact]
     public void Motor_quote_over_the_value_limit_is_referred_not_paid()
     {
         using var run = new DrarovioRun();

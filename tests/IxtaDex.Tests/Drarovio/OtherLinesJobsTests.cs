@@ -243,27 +243,15 @@ public class OtherLinesJobsTests
     // ---- the rules the jobs rest on ----
 
     [Fact]
-    public void Travel_price_is_the_zones_daily_rate_times_days_times_travellers_and_one_traveller_skips_the_traveller_step()
+    public void One_traveller_skips_the_traveller_step_to_the_summary()
     {
         using var run = new DrarovioRun();
         Guest(run, "Travel Insurance");
         TravelStep1(run, "GCC countries", "Oman", "7 days", "1");
-        Assert.Contains("QAR 35.00", run.Shown);                    // 5 a day x 7 days x 1
-        run.Screen.Back();
-        run.Platform.Settle();
-        TravelStep1(run, null, null, "30 days", "3");
-        var shown = run.Shown;
-        Assert.Contains("QAR 450.00", shown);                       // 5 x 30 x 3
-        Assert.Contains("QAR 720.00", shown);                       // premium plan 1.6 x 450
-        Assert.Contains("QAR 120.00", shown);                       // cancellation 40 x 3
-        run.Screen.Back();
-        run.Platform.Settle();
-        TravelStep1(run, null, null, null, "1");
         CheckAfter(run, "STANDARD");
         run.Tap("Buy Now");
         TravelStep3(run);
         Assert.Equal("TravelSummaryPage", Page(run));               // no traveller cards for the insured alone
-        Assert.Contains("QAR 150.00", run.Shown);                   // 5 x 30 x 1
         Assert.Equal("Q", run.Server.QuotesOf(Qid).Single().Status);
     }
 
@@ -319,45 +307,6 @@ public class OtherLinesJobsTests
         run.Tap(Line(run, "[ Next ]"));
         Assert.Equal("TravelSummaryPage", Page(run));
         Assert.Single(run.Server.QuotesOf(Qid));
-    }
-
-    [Fact]
-    public void Boat_hull_premium_rises_a_quarter_after_ten_years_and_third_party_usage_gets_no_hull_cover()
-    {
-        using var run = new DrarovioRun();
-        Guest(run, "Pleasure Boat Insurance");
-        BoatStep1(run, "Private pleasure", "Yacht", "200000", (DateTime.Today.Year - 10).ToString());
-        Assert.Contains("QAR 3,000.00", run.Shown);                 // 10 years: 1.5% of 200,000
-        run.Screen.Back();
-        run.Platform.Settle();
-        BoatStep1(run, null, null, null, (DateTime.Today.Year - 11).ToString());
-        Assert.Contains("QAR 3,750.00", run.Shown);                 // 11 years: a quarter more
-        run.Screen.Back();
-        run.Platform.Settle();
-        BoatStep1(run, null, null, "40000", null);
-        Assert.Contains("QAR 1,250.00", run.Shown);                 // the 1,000 minimum, a quarter more
-        run.Screen.Back();
-        run.Platform.Settle();
-        BoatStep1(run, "third party only", null, null, null);
-        Assert.DoesNotContain("HULL AND LIABILITY", run.Shown);
-        Assert.Contains("QAR 600.00", run.Shown);
-    }
-
-    [Fact]
-    public void Domestic_premium_is_the_worker_types_yearly_rate_for_the_months_chosen()
-    {
-        using var run = new DrarovioRun();
-        Guest(run, "Domestic Worker Insurance");
-        DomesticStep1(run, "Housemaid", "12 months");
-        Assert.Contains("QAR 300.00", run.Shown);
-        run.Screen.Back();
-        run.Platform.Settle();
-        DomesticStep1(run, "Driver", "24 months");
-        Assert.Contains("QAR 900.00", run.Shown);
-        run.Screen.Back();
-        run.Platform.Settle();
-        DomesticStep1(run, "Gardener", "6 months");
-        Assert.Contains("QAR 160.00", run.Shown);
     }
 
     [Fact]

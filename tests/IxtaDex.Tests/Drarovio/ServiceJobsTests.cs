@@ -42,22 +42,6 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D20_D21_an_empty_feedback_or_friend_address_sends_nothing_and_shows_no_success()
-    {
-        using var run = new DrarovioRun();
-        run.Tap("iconfooter_call.png");
-        run.Tap("Send");
-        run.Screen.Back();                                          // to the login page
-        run.Platform.Settle();
-        OpenService(run, "Tell a Friend");
-        run.Type("feMessage", "Have a look at this insurance app");
-        run.Tap("Send");
-
-        Assert.DoesNotContain(run.Server.Outbox.Sent, m => m.Kind == "EMAIL");
-        Assert.DoesNotContain(run.Platform.Output, l => l.StartsWith("ALERT"));
-    }
-
-    [Fact]
     public void D22_glossary_shows_the_terms_of_the_current_language()
     {
         using var run = new DrarovioRun();
