@@ -67,19 +67,31 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I21_the_mobile_number_or_the_e_mail_of_another_account_is_not_saved()
+    public void I21_the_mobile_number_or_the_e_mail_of_another_account_is_sent_refused_and_not_shown_as_saved()
     {
         using var run = SignedIn(out var user);
         run.Server.IxtaUsers["96550000002"] = new IxtaUser { UserId = 901, Mobile = "96550000002", PhoneCountryCode = "965", Email = "sara@mail.example" };
         OpenSettings(run);
         run.Tap("Edit profile");
+        var sent = run.Requests.Count;
         run.Type("Mobile number", "50000002");
         run.Tap("Update");
         run.Type("Mobile number", Mobile);
         run.Type("E-mail", "SARA@mail.example");
         run.Tap("Update");
+        Assert.Equal(new[] { "POST /api/Users/EditProfile 200", "POST /api/Users/EditProfile 200" },
+            run.Requests.Skip(sent).Where(r => r.Contains("EditProfile")));
         Assert.Equal((FullMobile, "ali@mail.example"), (user.Mobile, user.Email));
-        Assert.Empty(user.Notifications);
+
+        run.Screen.Back();                                                      // nothing saved: no notification, the user's own details
+        run.Platform.Settle();
+        run.Tap("Notification");
+        Assert.DoesNotContain("Your profile has been updated.", run.Shown);
+        run.Screen.Back();
+        run.Platform.Settle();
+        run.Tap("Edit profile");
+        Assert.Contains("Entry (Mobile number): 50000001", run.Shown);
+        Assert.Contains("Entry (E-mail): ali@mail.example", run.Shown);
     }
 
     [Fact]
@@ -144,13 +156,18 @@ public class ProfileJobsTests
     [Fact]
     public void I22_a_cancelled_password_change_keeps_the_password()
     {
-        using var run = SignedIn(out var user);
-        var before = user.PasswordHash;
+        using var run = SignedIn(out _);
         OpenSettings(run);
         run.Tap("Security");
         run.Tap("Change password");
-        Assert.Equal(before, user.PasswordHash);
+        Assert.EndsWith("-> Cancel", Assert.Single(run.Platform.Output, l => l.StartsWith("SHEET Choose your new password:")));
         Assert.DoesNotContain("ALERT Change password: Your password has been changed.", run.Platform.Output);
+        run.Screen.Back();
+        run.Platform.Settle();
+
+        run.LogOut();
+        run.LogIn(Password);
+        Assert.Equal("HomeTabbedPage", ((Xamarin.Forms.NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
     }
 
     [Fact]
@@ -183,8 +200,12 @@ public class ProfileJobsTests
     [Fact]
     public void I23_in_arabic_the_texts_are_the_arabic_ones()
     {
-        using var run = SignedIn(out _);
-        Settings.CurrentLang = "ar";
+        using var run = new IxtaDexRun(server => AddUser(server));
+        run.Tap("Skip");
+        run.Tap("Language");
+        run.Screen.Check("Arabic");
+        run.Tap("Save");
+        run.LogIn(Password);
         OpenSettings(run);
         run.Tap("Privacy policy");
         Assert.Contains(run.Server.Seed.IxtaDexProfile.PrivacyPolicy["ar"], run.Shown);
@@ -301,7 +322,7 @@ public class ProfileJobsTests
     public void I27_a_version_below_the_servers_minimum_opens_the_update_page_with_store_and_exit()
     {
         // The app's version (its assembly's, 1.0.0.0) is below the minimum the server now asks.
-        using var run = new IxtaDexRun(IxtaDexRun.IntroductionDone, server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "2");
+        using var run = new IxtaDexRun(server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "2");
         var shown = run.Shown;
         Assert.Contains("== UpdateAppPage: An update is available. ==", shown);
         Assert.Contains("You are using an older version of the app.", shown);
