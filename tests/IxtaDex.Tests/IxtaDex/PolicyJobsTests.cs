@@ -227,16 +227,9 @@ public class PolicyJobsTests
     public void I19_vehicle_is_looked_up_by_plate_added_edited_listed_and_deleted()
     {
         using var run = LoggedIn();
-        using var photo = new Photo();
         StartPolicy(run);
-        Choose(run, "Vehicle", "Add car");
-        FillVehicle(run, "1012345678", Year);
-        run.Screen.Pick("Plate letters", "A B D");
-        run.Screen.Pick("Plate number", "1234");
-        run.Screen.Pick("Sequence number", "123456789");
-        run.Screen.Pick("Serial number", "70551100");
-        run.Tap("Save");
-        WaitFor(run, "NewInsurancePolicyPage");
+        AddVehicle(run, Year, photos: 1);
+        using var photo = new Photo();                                      // for the edit's save
 
         var vehicle = Assert.Single(run.Server.IxtaDexVehicles);
         Assert.Equal((User, "White", "JTNB11HK203456789", 1), (vehicle.User, vehicle.VehColor, vehicle.VehChasisNo, vehicle.Photos.Count));
