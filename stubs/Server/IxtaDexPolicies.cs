@@ -834,7 +834,7 @@ partial class Server
         EndDate = Date(p.Body, "PolPolToDt") ?? default,
         PolicyNo = p.PolicyNo ?? "",
         Plan = Str(p.Body, "PolTypCrcdPdscp"),
-        Premium = Num(p.Body, "PolNetFcPrem") + Num(p.Body, "PolNetPremFcVat"),
+        Premium = (decimal)Num(p.Body, "PolNetFcPrem") + (decimal)Num(p.Body, "PolNetPremFcVat"),
         Status = Status(p),
         PolicyExpiryStatus = "None",
         Registration = Str(p.Body, "PolVehPlateSerial"),

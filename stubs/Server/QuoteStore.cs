@@ -82,12 +82,19 @@ partial class Server
             q.Status = "P";
             q.PolNo = $"P/{q.Lob}/{start:yyyy}/{++_lastPolNo:000000}";
             q.Policy["PolNo"] = q.PolNo;
+            SetDocumentAddress(q);
             Js.SetDate(q.Policy, "PolIssDt", DateTime.Now);
             Js.SetDate(q.Policy, "PolFmDt", start);
             Js.SetDate(q.Policy, "PolToDt", start.AddMonths(12).AddDays(-1));
             q.Updated = DateTime.Now;
             return q.PolNo;
         }
+    }
+
+    /// The travel summary opens an issued policy's PolRiskDescription as its document's address.
+    void SetDocumentAddress(Quote q)
+    {
+        if (q.LobCode == "40") q.Policy["PolRiskDescription"] = $"{BaseUrl}/files/{q.PolUid}.pdf";
     }
 
     /// A user's saved quotes and issued policies (owned by, or insuring, that civil ID), newest first: for the

@@ -160,12 +160,13 @@ partial class Server
             }
         });
 
-        // Saved quote: pay and edit; one the insurer must approve: edit and refer; referred or issued: none.
+        // Saved quote: pay and edit; one the insurer must approve: edit and refer; referred or issued: none; unknown: not found.
         app.MapGet("/Api/Policy/SetSummaryPageBtnVisibility/{id:long}", (long id) =>
         {
             var q = Find(id);
-            var open = q?.Status == "Q";
-            return new { IsVisiblePaymentBtn = open && !q.Referable, IsVisibleEditBtn = open, IsVisibleSubmitBtn = open && q.Referable };
+            if (q == null) return Results.NotFound();
+            var open = q.Status == "Q";
+            return Results.Ok(new { IsVisiblePaymentBtn = open && !q.Referable, IsVisibleEditBtn = open, IsVisibleSubmitBtn = open && q.Referable });
         });
 
         // ---- policies ----

@@ -70,6 +70,7 @@ partial class Server
                 var year = Js.Date(q.Policy, "PolIssDt")?.Year;
                 q.QuotNo = $"Q/{q.Lob}/{year}/{q.PolUid:000000}";
                 q.Policy["PolNo"] = q.PolNo = $"P/{q.Lob}/{year}/{q.PolUid:000000}";
+                SetDocumentAddress(q);
                 q.Owner = c.User.CivilId;
                 Choose(q, q.Products.SelectMany(p => p.Covers).Where(x => x.Chosen).Select(x => x.Code).ToList());
                 _quotes[q.PolUid] = q;

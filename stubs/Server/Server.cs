@@ -52,9 +52,9 @@ public sealed partial class Server : IDisposable
         MapQuotes(_app);
         MapIxtaDexProfile(_app);
         MapIxtaDexAccounts(_app);
-        AddCustomers();
         Task.Run(() => _app.StartAsync()).GetAwaiter().GetResult();   // off the caller's (UI) SynchronizationContext
         BaseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+        AddCustomers();   // after BaseUrl: an issued travel policy holds its document's address
     }
 
     /// Stops the server and lets go of what it holds (its configuration's file watchers too: a test run starts many).

@@ -870,7 +870,7 @@ namespace IxtaDex.ViewModels
 
             await Application.Current.MainPage.Navigation.PopAsync();
 
-            await Application.Current.MainPage.Navigation.PushAsync(new LoginPage(this.SelectedCountry.Code, this.MobileNo, this.Email));
+            await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
         }
 
         private  async void ExecuteGotoFingerPrintCommand()

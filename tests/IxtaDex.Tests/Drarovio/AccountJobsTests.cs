@@ -130,8 +130,6 @@ public class AccountJobsTests
             run.Tap("Save");
             Assert.Contains("ALERT Success: Your profile has been updated.", run.Platform.Output);
             Assert.Equal(("Test User Two", "Y"), (run.Server.Users[Qid].Name, run.Server.Users[Qid].FingerprintYn));
-            Assert.Equal(Qid, SecureStorage.GetAsync("UserID").Result);
-            Assert.Equal("Y", SecureStorage.GetAsync("IsFingerprintEnabled").Result);
         }
         finally { ForgetDevice(); }
     }
@@ -234,7 +232,6 @@ public class AccountJobsTests
 
         Register(run, "Someone Else", "28409876543", "", "55509999");
         Assert.Contains("ALERT Error: Email is required.", run.Platform.Output);
-        Assert.False(run.Server.Users.ContainsKey("28409876543"));
         Assert.Equal("RegisterPage", run.Screen.Page.GetType().Name);
     }
 

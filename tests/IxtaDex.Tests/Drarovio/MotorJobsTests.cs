@@ -121,6 +121,7 @@ public class MotorJobsTests
         Otp(run, run.Server.Outbox.Sent.Last(m => m.Kind == "SMS").Text[^4..]);
         Assert.Equal("MotorSummaryPage", run.Screen.Page.GetType().Name);
         Assert.Contains("Renewal quote, unpaid", run.Shown);
+        Assert.DoesNotContain("Approval pending", run.Shown);                // the summary first asks for quote 0
         Assert.Equal(new[] { "Q", "P" }, run.Server.QuotesOf(Qid).Select(q => q.Status));
     }
 

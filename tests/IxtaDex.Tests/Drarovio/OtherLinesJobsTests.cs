@@ -193,7 +193,8 @@ public class OtherLinesJobsTests
     {
         using var run = new DrarovioRun(server => AddUser(server));
         var travel = PortalQuote(run, "40", TravelInputs("Z1", "OMN", 7, 2), "40001");
-        var travelPolicy = run.Server.IssuePolicy(PortalQuote(run, "40", TravelInputs("Z3", "FRA", 10, 1), "40001"));
+        var travelUid = PortalQuote(run, "40", TravelInputs("Z3", "FRA", 10, 1), "40001");
+        var travelPolicy = run.Server.IssuePolicy(travelUid);
         var boat = PortalQuote(run, "20", new() { ["PolLcSi1"] = 100000 }, "20002", shipment: Vessel("1001", "2015"));
         var domestic = PortalQuote(run, "50", new() { ["PolWorkerType"] = "HM", ["PolPeriod"] = "12" }, "50001");
         var boatPolicy = run.Server.IssuePolicy(boat, DateTime.Today.AddYears(-1).AddDays(10));
@@ -218,6 +219,9 @@ public class OtherLinesJobsTests
         Assert.Equal("TravelPolicySummaryPage", Page(run));
         Assert.Contains(travelPolicy, run.Shown);
         Assert.Contains("France", run.Shown);
+        Assert.Equal(QuotNo(run, travelUid), After(run, "Policy No"));
+        run.Tap("Print Certificate");                                 // the issued policy's document
+        Assert.Contains($"OPEN {run.Server.BaseUrl}/files/{travelUid}.pdf", run.Platform.Output);
         BackTo(run, "DashboardPage");
 
         run.Tap("Product_PleasureBoat.png");
@@ -236,6 +240,7 @@ public class OtherLinesJobsTests
         Assert.Contains(domesticPolicy, run.Shown);
         run.Tap("View Details");
         Assert.Equal("DomesticWorkersPolicySummaryPage", Page(run));
+        Assert.Equal(QuotNo(run, domestic), After(run, "Policy No"));
         run.Tap("Renew");
         Assert.Equal("DomesticWorkersSummaryPage", Page(run));
         Assert.Contains("Renewal quote, unpaid", run.Shown);
@@ -451,6 +456,11 @@ public class OtherLinesJobsTests
     };
 
     static string Page(DrarovioRun run) => run.Screen.Page.GetType().Name;
+
+    /// The text of the line after the label.
+    static string After(DrarovioRun run, string label) => run.Screen.Lines()[int.Parse(Line(run, label))].Text;
+
+    static string QuotNo(DrarovioRun run, long uid) => run.Server.QuotesOf(Qid).Single(q => q.PolUid == uid).QuotNo;
 
     static IEnumerable<string> Stack(DrarovioRun run) => run.App.MainPage.Navigation.NavigationStack.Select(p => p.GetType().Name);
 

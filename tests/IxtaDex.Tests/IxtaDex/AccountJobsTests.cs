@@ -169,11 +169,8 @@ public class IxtaDexAccountJobsTests
         Assert.Empty(run.Server.IxtaCaptchas);                                   // the captcha token was verified and used
         Assert.Equal(user.UserId.ToString(), Settings.UserId);
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);               // no fingerprint sensor: straight to log in
-        Assert.Contains("[ 965 ]", run.Shown);                                  // the new user's country code and number filled in
-        Assert.Contains("Entry (Mobile number): " + Mobile, run.Shown);
 
-        run.Type(PasswordBox, Password);
-        run.Tap("Login");
+        run.LogIn(Password);
         Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
     }
 

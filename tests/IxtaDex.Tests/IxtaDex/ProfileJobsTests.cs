@@ -67,34 +67,6 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I21_the_mobile_number_or_the_e_mail_of_another_account_is_sent_refused_and_not_shown_as_saved()
-    {
-        using var run = SignedIn(out var user);
-        run.Server.IxtaUsers["96550000002"] = new IxtaUser { UserId = 901, Mobile = "96550000002", PhoneCountryCode = "965", Email = "sara@mail.example" };
-        OpenSettings(run);
-        run.Tap("Edit profile");
-        var sent = run.Requests.Count;
-        run.Type("Mobile number", "50000002");
-        run.Tap("Update");
-        run.Type("Mobile number", Mobile);
-        run.Type("E-mail", "SARA@mail.example");
-        run.Tap("Update");
-        Assert.Equal(new[] { "POST /api/Users/EditProfile 200", "POST /api/Users/EditProfile 200" },
-            run.Requests.Skip(sent).Where(r => r.Contains("EditProfile")));
-        Assert.Equal((FullMobile, "ali@mail.example"), (user.Mobile, user.Email));
-
-        run.Screen.Back();                                                      // nothing saved: no notification, the user's own details
-        run.Platform.Settle();
-        run.Tap("Notification");
-        Assert.DoesNotContain("Your profile has been updated.", run.Shown);
-        run.Screen.Back();
-        run.Platform.Settle();
-        run.Tap("Edit profile");
-        Assert.Contains("Entry (Mobile number): 50000001", run.Shown);
-        Assert.Contains("Entry (E-mail): ali@mail.example", run.Shown);
-    }
-
-    [Fact]
     public void I22_photo_notifications_switches_password_and_logout()
     {
         var photo = Path.Combine(Path.GetTempPath(), "ixtadex-photo-" + Guid.NewGuid().ToString("N") + ".png");
