@@ -91,10 +91,13 @@ partial class Server
         }
     }
 
+    /// Where a quote's or policy's document is served (Quotes.cs, /files/{poluid}.pdf).
+    string DocumentUrl(Quote q) => $"{BaseUrl}/files/{q.PolUid}.pdf";
+
     /// The travel summary opens an issued policy's PolRiskDescription as its document's address.
     void SetDocumentAddress(Quote q)
     {
-        if (q.LobCode == "40") q.Policy["PolRiskDescription"] = $"{BaseUrl}/files/{q.PolUid}.pdf";
+        if (q.LobCode == "40") q.Policy["PolRiskDescription"] = DocumentUrl(q);
     }
 
     /// A user's saved quotes and issued policies (owned by, or insuring, that civil ID), newest first: for the

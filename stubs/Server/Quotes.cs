@@ -283,7 +283,7 @@ partial class Server
             string to, name, number;
             lock (_quotes) (to, name, number) = (Js.Str(body, "EmailId") is { Length: > 0 } e ? e : Js.Str(q.Policy, "PolAssrEmail"), Js.Str(q.Policy, "PolAssrName"), q.PolNo ?? q.QuotNo);
             if (string.IsNullOrEmpty(to)) return Refuse("No e-mail address is known for this policy.");
-            Outbox.Email(to, $"Your {s_lobNames[q.LobCode]} insurance documents ({number})", $"Dear {name}, your documents: {BaseUrl}/files/{q.PolUid}.pdf");
+            Outbox.Email(to, $"Your {s_lobNames[q.LobCode]} insurance documents ({number})", $"Dear {name}, your documents: {DocumentUrl(q)}");
             return Results.Ok(new ApiResponse<string>(1, $"Documents sent to {to}", null));
         });
 
