@@ -31,7 +31,7 @@ public class OtherLinesJobsTests
         Traveller(run, "Fatima Ali", "28863412346", "Spouse", "P7654321");
         var born = new DateTime(1992, 5, 10);                      // the card's age follows its date of birth
         var age = DateTime.Today.Year - born.Year - (born.AddYears(DateTime.Today.Year - born.Year) > DateTime.Today ? 1 : 0);
-        Assert.Equal(age.ToString(), run.Screen.Lines()[int.Parse(Line(run, "Age"))].Text);
+        Assert.Equal(age.ToString(), After(run, "Age"));
         run.Tap("Save");
         run.Tap(Line(run, "[ Next ]"));
         Assert.Equal("TravelSummaryPage", Page(run));
@@ -204,7 +204,7 @@ public class OtherLinesJobsTests
         run.Tap("Product_Travel.png");
         run.Tap("MY QUOTES");
         Assert.Equal("TravelListPage", Page(run));
-        var quotNo = run.Server.QuotesOf(Qid).Single(q => q.PolUid == travel).QuotNo;
+        var quotNo = QuotNo(run, travel);
         Assert.Contains(quotNo, run.Shown);
         run.Type("Search", "nobody");
         Assert.DoesNotContain(quotNo, run.Shown);
