@@ -18,13 +18,13 @@ namespace IxtaDex.Behaviors
 		}
 
 		/// <summary>
-		/// Static so one handler can serve every attached Entry. Parsed text is rewritten in
-		/// normalized form, e.g. "1.50" becomes "1.5".
+		/// Static so one handler can serve every attached Entry. Text that does not parse
+		/// as a number is shown in red.
 		/// </summary>
 		static void OnEntryTextChanged(object sender, TextChangedEventArgs args)
 		{
 			double result;
-			((Entry)sender).Text = Double.TryParse(args.NewTextValue, out result) ? result.ToString() : ((Entry)sender).Text;
+			((Entry)sender).TextColor = Double.TryParse(args.NewTextValue, out result) ? Color.Default : Color.Red;
 		}
 	}
 }
