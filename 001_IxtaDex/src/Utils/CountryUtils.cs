@@ -11,7 +11,7 @@ public static class CountryUtils
     {
         // Several specific cultures share one region, so the sorted list holds repeated country
         // names; DisplayName follows the current UI culture.
-        return CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(culture => new RegionInfo(culture.LCID)).Select(info => info.DisplayName).OrderBy(countryName => countryName).Select(countryName => new ComboboxItem
+        return CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(culture => new RegionInfo(culture.Name)).Select(info => info.DisplayName).OrderBy(countryName => countryName).Select(countryName => new ComboboxItem
         {
             Text = countryName
         }).ToList();
