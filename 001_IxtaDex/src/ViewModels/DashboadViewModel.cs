@@ -172,8 +172,8 @@ namespace IxtaDex.ViewModels
                 // catch block handles it.
                 await Task.Run(() =>
                 {
-                    // IsRefreshing is cleared only at the end of the body, so an exception leaves
-                    // it true.
+                    // IsRefreshing is cleared at the end of the body, and the catch clears it
+                    // after an exception.
                     IsRefreshing = true;
 
                     PolicyList = (ObservableCollection<MobPolicy>)APIService.Instance
@@ -223,6 +223,7 @@ namespace IxtaDex.ViewModels
             }
             catch (System.Exception ex)
             {
+                IsRefreshing = false;
                 UserDialogs.Instance.HideLoading();
                 // The inner exception's message is shown when there is one, because a wrapping
                 // exception usually carries only a generic message.
