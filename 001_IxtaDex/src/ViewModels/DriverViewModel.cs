@@ -222,9 +222,9 @@ namespace IxtaDex.ViewModels
                 {
                     using (var httpClient = AppUtilities.GetHttpClient())
                     {
-                        // Result blocks until the response arrives; the client is disposed at the
-                        // end of the using block, but the response is still read afterwards.
-                        response = httpClient.PostAsJsonAsync(WebServices.AddDriver, this.mobilityDriver).Result;
+                        // The response is awaited; the client is disposed at the end of the using
+                        // block, but the response is still read afterwards.
+                        response = await httpClient.PostAsJsonAsync(WebServices.AddDriver, this.mobilityDriver);
                     }
                     if (response.IsSuccessStatusCode)
                     {
@@ -249,7 +249,7 @@ namespace IxtaDex.ViewModels
                 {
                     using (var httpClient = AppUtilities.GetHttpClient())
                     {
-                        response = httpClient.PostAsJsonAsync(WebServices.UpdateDriver, this.mobilityDriver).Result;
+                        response = await httpClient.PostAsJsonAsync(WebServices.UpdateDriver, this.mobilityDriver);
                     }
                     if (response.IsSuccessStatusCode)
                     {
