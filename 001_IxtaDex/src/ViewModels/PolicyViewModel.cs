@@ -1099,11 +1099,11 @@ namespace IxtaDex.ViewModels
                     // so this field holds the item's former Name.
                     string[] countries = selectedApplicableCountriesList.Select(x => x.DescriptionAr).ToArray();
 
-                    // Rebuilds the list from the codes in PolCovCntry, keeping their order. A code
-                    // with no matching item becomes a null entry. This must run before PolCovCntry
+                    // Collects the items for the codes in PolCovCntry, keeping their order. A code
+                    // with no matching item is skipped. This must run before PolCovCntry
                     // is reassigned below, so it reflects the value stored before this selection.
-                    applicableCountryList = new ObservableCollection<DropDownListItem>( policy.PolCovCntry.Split(new [] { ',' }).Select(x => applicableCountryList.Where(y => y.Code == x).FirstOrDefault()).ToList());
-                    CompDesc = string.Join(AppResources.CoveredStatesSeperator, applicableCountryList.Select(x => x.Name));
+                    var storedCountries = (policy.PolCovCntry ?? "").Split(new [] { ',' }).Select(x => applicableCountryList.Where(y => y.Code == x).FirstOrDefault()).Where(x => x != null).ToList();
+                    CompDesc = string.Join(AppResources.CoveredStatesSeperator, storedCountries.Select(x => x.Name));
                    
 
                     // Any "ALL" entry collapses the stored coverage to the single code "ALL"
@@ -1372,11 +1372,10 @@ namespace IxtaDex.ViewModels
 
                 PolicyTypeDownArrowRotation = -90;
                 ShowPolicyTypeList = false;
-                // This reads selPolicyType even when the earlier branch ran because it was null.
-                // An exception here is caught and logged.
-                PolicyType = selPolicyType.Description;
+                // With no type selected, the label falls back to the type stored on the policy.
+                PolicyType = selPolicyType != null ? selPolicyType.Description : policy.PolTypCrcdPdscp;
 
-                PolicyTypeLbl = selPolicyType.Code;
+                PolicyTypeLbl = selPolicyType != null ? selPolicyType.Code : policy.PolTypCrcd;
 
                 IsBusy = false;
 
@@ -1612,7 +1611,7 @@ namespace IxtaDex.ViewModels
                     return;
                 }
 
-                if (AppResources.ShowProgressDialog.ToLower() == "yes")
+                if (progressDialog == null && AppResources.ShowProgressDialog.ToLower() == "yes")
                 {
                     progressDialog = UserDialogs.Instance.Loading(AppResources.PleaseWaitMsg);
                 }
@@ -1676,6 +1675,7 @@ namespace IxtaDex.ViewModels
                 if (!f)
                 {
                     IsBusy = false;
+                    if (progressDialog != null) { progressDialog.Dispose(); }
                     return;
                 }
 
@@ -1684,6 +1684,7 @@ namespace IxtaDex.ViewModels
                 if (await RemoveDataAsync(vehCd) == -1)
                 {
                     IsBusy = false;
+                    if (progressDialog != null) { progressDialog.Dispose(); }
                     return;
                 }
 
@@ -1837,7 +1838,7 @@ namespace IxtaDex.ViewModels
                         // not 2.
                         if (item1 != null && App.PolProdCode.Value != 2)
                         {
-                            DpkrPolOwnerDob = item1.BirthDate;
+                            DpkrPolAssrDob = item1.BirthDate;
                             policy.PolAssrDob = item1.BirthDate.Value;
                         }
                             
@@ -1896,6 +1897,12 @@ namespace IxtaDex.ViewModels
                     IsBusy = false;
                     return;
                 }
+
+                DdliSelPolicyType = item;
+                policy.PolTypCrcd = string.IsNullOrEmpty(item.Code) == false ? item.Code : null;
+                policy.PolTypCrcdPtype = string.IsNullOrEmpty(item.Code) == false ? item.Code : null;
+                policy.PolTypCrcdPdscp = string.IsNullOrEmpty(item.Description) == false ? item.Description : null;
+                policy.PolPolType = string.IsNullOrEmpty(item.Code) == false && item.Code != "IN" ? "1" : "2";
 
                 // Started without awaiting, and its result is not used.
                 _ = GetCodeHelpNameAsync("POLTYPECRD", selPolicyType.Code);
@@ -2336,12 +2343,14 @@ namespace IxtaDex.ViewModels
                 if (objResponse != null && objResponse.IsError == false)
                 {
                     IsBusy = false;
+                    if (progressDialog != null) { progressDialog.Dispose(); }
                     return true;
                 }
 
                 base.PageError = AppResources.RequestFailureMsg;
                 IsPageError = true;
                 IsBusy = false;
+                if (progressDialog != null) { progressDialog.Dispose(); }
                 return false;
             }
             catch (Exception ex)
@@ -2388,11 +2397,13 @@ namespace IxtaDex.ViewModels
                         {
                             // The body is a JSON string literal, so it is deserialized to drop the
                             // surrounding quotes.
+                            if (progressDialog != null) { progressDialog.Dispose(); }
                             return JsonConvert.DeserializeObject<string>(content);
                         }
                     }
 
                     IsBusy = false;
+                    if (progressDialog != null) { progressDialog.Dispose(); }
                     return null;
                 }
             }
@@ -2521,6 +2532,7 @@ namespace IxtaDex.ViewModels
                     {
                         if (policyResponse.Result != null)
                         {
+                            await LoadWebPolicyDetailAsync(policyResponse.Result);
 
                             if (CommonVariables.SelVeh != null && CommonVariables.Drivers != null)
                             {
@@ -2557,13 +2569,11 @@ namespace IxtaDex.ViewModels
                             policy.PolVehValue = Convert.ToDouble(policyResponse.Result.PolVehValue);
                             
 
-                            await LoadWebPolicyDetailAsync(policyResponse.Result);
-
                             DpkrPolOwnerDob = policyResponse.Result.PolOwnerDob;
                             DpkrPolAssrDob = policyResponse.Result.PolAssrDob;
 
-                            // Null when the country list is empty.
-                            selApplCntry = ApplicableCountryList.FirstOrDefault();
+                            // Null when the country list is empty or not yet created.
+                            selApplCntry = ApplicableCountryList?.FirstOrDefault();
                         }
 
                         IsBusy = false;
@@ -3302,12 +3312,14 @@ namespace IxtaDex.ViewModels
                     if (!await NavigationService.DisplayConfirmAlert(AppResources.MultiDrvAddnConfirmation))
                     {
                         IsBusy = false;
+                        if (progressDialog != null) { progressDialog.Dispose(); }
                         return false;
                     }
 
                 }
 
                 IsBusy = false;
+                if (progressDialog != null) { progressDialog.Dispose(); }
                 return true;
             }
             catch (Exception ex)
@@ -3339,11 +3351,13 @@ namespace IxtaDex.ViewModels
                     if (!await NavigationService.DisplayConfirmAlert(AppResources.MultiDrvAddnConfirmation))
                     {
                         IsBusy = false;
+                        if (progressDialog != null) { progressDialog.Dispose(); }
                         return false;
                     }
                 }
 
                 IsBusy = false;
+                if (progressDialog != null) { progressDialog.Dispose(); }
                 return true;
             }
             catch (Exception ex)
@@ -3380,7 +3394,7 @@ namespace IxtaDex.ViewModels
                 // applies only below it.
                 if (vehValue < 500000)
                 {
-                    CheckScopeOfCoverDetailsAsync(compCode, compBrnchCode, polType, strpPolCrtDt);
+                    await CheckScopeOfCoverDetailsAsync(compCode, compBrnchCode, polType, strpPolCrtDt);
                     if (policyECount > 0 || policyTCount > 0)
                     {
                         selVeh = null;
@@ -3483,7 +3497,7 @@ namespace IxtaDex.ViewModels
         }
 
 
-        public async void CheckScopeOfCoverDetailsAsync(string compCode, string compBrnchCode, string polType, string crtDt)
+        public async Task CheckScopeOfCoverDetailsAsync(string compCode, string compBrnchCode, string polType, string crtDt)
         {
             IProgressDialog progressDialog = null;
             try
