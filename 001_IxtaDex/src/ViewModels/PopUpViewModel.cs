@@ -51,7 +51,7 @@ namespace IxtaDex.ViewModels
                             var pn = phoneNumberUtil.GetExampleNumber(item.Code);
                             // Only the calling code of the example number is kept, so "it" gives
                             // "+39"; the example digits themselves are unused.
-                            item.Phonecode = string.Concat("+", pn.CountryCode);
+                            if (pn != null) item.Phonecode = string.Concat("+", pn.CountryCode);
                             // "uk" is special-cased because the flag image is stored under "gb".
                             if (item.Code.ToLower() == "uk") { item.UrlSvgFlag = "https://flagpedia.net/data/flags/w580/gb.png"; }
                             else if (item.Code.ToLower() == "us") { item.UrlSvgFlag = "https://flagpedia.net/data/flags/w580/us.png"; }
@@ -76,8 +76,8 @@ namespace IxtaDex.ViewModels
                             var list = item.Split(';');
 
                             // Matching is case-insensitive on the code. An API item with a null
-                            // Code throws here and drops to the catch path.
-                            var countryLocal = countries.FirstOrDefault(ddli => ddli.Code.ToLower() == list[1].ToLower());
+                            // Code never matches.
+                            var countryLocal = countries.FirstOrDefault(ddli => ddli.Code?.ToLower() == list[1].ToLower());
                             if (countryLocal == null)
                             {
                                 // This length check comes after list[1] is already read, so a line
