@@ -85,16 +85,16 @@ namespace IxtaDex.ViewModels
                                                                                            && a.Rating == _rate 
                                                                                            && a.Feedback == _feedback);
 
-                            // An exact duplicate of a stored entry is added again.
-                            if (updateFeedBackLocal) {
+                            // Changed feedback replaces the stored entry for this e-mail.
+                            if (!updateFeedBackLocal) {
+                                Helpers.Settings.ListOfFailed.RemoveAll(a => a.Email == Helpers.Settings.Email);
                                 ReqRFeedback reqRFeedback = new ReqRFeedback(false ,_rate, _feedback);
                                 Helpers.Settings.ListOfFailed.Add(reqRFeedback);
                             }
                             else 
                             {
-                                // This removes the entry before the match, and a missing match
-                                // gives index -2, which throws and is only logged.
-                                Helpers.Settings.ListOfFailed.Remove(Helpers.Settings.ListOfFailed.ElementAt(Helpers.Settings.ListOfFailed.FindIndex(a=>a.Email == Helpers.Settings.Email && a.Rating == _rate && a.Feedback == _feedback)-1));
+                                // The exact match is kept; other stored entries for this e-mail are removed.
+                                Helpers.Settings.ListOfFailed.RemoveAll(a => a.Email == Helpers.Settings.Email && !(a.Rating == _rate && a.Feedback == _feedback));
                                 Console.WriteLine("FeedBackList");
                                 Console.WriteLine(Helpers.Settings.ListOfFailed);
                             }
