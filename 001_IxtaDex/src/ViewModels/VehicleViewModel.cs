@@ -822,13 +822,12 @@ namespace IxtaDex.ViewModels
 
                                                 if (this.DdliSelPlate1!=null)
                                                 {
-                                                    // Contains is a substring test, not equality, so the
-                                                    // first item whose Value contains the selected Value
+                                                    // The item whose Value equals the selected Value
                                                     // is taken as the match. The match is removed and
                                                     // the current selection is put at index 0, so the
                                                     // kept choice shows once and first after the list is
                                                     // replaced.
-                                                    int presentItemIndex = ddliPlate1.FindIndex(f => f.Value.Contains(this.DdliSelPlate1.Value));
+                                                    int presentItemIndex = ddliPlate1.FindIndex(f => f.Value == this.DdliSelPlate1.Value);
                                                     if (presentItemIndex>-1)
                                                     {
                                                         ddliPlate1.RemoveAt(presentItemIndex);
@@ -1811,10 +1810,7 @@ namespace IxtaDex.ViewModels
                     await LoadVehicle(this.SrlNo);
                     HideAppLoading();
 
-                    await Task.Run(async () =>
-                    {
-                        await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(AppResources.LoadingMessage7, this.SrlNo));
-                    });
+                    await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(AppResources.LoadingMessage7, this.SrlNo));
                 }
             }
             else
