@@ -42,14 +42,14 @@ namespace IxtaDex.Shared.Entities
         private string fbLocWebsite;
         private string fbLocWorkingTime;
         /// <summary>
-        /// These get-only auto-properties are not assigned by any constructor or member. They
-        /// therefore always hold false, whatever address, fax or coordinates are set below.
+        /// These get-only properties are computed from the address, fax and coordinate fields
+        /// set below, and are true when the corresponding values are present.
         /// </summary>
-        public bool HasLocation { get; }
-        public bool HasLocAddr1 { get; }
-        public bool HasLocAddr2 { get; }
-        public bool HasLocAddr3 { get; }
-        public bool HasLocFax { get; }
+        public bool HasLocation => !string.IsNullOrWhiteSpace(fbLocLatitude) && !string.IsNullOrWhiteSpace(fbLocLongitude);
+        public bool HasLocAddr1 => !string.IsNullOrWhiteSpace(fbLocAddr1) || !string.IsNullOrWhiteSpace(fbLocAddr1L2);
+        public bool HasLocAddr2 => !string.IsNullOrWhiteSpace(fbLocAddr2) || !string.IsNullOrWhiteSpace(fbLocAddr2L2);
+        public bool HasLocAddr3 => !string.IsNullOrWhiteSpace(fbLocAddr3) || !string.IsNullOrWhiteSpace(fbLocAddr3L2);
+        public bool HasLocFax => !string.IsNullOrWhiteSpace(fbLocFax);
         /// <summary>
         /// Shares fbLocActiveYn with LocActiveYn, so the later of the two setters decides the
         /// value. True stores "Y" and false stores "N".
