@@ -37,7 +37,7 @@ namespace IxtaDex.Helpers
                 }
                 // A missing entry, a null value and a whitespace-only id all give the same result
                 // here.
-                return string.IsNullOrWhiteSpace((string)Application.Current.Properties[KeyUserId]);
+                return !string.IsNullOrWhiteSpace((string)Application.Current.Properties[KeyUserId]);
             }
         }
 
