@@ -112,15 +112,25 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     Feedback = this.Feedback
                 };
 
-                // The relative path is resolved against the base address of _httpClient.
-                using (HttpResponseMessage response = await _httpClient.PostAsJsonAsync("/Api/General/ContactUSEmail", _objContactUS))
+                try
                 {
-                    // An alert is shown only on success. Any other status closes the loader
-                    // without a message.
-                    if (response.IsSuccessStatusCode)
+                    // The relative path is resolved against the base address of _httpClient.
+                    using (HttpResponseMessage response = await _httpClient.PostAsJsonAsync("/Api/General/ContactUSEmail", _objContactUS))
                     {
-                        await Application.Current.MainPage.DisplayAlert("Success", "Your Feedback has been successfully submitted", "OK");
+                        // An alert is shown on success, and an error alert for any other status.
+                        if (response.IsSuccessStatusCode)
+                        {
+                            await Application.Current.MainPage.DisplayAlert("Success", "Your Feedback has been successfully submitted", "OK");
+                        }
+                        else
+                        {
+                            await Application.Current.MainPage.DisplayAlert("Error", "Your Feedback could not be submitted. Please try again later.", "OK");
+                        }
                     }
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is OperationCanceledException)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Your Feedback could not be submitted. Please try again later.", "OK");
                 }
             }
         }
