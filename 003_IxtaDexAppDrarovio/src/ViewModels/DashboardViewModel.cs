@@ -291,8 +291,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         if (response.IsSuccessStatusCode)
                         {
                             // Data may be null if the response body holds none; the foreach would
-                            // then throw and the empty catch skips the change notifications and
-                            // the IsBusy reset.
+                            // then throw and the catch raises the change notifications and
+                            // resets IsBusy.
                             var resultDto = await JsonHelper.ConvertToObjectAsync<ApiResponse<List<MobtPolicyListItem>>>(response);
                             var lstPolicies = (resultDto).Data;
 
@@ -347,7 +347,13 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
             catch (Exception)
             {
-
+                OnPropertyChanged(nameof(isMotorPolicy));
+                OnPropertyChanged(nameof(isDomesticPolicy));
+                OnPropertyChanged(nameof(isPleasureBoatPolicy));
+                OnPropertyChanged(nameof(isTravelPolicy));
+                OnPropertyChanged(nameof(isHomePolicy));
+                OnPropertyChanged(nameof(isBikePolicy));
+                IsBusy = false;
             }
         }
     }
