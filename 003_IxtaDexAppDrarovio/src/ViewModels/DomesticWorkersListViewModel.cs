@@ -90,6 +90,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         // Only Status 1 returns the data; any other status falls through to null.
                         if (loginResponse.Status == 1)
                         {
+                            IsBusy = false;
                             return loginResponse.Data;
                         }
 
@@ -140,6 +141,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             // On success the items are kept in LstPolicyListItems and the method
                             // still returns null, so callers read the field.
                             LstPolicyListItems = loginResponse.Data;
+                            IsBusy = false;
                             return null;
                         }
                     }
@@ -153,7 +155,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
             catch (Exception exc)
             {
-
+                IsBusy = false;
             }
             // Null here covers a failed status, a non-1 response status and any exception.
             return null;
@@ -186,22 +188,22 @@ namespace IxtaDex.App.Drarovio.ViewModels
             try
             {
                 var objSummaryViewModel = new TransDomesticSummaryViewModel();
-                // Each load step runs on a thread-pool thread and is waited on, so the details,
+                // Each load step runs on a thread-pool thread and is awaited, so the details,
                 // the load and any renewal check finish in this order before the page is pushed.
-                Task.Run(async () => await objSummaryViewModel.FetchPolicyDetails(id, pQuoteType)).Wait();
+                await Task.Run(async () => await objSummaryViewModel.FetchPolicyDetails(id, pQuoteType));
                 // Only "Q" opens the quote summary; any other value, including null, opens the
                 // policy summary with the renewal check.
                 if (pQuoteType == "Q")
                 {
-                    Task.Run(async () => await objSummaryViewModel.OnLoadAsync(id)).Wait();
+                    await Task.Run(async () => await objSummaryViewModel.OnLoadAsync(id));
                     await Application.Current.MainPage.Navigation.PushAsync(new DomesticWorkersSummaryPage(objSummaryViewModel), true);
                 }
                 else
                 {
-                    Task.Run(async () => await objSummaryViewModel.OnLoadAsync(id)).Wait();
+                    await Task.Run(async () => await objSummaryViewModel.OnLoadAsync(id));
                     // The renewal check runs only for policies, after OnLoadAsync has loaded the
                     // summary.
-                    Task.Run(async () => await objSummaryViewModel.PolicyDueforRenewal(id)).Wait();
+                    await Task.Run(async () => await objSummaryViewModel.PolicyDueforRenewal(id));
                     await Application.Current.MainPage.Navigation.PushAsync(new DomesticWorkersPolicySummaryPage(objSummaryViewModel), true);
                 }
             }
