@@ -89,6 +89,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         var t = await JsonHelper.ConvertToObjectAsync<ApiResponse<List<MobtPolicyListItem>>>(response);
                         if (t.Status == 1)
                         {
+                            IsBusy = false;
                             return t.Data;
                         }
 
@@ -103,7 +104,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
             catch (Exception ex)
             {
-
+                IsBusy = false;
             }
             return null;
         }
@@ -133,6 +134,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         if (response1.Status == 1)
                         {
                             LstPolicyListItems = response1.Data;                            
+                            IsBusy = false;
                             return null;
                         }
 
@@ -147,7 +149,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
             catch (Exception ex)
             {
-
+                IsBusy = false;
             }
             return null;
         }
@@ -162,19 +164,19 @@ namespace IxtaDex.App.Drarovio.ViewModels
             try
             {
 
-                Task.Run(async () => await objSummaryViewModel.FetchPolicyDetails(id, pQuoteType)).Wait();
+                await objSummaryViewModel.FetchPolicyDetails(id, pQuoteType);
              
                 //Quote Transaction
                 if (pQuoteType == "Q")
                 {
-                    Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(id); }).Wait();
+                    await objSummaryViewModel.OnLoadAsync(id);
                     await App.Current.MainPage.Navigation.PushAsync(new HomeSummaryPage(objSummaryViewModel));                   
                 }
                 //Policy Transaction
                 else
                 {
-                    Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(id); }).Wait();
-                    Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(id); }).Wait();
+                    await objSummaryViewModel.OnLoadAsyncPolicyCore(id);
+                    await objSummaryViewModel.PolicyDueforRenewal(id);
                     await App.Current.MainPage.Navigation.PushAsync(new HomePolicySummaryPage(objSummaryViewModel));
                 }
             }
