@@ -15,7 +15,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
         public InsuranceGlossaryViewModel()
         {
             Task.Run(async () => { await FetchGlossaryDetails();
-            }).Wait();
+            });
         }
 
         public async Task<List<MobmInsuranceGlossary>> FetchGlossaryDetails()
@@ -29,6 +29,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     if (response.IsSuccessStatusCode)
                     {
                         LstGlossary = await response.Content.ReadAsAsync<List<MobmInsuranceGlossary>>();
+                        OnPropertyChanged(nameof(LstGlossary));
                     }
                     else
                     {
