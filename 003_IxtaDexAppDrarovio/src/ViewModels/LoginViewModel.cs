@@ -165,6 +165,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
             {
                 userLogin.LoginOtp = varOtp1 + varOtp2 + varOtp3 + varOtp4;
                 userLogin.IsFingerPrintEnabled = "N";
+                try
+                {
                 using (var responseMessage = await _httpClient.PostAsJsonAsync("/Api/User/AuthenticateUser", userLogin))
                 {
                     var httpStatusCode = responseMessage.StatusCode;
@@ -195,6 +197,11 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK");
                             break;
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK");
                 }
             }
         }
