@@ -50,13 +50,27 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
         public MedicalNetworkViewModel()
         {
-            // Task.Run moves the load onto a thread-pool thread, and Wait blocks the constructor
-            // until all four requests finish. Any failure surfaces here wrapped in an
-            // AggregateException.
-            Task.Run(async () => await LoadDropdownAsync()).Wait();
-            // Searching by category is the default once the lists are loaded.
+            // The four requests load in the background without blocking the constructor. A
+            // failure leaves the lists empty.
+            loadDropdownInBackground();
+            // Searching by category is the default.
             IsSearchByCatgChecked = true;
             CmdSearchNetwork = new Command(onNetworkSearch);
+        }
+        private async void loadDropdownInBackground()
+        {
+            try
+            {
+                await LoadDropdownAsync();
+            }
+            catch (Exception)
+            {
+                // Lists that did not load read as empty.
+            }
+            OnPropertyChanged(nameof(LstRegion));
+            OnPropertyChanged(nameof(LstType));
+            OnPropertyChanged(nameof(LstArea));
+            OnPropertyChanged(nameof(LstNetwork));
         }
         /// <summary>
         /// Searches the network on the chosen region, type, area and network (one not chosen matches
