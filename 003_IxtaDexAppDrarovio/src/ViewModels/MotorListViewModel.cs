@@ -86,7 +86,13 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 var selectedItem = obj as MobtPolicyListItem;
                 if (selectedItem != null)
                 {
-                    await OnRenew_ClickAsync(selectedItem.PolUid);
+                    try
+                    {
+                        await OnRenew_ClickAsync(selectedItem.PolUid);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
         }
@@ -220,9 +226,9 @@ namespace IxtaDex.App.Drarovio.ViewModels
                                 objSummaryViewModel.VehicleInfo = retVal.PropMobtVehicle;
                                 objSummaryViewModel.pPoluid = retVal.PropMobtPolicy.PolUid;
 
-                                Task.Run(async () => await objSummaryViewModel.FetchPolicyDetails(objSummaryViewModel.pPoluid, "Q")).Wait(); //call FetchPolicyDetails method
+                                await objSummaryViewModel.FetchPolicyDetails(objSummaryViewModel.pPoluid, "Q"); //call FetchPolicyDetails method
 
-                                Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(objSummaryViewModel.pPoluid); }).Wait(); //call OnLoadAsync method
+                                await objSummaryViewModel.OnLoadAsync(objSummaryViewModel.pPoluid); //call OnLoadAsync method
 
                                 objSummaryViewModel.IsVisibleProceedtoPay = true;
                                 objSummaryViewModel.IsVisibleEdit = true;
@@ -272,20 +278,20 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                         var objSummaryViewModel = new TransMotorSummaryViewModel();
 
-                        Task.Run(async () => await objSummaryViewModel.FetchPolicyDetails(id, pQuoteType)).Wait(); //call FetchPolicyDetails method
+                        await objSummaryViewModel.FetchPolicyDetails(id, pQuoteType); //call FetchPolicyDetails method
 
                         if (pQuoteType == "Q")
                         {
-                            Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(id); }).Wait(); //call OnLoadAsync method
-                            Task.Run(async () => { await objSummaryViewModel.OnLoadBtnVisibilityAsync(id); }).Wait();
+                            await objSummaryViewModel.OnLoadAsync(id); //call OnLoadAsync method
+                            await objSummaryViewModel.OnLoadBtnVisibilityAsync(id);
 
                             await App.Current.MainPage.Navigation.PushAsync(new MotorSummaryPage(objSummaryViewModel));//For Quote/Renewal
                         }
                         else
                         {
-                            Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(id); }).Wait();
+                            await objSummaryViewModel.OnLoadAsyncPolicyCore(id);
 
-                            Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(id); }).Wait();
+                            await objSummaryViewModel.PolicyDueforRenewal(id);
 
                             await App.Current.MainPage.Navigation.PushAsync(new MotorPolicySummaryPage(objSummaryViewModel));  //For Policy
                         }
