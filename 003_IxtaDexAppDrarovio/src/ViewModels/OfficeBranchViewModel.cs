@@ -82,6 +82,10 @@ namespace IxtaDex.App.Drarovio.ViewModels
             catch (Exception)
             {
             }
+            finally
+            {
+                IsBusy = false;
+            }
 
             return null;
         }
