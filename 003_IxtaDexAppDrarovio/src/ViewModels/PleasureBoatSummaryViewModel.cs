@@ -294,7 +294,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 objRenewPolicyRequest.pSessionId = Session.ApiAuthToken;
                 objRenewPolicyRequest.pLang = Session.Language;
                 objRenewPolicyRequest.pUsrId = Session.UserId;
-                objRenewPolicyRequest.pLobCode = "30";
+                objRenewPolicyRequest.pLobCode = "20";
 
                 using (var response = await _httpClient.PostAsJsonAsync($"/Api/Policy/RenewPolicy", objRenewPolicyRequest))
                 {
@@ -312,8 +312,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             // both must finish before the summary page is pushed, so the new page
                             // sees the renewed id, its button flags and its data;
                             // FetchPolicyDetails also resets pPoluid to the id passed.
-                            Task.Run(async () => await FetchPolicyDetails(pPoluid, "Q")).Wait();
-                            Task.Run(async () => { await OnLoadAsync(pPoluid); }).Wait();
+                            await FetchPolicyDetails(pPoluid, "Q");
+                            await OnLoadAsync(pPoluid);
                             await Application.Current.MainPage.Navigation.PushAsync(new PleasureBoatSummaryPage(this));
                         }
                     }
