@@ -108,6 +108,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                 var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(UsrMyprofile), Encoding.UTF8, "application/json");
 
+                try
+                {
                 using (var responseMessage = await _httpClient.PostAsJsonAsync("/Api/User/UpdateUserDetails", UsrMyprofile))
                 {
                     switch (responseMessage.StatusCode)
@@ -150,6 +152,11 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             break;
                     }
                 }
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK");
+                }
             }
         }
 
@@ -178,14 +185,14 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         }
                         else
                         {
-                            await Application.Current.MainPage.DisplayAlert("Error", "Data Error", "OK");
+                            Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("Error", "Data Error", "OK"));
                         }
                         break;
                     case HttpStatusCode.NotFound:
-                        await Application.Current.MainPage.DisplayAlert("Not Available", "Invalid Request", "OK");
+                        Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("Not Available", "Invalid Request", "OK"));
                         break;
                     default:
-                        await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK");
+                        Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK"));
                         break;
                 }
                 // This request runs whatever the profile request returned, including after its
@@ -201,14 +208,14 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             // QidExpdt stay null.
                             if (crmDataResp.AssrCivilIdblockYN == "1")
                             {
-                                await Application.Current.MainPage.DisplayAlert("Error", "Provided Qatar ID is blocked by DRAROVIO ", "OK");
+                                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("Error", "Provided Qatar ID is blocked by DRAROVIO ", "OK"));
                                 return;
                             }
                             // British culture reads dates day-first, so "03/04/1990" becomes 3
-                            // April 1990. A null or unparsable value throws here.
+                            // April 1990. A null or unparsable value leaves the field null.
                             var culture = new CultureInfo("en-gb");
-                            AssrDob = DateTime.Parse(crmDataResp.AssrDateOfBirth, culture);
-                            QidExpdt = DateTime.Parse(crmDataResp.AssrQidExpdt, culture);
+                            AssrDob = DateTime.TryParse(crmDataResp.AssrDateOfBirth, culture, DateTimeStyles.None, out var dob) ? dob : (DateTime?)null;
+                            QidExpdt = DateTime.TryParse(crmDataResp.AssrQidExpdt, culture, DateTimeStyles.None, out var qidExp) ? qidExp : (DateTime?)null;
 
                         }
                     }
