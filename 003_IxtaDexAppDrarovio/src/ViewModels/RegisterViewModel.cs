@@ -64,6 +64,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 var stringPayload = JsonConvert.SerializeObject(UsrRegister);
                 var content = new StringContent(stringPayload, Encoding.UTF8, "application/json");
                 // The request object is serialized as JSON by the formatting extension.
+                try
+                {
                 using (var response = await _httpClient.PostAsJsonAsync("/Api/User/RegisterUser", UsrRegister))
                 {
                     
@@ -95,6 +97,11 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK");
                             break;
                     }
+                }
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is OperationCanceledException)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Connection Failure", "Unable to establish connection with the Server", "OK");
                 }
             }
         }
