@@ -84,18 +84,18 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                             objSummaryViewModel = new TransMotorSummaryViewModel();
 
-                            Task.Run(() => objSummaryViewModel.FetchPolicyDetails(Poluid, pQuoteType)).Wait();
+                            await Task.Run(() => objSummaryViewModel.FetchPolicyDetails(Poluid, pQuoteType));
 
                             if (pQuoteType == "Q")
                             {
-                                Task.Run(() => objSummaryViewModel.OnLoadAsync(Poluid)).Wait();
-                                Task.Run(() => objSummaryViewModel.OnLoadBtnVisibilityAsync(Poluid)).Wait();
+                                await Task.Run(() => objSummaryViewModel.OnLoadAsync(Poluid));
+                                await Task.Run(() => objSummaryViewModel.OnLoadBtnVisibilityAsync(Poluid));
 
                                 await Application.Current.MainPage.Navigation.PushAsync(new MotorSummaryPage(objSummaryViewModel));
                             }
                             else
                             {
-                                Task.Run(() => objSummaryViewModel.OnLoadAsyncPolicyCore(Poluid)).Wait();
+                                await Task.Run(() => objSummaryViewModel.OnLoadAsyncPolicyCore(Poluid));
 
                                 await Application.Current.MainPage.Navigation.PushAsync(new MotorPolicySummaryPage(objSummaryViewModel));
                             }
@@ -134,9 +134,9 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                                     objSummaryViewModel1.pPoluid = objRenewPolicyResponse.PropMobtPolicy.PolUid;
 
-                                    Task.Run(() => objSummaryViewModel1.FetchPolicyDetails(objSummaryViewModel1.pPoluid, "Q")).Wait();
+                                    await Task.Run(() => objSummaryViewModel1.FetchPolicyDetails(objSummaryViewModel1.pPoluid, "Q"));
 
-                                    Task.Run(() => objSummaryViewModel1.OnLoadAsync(objSummaryViewModel1.pPoluid)).Wait();
+                                    await Task.Run(() => objSummaryViewModel1.OnLoadAsync(objSummaryViewModel1.pPoluid));
 
                                     objSummaryViewModel1.IsVisibleProceedtoPay = true;
                                     objSummaryViewModel1.IsVisibleEdit = true;
