@@ -23,7 +23,19 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
             using (UserDialogs.Instance.Loading("Loading"))
             {                
-                using (var responseMessage = await _httpClient.GetAsync("/Api/General/VerifyAPKVersion/3"))
+                HttpResponseMessage response;
+                try
+                {
+                    response = await _httpClient.GetAsync("/Api/General/VerifyAPKVersion/3");
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is System.Threading.Tasks.TaskCanceledException)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Connection Failure",
+                        "Unable to establish connection with the Server", "OK");
+                    Environment.Exit(1);
+                    return;
+                }
+                using (var responseMessage = response)
                 {
                     switch (responseMessage.StatusCode)
                     {
