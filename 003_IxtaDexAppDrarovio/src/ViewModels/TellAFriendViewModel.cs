@@ -32,6 +32,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 TellAFriend objtellafriend = new TellAFriend(); 
                  objtellafriend.Message = Message;
                  objtellafriend.Email = Email;
+                try
+                {
                 using (var responseMessage = await _httpClient.PostAsJsonAsync("/Api/General/TellAFriend", objtellafriend))
                 {
                     if (responseMessage.IsSuccessStatusCode)
@@ -40,6 +42,12 @@ namespace IxtaDex.App.Drarovio.ViewModels
                           "Your Message has been successfully submitted", "OK");
                         return;
                     }
+                }
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is System.Threading.Tasks.TaskCanceledException)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error",
+                      "Unable to submit your message. Please try again.", "OK");
                 }
              }
          }
