@@ -170,12 +170,16 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             btnRenewvisible = true;
                         }
                     }
-                    // Busy is cleared only when a response arrives; an exception skips this line
-                    // and is swallowed by the empty catch.
+                    // Busy is cleared here when a response arrives; the finally block also clears
+                    // it when an exception is swallowed by the empty catch.
                     this.IsBusy = false;
                 }
             }
             catch (Exception) { }
+            finally
+            {
+                this.IsBusy = false;
+            }
         }
 
         private async Task OnRenew_ClickAsync()
@@ -188,7 +192,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 objRenewRequest.pSessionId = Session.ApiAuthToken;
                 objRenewRequest.pLang = Session.Language;
                 objRenewRequest.pUsrId = Session.UserId;
-                objRenewRequest.pLobCode = "30";
+                objRenewRequest.pLobCode = "50";
                 using (var response = await _httpClient.PostAsJsonAsync("/Api/Policy/RenewPolicy", objRenewRequest))
                 {
                     if (response.IsSuccessStatusCode)
