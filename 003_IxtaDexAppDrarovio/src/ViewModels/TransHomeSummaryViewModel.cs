@@ -113,8 +113,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
               // Both loads finish before the new page is pushed, so it is built from the renewed
               // policy's data. FetchPolicyDetails is run with type "Q", which shows the pay
               // controls and hides the renew button for the new quote.
-              Task.Run(async () => await FetchPolicyDetails(pPoluid, "Q")).Wait();
-              Task.Run(async () => await OnLoadAsync(pPoluid)).Wait();
+              await FetchPolicyDetails(pPoluid, "Q");
+              await OnLoadAsync(pPoluid);
               await Application.Current.MainPage.Navigation.PushAsync(new HomeSummaryPage(this));
             }
           }
