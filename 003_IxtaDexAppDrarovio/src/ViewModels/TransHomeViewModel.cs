@@ -906,6 +906,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     });
                 }
                 objSaveQuote.PropMobtImages = lstImages;
+                try
+                {
                 using (var saveQuoteResponse = await _httpClient.PostAsJsonAsync("/Api/Policy/SaveQuoteDetails", objSaveQuote))
                 {
                     switch (saveQuoteResponse.StatusCode)
@@ -939,6 +941,13 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         case HttpStatusCode.NotFound:
                             break;
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    // Any exception ends the step without a message. The loading dialog is still
+                    // disposed.
+                    ex.ToString();
                 }
             }
 
