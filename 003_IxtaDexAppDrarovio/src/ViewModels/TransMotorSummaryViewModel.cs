@@ -77,9 +77,6 @@ namespace IxtaDex.App.Drarovio.ViewModels
             IsVisibleEdit = false;
             IsVisibleRefer = false;
             IsVisibleReferText = false;
-            // The constructor blocks until the visibility call finishes, using whatever pPoluid
-            // holds at that moment. At construction, nothing has assigned it yet.
-            Task.Run(async () => await OnLoadBtnVisibilityAsync(pPoluid)).Wait();
         }
 
         public async Task OnLoadAsync(long id)
