@@ -838,7 +838,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
         /// <summary>
         /// Step 1 checks the model, year and ID, merges CRM data for the ID, requests a quote and
         /// builds the product list for step 2. Any exception, including a null selection or an
-        /// unparsable CRM date, is swallowed, and the user stays on the page without a message.
+        /// unparsable CRM date, is shown to the user in an alert, and the user stays on the page.
         /// </summary>
         async Task OnStep1_ClickAsync()
         {
@@ -1028,7 +1028,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             catch (Exception ex)
             {
 
-                ex.ToString();
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
