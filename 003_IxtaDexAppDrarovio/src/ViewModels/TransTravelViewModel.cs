@@ -295,6 +295,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
             set
             {
                 selTrvZone = value;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
                 try
                 {
                     // An empty code, such as the placeholder item set in the constructor, skips
@@ -303,9 +305,9 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     {
                         using (Acr.UserDialogs.UserDialogs.Instance.Loading("Loading"))
                         {
-                            // The request is blocked with .Result inside the setter, so the thread
-                            // that sets the zone waits for the network call to finish.
-                            var result = JsonHelper.ConvertToObjectAsync<List<DropDownListItem>>(_httpClient.GetAsync("/api/General/GetDropdownList/TRVL_CNTRY_VISIT/" + value.Code).Result).Result;
+                            // The request is awaited on the main thread, so the setter returns
+                            // before the network call finishes.
+                            var result = await JsonHelper.ConvertToObjectAsync<List<DropDownListItem>>(await _httpClient.GetAsync("/api/General/GetDropdownList/TRVL_CNTRY_VISIT/" + value.Code));
                             // The destination is cleared before the new list is assigned, so a
                             // selection from the old zone never stays paired with the new list.
                             SelectedDestination = null;
@@ -327,6 +329,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     // destination list keeps whatever it had before.
                     ex.ToString();
                 }
+                });
             }
         }
 
@@ -389,7 +392,14 @@ namespace IxtaDex.App.Drarovio.ViewModels
             // cannot deadlock on it.
             Task.Run(async () =>
             {
-                await LoadDropdownAsync();
+                try
+                {
+                    await LoadDropdownAsync();
+                }
+                catch (Exception ex)
+                {
+                    ex.ToString();
+                }
             }).Wait();
         }
 
@@ -657,7 +667,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 }
                 if (PassengerSummary == null)
                 {
-                    for (int i = 0; i < length; i++)
+                    for (int i = PassengerInfo == null ? 0 : PassengerInfo.Count; i < length; i++)
                     {
                         if (PassengerInfo == null)
                         {
@@ -1082,9 +1092,9 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 catch (Exception ex)
                 {
 
-                    // Any exception, including parse and network errors, is swallowed, and the
-                    // user stays on step 1 with no message.
-                    ex.ToString();
+                    // Any exception, including parse and network errors, is shown to the user,
+                    // who stays on step 1.
+                    await App.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
                 }
             }
         }
