@@ -102,6 +102,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         if (apiresponse.Status == 1)
                         {
 
+                            IsBusy = false;
                             return apiresponse.Data;
                         }
                     }
@@ -119,6 +120,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
             catch (Exception)
             {
+                IsBusy = false;
             }
 
 
@@ -159,6 +161,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         if (apiresponse.Status == 1)
                         {
                             LstPolicyListItems = apiresponse.Data;
+                            IsBusy = false;
                             return null;
                         }
                     }
@@ -176,14 +179,13 @@ namespace IxtaDex.App.Drarovio.ViewModels
             }
             catch (Exception)
             {
+                IsBusy = false;
             }
 
 
             return null;
         }
 
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public bool RenewYn
         {
@@ -229,12 +231,11 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                 objSummaryViewModel = new TransTravelSummaryViewModel();
 
-               // Task.Run moves the async work onto the thread pool, so the blocking Wait does not
-               // deadlock against the UI context. The details fetch with "Q" always finishes
-               // before OnLoadAsync starts.
-               Task.Run( async () => await objSummaryViewModel.FetchPolicyDetails(id, "Q")).Wait();
+               // The calls are awaited so the UI thread is not blocked. The details fetch with "Q"
+               // always finishes before OnLoadAsync starts.
+               await objSummaryViewModel.FetchPolicyDetails(id, "Q");
             
-                Task.Run(async () => await objSummaryViewModel.OnLoadAsync(id)).Wait();
+                await objSummaryViewModel.OnLoadAsync(id);
 
 
 
