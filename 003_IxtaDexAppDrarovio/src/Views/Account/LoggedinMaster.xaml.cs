@@ -85,15 +85,15 @@ namespace IxtaDex.App.Drarovio.Views.Account
             {
                 case 1:
                     Session.Language = Session.Language == "ENG" ? "ARB" : "ENG";
-                    if (Session.Language == "AR")
+                    if (Session.Language == "ARB")
                     {
                         Thread.CurrentThread.CurrentUICulture = new CultureInfo("AR");
                         Thread.CurrentThread.CurrentCulture = new CultureInfo("AR");
                     }
                     else
                     {
-                        Thread.CurrentThread.CurrentUICulture = new CultureInfo("es-ES");
-                        Thread.CurrentThread.CurrentCulture = new CultureInfo("es-ES");
+                        Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                     }
 
                     break;
