@@ -44,7 +44,7 @@ namespace IxtaDex.App.Drarovio.Views.General
 
             wvLoadWindow.Navigating += WvLogin_Navigating;
         }
-        private void WvLogin_Navigating(object sender, WebNavigatingEventArgs e)
+        private async void WvLogin_Navigating(object sender, WebNavigatingEventArgs e)
         {
             // Contains, not StartsWith: the address may appear anywhere in the URL. The navigation
             // is never cancelled, so the web view still loads the summary address while the native
@@ -68,32 +68,37 @@ namespace IxtaDex.App.Drarovio.Views.General
                     if (_lobCode == "10")
                     {
                         var objSummaryViewModel = new TransMotorSummaryViewModel();
-                        // Each step is blocked with Wait so the view model is fully loaded before
-                        // the page is pushed. A failure inside the task comes out of Wait as an
-                        // AggregateException.
-                        Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(polid, "P"); }).Wait();
-                        Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(polid); }).Wait();
-                        Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(polid); }).Wait();
-                        // PushAsync is not awaited, so the handler returns before the push
-                        // completes, and errors from the push are not seen here.
-                        Application.Current.MainPage.Navigation.PushAsync(new MotorPolicySummaryPage(objSummaryViewModel));
+                        // Each step is awaited so the view model is fully loaded before the page
+                        // is pushed. A failure in any step means no page is pushed.
+                        try
+                        {
+                            await Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(polid, "P"); });
+                            await Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(polid); });
+                            await Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(polid); });
+                            // PushAsync is not awaited, so the handler returns before the push
+                            // completes, and errors from the push are not seen here.
+                            Application.Current.MainPage.Navigation.PushAsync(new MotorPolicySummaryPage(objSummaryViewModel));
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
 
                     if (_lobCode == "30")
                     {
                         var objSummaryViewModel = new TransHomeSummaryViewModel();
-                        Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(polid, "P"); }).Wait();
-                        Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(polid); }).Wait();
-                        Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(polid); }).Wait();
+                        await Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(polid, "P"); });
+                        await Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(polid); });
+                        await Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(polid); });
                         Application.Current.MainPage.Navigation.PushAsync(new HomePolicySummaryPage(objSummaryViewModel));
                     }
 
                     if (_lobCode == "20")
                     {
                         var objSummaryViewModel = new PleasureBoatSummaryViewModel();
-                        Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(polid, "P"); }).Wait();
-                        Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(polid); }).Wait();
-                        Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(polid); }).Wait();
+                        await Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(polid, "P"); });
+                        await Task.Run(async () => { await objSummaryViewModel.OnLoadAsyncPolicyCore(polid); });
+                        await Task.Run(async () => { await objSummaryViewModel.PolicyDueforRenewal(polid); });
                         Application.Current.MainPage.Navigation.PushAsync(new PleasureBoatPolicySummaryPage(objSummaryViewModel));
                     }
                 }
@@ -104,8 +109,8 @@ namespace IxtaDex.App.Drarovio.Views.General
                 if (_lobCode == "40")
                 {
                     var objSummaryViewModel = new TransTravelSummaryViewModel();
-                    Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(_Poluid, "P"); }).Wait();
-                    Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(_Poluid); }).Wait();
+                    await Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(_Poluid, "P"); });
+                    await Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(_Poluid); });
 
                     Application.Current.MainPage.Navigation.PushAsync(new TravelPolicySummaryPage(objSummaryViewModel));
                 }
@@ -113,8 +118,8 @@ namespace IxtaDex.App.Drarovio.Views.General
                 if (_lobCode == "50")
                 {
                     var objSummaryViewModel = new TransDomesticSummaryViewModel();
-                    Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(_Poluid, "P"); }).Wait();
-                    Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(_Poluid); }).Wait();
+                    await Task.Run(async () => { return await objSummaryViewModel.FetchPolicyDetails(_Poluid, "P"); });
+                    await Task.Run(async () => { await objSummaryViewModel.OnLoadAsync(_Poluid); });
                     Application.Current.MainPage.Navigation.PushAsync(new DomesticWorkersPolicySummaryPage(objSummaryViewModel));
                 }
             }
