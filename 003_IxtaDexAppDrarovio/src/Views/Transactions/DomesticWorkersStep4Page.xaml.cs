@@ -33,7 +33,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
             // picks a value.
             using (UserDialogs.Instance.Loading("Loading", null, null, true, MaskType.Black))
             {
-                await this.Navigation.PushModalAsync(new ListOfVal(objViewModel.LstNationality, "SelectedNation"));
+                await this.Navigation.PushModalAsync(new ListOfVal(objViewModel.LstNationality, "SelectedWorkerNation"));
             }
         }
 
@@ -42,7 +42,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
             // The message name must match the key passed to ListOfVal in feNation_Focused. The
             // chosen item replaces the bound nationality, and the entry's text updates through its
             // binding.
-            MessagingCenter.Subscribe<object, DropDownListItem>(this, "SelectedNation", (obj, s) =>
+            MessagingCenter.Subscribe<object, DropDownListItem>(this, "SelectedWorkerNation", (obj, s) =>
              {
                  objViewModel.SelectedWorkerNationality = s;
              });
