@@ -48,15 +48,15 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 
         /// <summary>
         /// Filters the list the view model already loaded, so nothing is fetched again. The policy
-        /// number is matched regardless of case, but the holder name is case-sensitive: typing
-        /// "ali" does not match a holder stored as "ALI". An empty keyword matches every item.
+        /// number and the holder name are matched regardless of case: typing "ali" matches a holder
+        /// stored as "ALI". An empty keyword matches every item.
         /// </summary>
         private void SbPolSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            string varKeyword = sbPolSearch.Text;
+            string varKeyword = sbPolSearch.Text ?? string.Empty;
 
             lstPolListing.ItemsSource = model.LstPolicyListItems
-                .Where(p => p.PolNo.ToLower().Contains(varKeyword.ToLower()) || p.PolAssrName.Contains(varKeyword)).ToList();
+                .Where(p => p.PolNo.ToLower().Contains(varKeyword.ToLower()) || p.PolAssrName.ToLower().Contains(varKeyword.ToLower())).ToList();
         }
 
         protected override async void OnAppearing()
