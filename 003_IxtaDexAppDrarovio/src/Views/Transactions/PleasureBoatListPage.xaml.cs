@@ -23,11 +23,10 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 
         void SbPolSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var varKeyword = sbPolSearch.Text;
-            // Policy number matching ignores case, but name matching is case-sensitive, so "smith"
-            // will not find "Smith". A null PolNo or PolAssrName on any item throws here, as does
-            // clearing the bar if Text comes back null.
-            lstPolListing.ItemsSource = model.LstPolicyListItems.Where(p => (p.PolNo.ToLower().Contains(varKeyword.ToLower())) || (p.PolAssrName.Contains(varKeyword))).ToList();
+            var varKeyword = sbPolSearch.Text ?? string.Empty;
+            // Policy number and name matching both ignore case. A null PolNo or PolAssrName on
+            // any item throws here.
+            lstPolListing.ItemsSource = model.LstPolicyListItems.Where(p => (p.PolNo.ToLower().Contains(varKeyword.ToLower())) || (p.PolAssrName.ToLower().Contains(varKeyword.ToLower()))).ToList();
         }
 
         protected async override void OnAppearing()
