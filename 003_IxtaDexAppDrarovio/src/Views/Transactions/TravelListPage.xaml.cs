@@ -25,11 +25,11 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 
         void SbPolSearch_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            string varKeyword = sbPolSearch.Text;
-            // Policy number is matched case-insensitively but insured name case-sensitively, so
-            // "smith" will not find "Smith". The filter runs over the full LstPolicyListItems each
-            // time, so clearing the search bar restores the whole list.
-            lstPolListing.ItemsSource = model.LstPolicyListItems.Where(p => p.PolNo.ToLower().Contains(varKeyword.ToLower()) || p.PolAssrName.Contains(varKeyword)).ToList();
+            string varKeyword = sbPolSearch.Text ?? string.Empty;
+            // Policy number and insured name are matched case-insensitively. The filter runs over
+            // the full LstPolicyListItems each time, so clearing the search bar restores the whole
+            // list.
+            lstPolListing.ItemsSource = model.LstPolicyListItems.Where(p => p.PolNo.ToLower().Contains(varKeyword.ToLower()) || p.PolAssrName.ToLower().Contains(varKeyword.ToLower())).ToList();
         }
 
         protected override async void OnAppearing()
