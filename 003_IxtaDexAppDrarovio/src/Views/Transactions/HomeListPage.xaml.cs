@@ -28,7 +28,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 
         private void SbPolSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var varKeyword = sbPolSearch.Text;
+            var varKeyword = sbPolSearch.Text ?? string.Empty;
 
             // Filters the full LstPolicyListItems rather than the current ItemsSource, so deleting
             // characters widens the results again. Matching is case-insensitive on policy number
