@@ -25,7 +25,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 
         private void SbPolSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            string varKeyword = sbPolSearch.Text;
+            string varKeyword = sbPolSearch.Text ?? string.Empty;
             // Matches policy number or insured name as a substring, ignoring case.
             lstPolListing.ItemsSource = model.LstPolicyListItems.Where(p => p.PolNo.ToLower().Contains(varKeyword.ToLower()) || p.PolAssrName.ToLower().Contains(varKeyword.ToLower())).ToList();
         }
