@@ -79,6 +79,8 @@ public class MotorJobsTests
         Assert.Contains(polNo, run.Shown);
         run.Type("Search", "nobody");
         Assert.DoesNotContain(polNo, run.Shown);
+        run.Type("Search", "ahmed ali");                            // the holder's name in another case
+        Assert.Contains(polNo, run.Shown);
         run.Type("Search", polNo.ToLowerInvariant());
         run.Tap("RENEW");
         Assert.Equal("MotorSummaryPage", run.Screen.Page.GetType().Name);

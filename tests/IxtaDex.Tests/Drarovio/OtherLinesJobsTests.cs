@@ -28,6 +28,10 @@ public class OtherLinesJobsTests
         TravelStep3(run);
         Assert.Equal("TravelStep4Page", Page(run));
         Assert.Contains("Traveller :2", run.Shown);
+        run.Screen.Back();                                          // back to step 3 and on again: still one card
+        run.Platform.Settle();
+        run.Tap("Next");
+        Assert.Single(run.Screen.Lines(), l => l.Text.Contains("Traveller :2"));
         Traveller(run, "Fatima Ali", "28863412346", "Spouse", "P7654321");
         var born = new DateTime(1992, 5, 10);                      // the card's age follows its date of birth
         var age = DateTime.Today.Year - born.Year - (born.AddYears(DateTime.Today.Year - born.Year) > DateTime.Today ? 1 : 0);
@@ -141,6 +145,10 @@ public class OtherLinesJobsTests
         Date(run, "Worker Date of Birth", "01/01/1985");
         run.Tap(Line(run, "FlexEntry (Nationality)"));
         run.Tap("Indian");
+        run.Screen.Back();                                          // the sponsor keeps the sponsor's nationality
+        run.Platform.Settle();
+        Assert.Contains("FlexEntry (Nationality): Qatari", run.Shown);
+        run.Tap("Next");
         run.Type("Enter Passport Number", "K1234567");
         run.Type("Worker ID", "29935612345");
         run.Type("Work Visa No", "V998877");
