@@ -321,7 +321,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                             ShowAlert(Localizer.GetLabel("AppResources", "ValVesselYear"));
                             return;
                         }
-                        if (Abs.Validations.Validations.IsValidCivilId(PolicyInfo.PolAssrCivilId))
+                        if (Abs.Validations.Validations.IsInvalidCivilId(PolicyInfo.PolAssrCivilId))
                         {
                             ShowAlert(Localizer.GetLabel("AppResources", "ConstQIDMandatory"));
                             return;

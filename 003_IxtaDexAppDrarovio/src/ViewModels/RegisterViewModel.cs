@@ -54,7 +54,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
         {
             // The civil ID check runs before any network call. When this branch is taken, a
             // validation message is shown and nothing is sent.
-            if (Validations.IsValidCivilId(UsrRegister.CivilId))
+            if (Validations.IsInvalidCivilId(UsrRegister.CivilId))
             {
                 ShowAlert(Localizer.GetLabel("MotorPolicyStep1", "ValQid"));
                 return;

@@ -327,7 +327,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         ShowAlert("Policy period is mandatory");
                         return;
                     }
-                    if (Abs.Validations.Validations.IsValidCivilId(policyInfo.PolAssrCivilId))
+                    if (Abs.Validations.Validations.IsInvalidCivilId(policyInfo.PolAssrCivilId))
                     {
                         ShowAlert(Localizer.GetLabel("MotorPolicyStep1", "ValQid"));
                         return;
@@ -539,8 +539,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     ShowAlert(Localizer.GetLabel("ResTravelPolicy", "ValPassportNo"));
                     return;
                 }
-                // The worker ID is a QID; the check answers true for an invalid one.
-                if (Abs.Validations.Validations.IsValidCivilId(policyInfo.PolWorkersID))
+                // The worker ID is a QID.
+                if (Abs.Validations.Validations.IsInvalidCivilId(policyInfo.PolWorkersID))
                 {
                     ShowAlert(Localizer.GetLabel("ResTravelPolicy", "ValQid"));
                     return;

@@ -555,7 +555,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                             return;
                         }
-                        if (Abs.Validations.Validations.IsValidCivilId(this.PolicyInfo.PolAssrCivilId))
+                        if (Abs.Validations.Validations.IsInvalidCivilId(this.PolicyInfo.PolAssrCivilId))
                         {
                             ShowAlert(Localizer.GetLabel("MotorPolicyStep1", "ValQid"));
                             return;

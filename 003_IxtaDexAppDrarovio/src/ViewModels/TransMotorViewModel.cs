@@ -854,7 +854,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     await Application.Current.MainPage.DisplayAlert("Error", Localizer.GetLabel("MotorPolicyStep1", "ValVehModelYear"), "OK");
                     return;
                 }
-                if (Abs.Validations.Validations.IsValidCivilId(PolicyInfo.PolAssrCivilId))
+                if (Abs.Validations.Validations.IsInvalidCivilId(PolicyInfo.PolAssrCivilId))
                 {
                     ShowAlert(Localizer.GetLabel("MotorPolicyStep1", "ValQid"));
                     return;

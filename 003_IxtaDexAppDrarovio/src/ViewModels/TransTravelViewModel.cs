@@ -723,9 +723,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     return;
                 }
 
-                // The alert is shown when IsValidCivilId returns true. Step 1 uses the same
-                // convention for the insured's QID.
-                if (Validations.IsValidCivilId(passenger.PasQid))
+                if (Validations.IsInvalidCivilId(passenger.PasQid))
                 {
                     Application.Current.MainPage.DisplayAlert("Error", Localizer.GetLabel("ResTravelPolicy", "ValQid"), "OK");
 
@@ -953,7 +951,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         ShowAlert(Localizer.GetLabel("ResTravelPolicy", "ValPassCount"));
                         return;
                     }
-                    else if (Validations.IsValidCivilId(PolicyInfo.PolAssrCivilId))
+                    else if (Validations.IsInvalidCivilId(PolicyInfo.PolAssrCivilId))
                     {
                         ShowAlert(Localizer.GetLabel("ResTravelPolicy", "ValQid"));
                         return;

@@ -8,10 +8,9 @@ namespace Abs.Validations
     public static class Validations
     {
         /// <summary>
-        /// Every caller shows its QID error when this returns true, so true means the civil ID is
-        /// NOT usable: empty, or not the 11 digits of a Qatar ID.
+        /// True when the civil ID is not usable: empty, or not the 11 digits of a Qatar ID.
         /// </summary>
-        public static bool IsValidCivilId(string civilId)
+        public static bool IsInvalidCivilId(string civilId)
         {
             return string.IsNullOrEmpty(civilId) || !Regex.IsMatch(civilId, "^[0-9]{11}$");
         }
