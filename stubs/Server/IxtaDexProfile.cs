@@ -1,4 +1,4 @@
-// Routes of the back-end stand-in for 001's profile, settings and information screens (jobs I21-I29): profile edit,
+// Routes of the back-end stand-in for 001's profile, settings and information screens: profile edit,
 // mobile-code and gender lists, profile photo, notifications, change password, rating feedback, the country list and
 // the privacy, terms and FAQ texts. Reference data comes from seed.json (IxtaDexProfile). 001's users, passwords and
 // tokens are the 001 accounts routes' (IxtaDexAccounts.cs).

@@ -17,7 +17,7 @@ using static DrarovioRun;
 public class AccountJobsTests
 {
     [Fact]
-    public void D2_an_otp_sent_by_sms_logs_in_to_the_menu_and_dashboard_and_a_wrong_one_is_refused()
+    public void An_otp_sent_by_sms_logs_in_to_the_menu_and_dashboard_and_a_wrong_one_is_refused()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         run.Type("feCivilId", Qid);
@@ -42,7 +42,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D2_an_empty_qid_is_stopped_by_the_app_and_an_empty_otp_is_refused()
+    public void An_empty_qid_is_stopped_by_the_app_and_an_empty_otp_is_refused()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         run.Tap("Get OTP");
@@ -57,12 +57,12 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D3_fingerprint_logs_in_the_user_who_turned_it_on_and_fails_when_the_sensor_says_no()
+    public void Fingerprint_logs_in_the_user_who_turned_it_on_and_fails_when_the_sensor_says_no()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         try
         {
-            run.LogIn();                                            // the profile's switch turns it on (D6), then log out
+            run.LogIn();                                            // the profile's switch turns it on, then log out
             run.Tap("menu");
             run.Tap("Profile");
             run.Screen.Check("swFingerPrint");
@@ -85,7 +85,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D4_continue_as_guest_opens_the_product_list_with_an_empty_session()
+    public void Continue_as_guest_opens_the_product_list_with_an_empty_session()
     {
         using var run = new DrarovioRun();
         run.Tap("Continue as Guest");
@@ -95,7 +95,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D5_register_stores_the_user_then_log_in_works()
+    public void Register_stores_the_user_then_log_in_works()
     {
         using var run = new DrarovioRun();
         run.Tap("Register");
@@ -111,7 +111,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D6_profile_shows_the_user_saves_changes_and_the_fingerprint_choice_without_crm_data()
+    public void Profile_shows_the_user_saves_changes_and_the_fingerprint_choice_without_crm_data()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         try
@@ -135,7 +135,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D7_side_menu_opens_privacy_profile_home_and_logs_out()
+    public void Side_menu_opens_privacy_profile_home_and_logs_out()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         run.LogIn();
@@ -155,7 +155,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D8_dashboard_loads_the_recent_quotes_and_opens_product_and_service_tiles()
+    public void Dashboard_loads_the_recent_quotes_and_opens_product_and_service_tiles()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         run.LogIn();
@@ -175,7 +175,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D29_language_switch_changes_culture_and_flow_direction_and_back()
+    public void Language_switch_changes_culture_and_flow_direction_and_back()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         var uiCulture = Thread.CurrentThread.CurrentUICulture;
@@ -202,7 +202,7 @@ public class AccountJobsTests
     }
 
     [Fact]
-    public void D30_header_and_footer_open_contact_branches_login_and_home()
+    public void Header_and_footer_open_contact_branches_login_and_home()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         run.Tap("iconfooter_call.png");

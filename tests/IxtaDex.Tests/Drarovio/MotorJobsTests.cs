@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using Xunit;
 using static DrarovioRun;
 
-/// 003's motor and bike jobs (D9, D10, D16-D19) from the app's start through its own pages, against the local server.
+/// 003's motor and bike jobs from the app's start through its own pages, against the local server.
 public class MotorJobsTests
 {
     const string Qid = DrarovioRun.Qid;                            // the quotes' insured is the test user
@@ -10,7 +10,7 @@ public class MotorJobsTests
     // ---- one per job ----
 
     [Fact]
-    public void D9_product_home_counts_policies_and_renewals_opens_benefits_claim_and_a_new_quote()
+    public void Product_home_counts_policies_and_renewals_opens_benefits_claim_and_a_new_quote()
     {
         using var run = new DrarovioRun();
         var uid = SavedMotorQuote(run);
@@ -27,7 +27,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D10_motor_quote_with_two_covers_chosen_is_saved_priced_by_the_server_and_summarised()
+    public void Motor_quote_with_two_covers_chosen_is_saved_priced_by_the_server_and_summarised()
     {
         using var run = new DrarovioRun();
         Guest(run, "Motor Insurance");
@@ -47,7 +47,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D10_bike_quote_offers_third_party_only_and_is_saved()
+    public void Bike_quote_offers_third_party_only_and_is_saved()
     {
         using var run = new DrarovioRun();
         Guest(run, "Bike Insurance");
@@ -64,7 +64,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D16_signed_in_lists_quotes_policies_and_renewals_and_renews_one()
+    public void Signed_in_lists_quotes_policies_and_renewals_and_renews_one()
     {
         using var run = new DrarovioRun();
         var uid = SavedMotorQuote(run);
@@ -88,7 +88,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D17_guest_finds_a_quote_by_qatar_id_and_opens_it_with_the_code_sent_by_sms()
+    public void Guest_finds_a_quote_by_qatar_id_and_opens_it_with_the_code_sent_by_sms()
     {
         using var run = new DrarovioRun();
         SavedMotorQuote(run);
@@ -108,7 +108,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D17_guest_renews_a_policy_found_by_its_number_with_the_code_sent_by_sms()
+    public void Guest_renews_a_policy_found_by_its_number_with_the_code_sent_by_sms()
     {
         using var run = new DrarovioRun();
         var uid = SavedMotorQuote(run);
@@ -126,7 +126,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D18_payment_page_answers_unpaid_and_the_app_returns_to_the_quote()
+    public void Payment_page_answers_unpaid_and_the_app_returns_to_the_quote()
     {
         using var run = new DrarovioRun();
         SavedMotorQuote(run);
@@ -142,7 +142,7 @@ public class MotorJobsTests
     }
 
     [Fact]
-    public void D19_policy_summary_emails_a_link_to_the_documents_and_opens_the_benefits()
+    public void Policy_summary_emails_a_link_to_the_documents_and_opens_the_benefits()
     {
         using var run = new DrarovioRun();
         var uid = SavedMotorQuote(run);

@@ -6,7 +6,7 @@ using Xunit;
 using static DrarovioRun;
 using PleasureBoatViewModel = Drarovio::IxtaDex.App.Drarovio.ViewModels.PleasureBoatViewModel;
 
-/// 003's travel, home, pleasure boat, domestic workers and medical jobs (D11-D15) and these lines' lists (D16), from
+/// 003's travel, home, pleasure boat, domestic workers and medical jobs and these lines' lists, from
 /// the app's start through its own pages against the local server; then the rules they rest on.
 public class OtherLinesJobsTests
 {
@@ -16,7 +16,7 @@ public class OtherLinesJobsTests
     // ---- one per job ----
 
     [Fact]
-    public void D11_travel_quote_for_two_travellers_is_saved_with_both_summarised_and_left_unpaid_by_the_gateway()
+    public void Travel_quote_for_two_travellers_is_saved_with_both_summarised_and_left_unpaid_by_the_gateway()
     {
         using var run = new DrarovioRun();
         Guest(run, "Travel Insurance");
@@ -52,7 +52,7 @@ public class OtherLinesJobsTests
     }
 
     [Fact]
-    public void D12_home_entry_points_say_coming_soon_and_a_home_quote_on_the_dashboard_is_edited_through_steps_1_to_4()
+    public void Home_entry_points_say_coming_soon_and_a_home_quote_on_the_dashboard_is_edited_through_steps_1_to_4()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         PortalQuote(run, "30", new() { ["PolInsuredValue"] = 1000000, ["PolContentsValue"] = 100000, ["PolMaterialsContents"] = "FUR", ["PolJewlerryCoverYn"] = "N",
@@ -84,7 +84,7 @@ public class OtherLinesJobsTests
     }
 
     [Fact]
-    public void D13_boat_quote_with_hull_cover_is_saved_with_the_vessel_summarised_and_left_unpaid()
+    public void Boat_quote_with_hull_cover_is_saved_with_the_vessel_summarised_and_left_unpaid()
     {
         using var run = new DrarovioRun();
         Guest(run, "Pleasure Boat Insurance");
@@ -124,7 +124,7 @@ public class OtherLinesJobsTests
     }
 
     [Fact]
-    public void D14_domestic_worker_quote_is_priced_by_worker_type_saved_with_the_worker_and_left_unpaid()
+    public void Domestic_worker_quote_is_priced_by_worker_type_saved_with_the_worker_and_left_unpaid()
     {
         using var run = new DrarovioRun();
         Guest(run, "Domestic Worker Insurance");
@@ -162,7 +162,7 @@ public class OtherLinesJobsTests
     }
 
     [Fact]
-    public void D15_medical_network_search_shows_the_places_of_the_chosen_region_type_area_and_network()
+    public void Medical_network_search_shows_the_places_of_the_chosen_region_type_area_and_network()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         run.LogIn();
@@ -189,7 +189,7 @@ public class OtherLinesJobsTests
     }
 
     [Fact]
-    public void D16_travel_boat_and_domestic_lists_search_and_open_quotes_and_policies_and_renew_a_due_policy()
+    public void Travel_boat_and_domestic_lists_search_and_open_quotes_and_policies_and_renew_a_due_policy()
     {
         using var run = new DrarovioRun(server => AddUser(server));
         var travel = PortalQuote(run, "40", TravelInputs("Z1", "OMN", 7, 2), "40001");

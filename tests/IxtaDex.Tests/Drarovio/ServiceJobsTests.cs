@@ -2,11 +2,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xunit;
 
-/// D20-D28: contact, tell a friend, glossary, branches, garages, rent a car, emergency, roadside, promotions.
+/// 003's services: contact, tell a friend, glossary, branches, garages, rent a car, emergency, roadside, promotions.
 public class ServiceJobsTests
 {
     [Fact]
-    public void D20_contact_us_calls_mails_opens_whatsapp_and_sends_the_feedback()
+    public void Contact_us_calls_mails_opens_whatsapp_and_sends_the_feedback()
     {
         using var run = new DrarovioRun();
         run.Tap("iconfooter_call.png");
@@ -27,7 +27,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D21_tell_a_friend_sends_the_message_to_the_friend()
+    public void Tell_a_friend_sends_the_message_to_the_friend()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Tell a Friend");
@@ -42,7 +42,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D22_glossary_shows_the_terms_of_the_current_language()
+    public void Glossary_shows_the_terms_of_the_current_language()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Insurance Glossary");
@@ -54,7 +54,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D23_branches_list_the_offices_call_one_and_open_the_maps_app_at_it()
+    public void Branches_list_the_offices_call_one_and_open_the_maps_app_at_it()
     {
         using var run = new DrarovioRun();
         run.Tap("iconfooter_locator.png");
@@ -70,7 +70,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D24_connected_garages_list_the_garages_call_one_and_pin_them_on_the_map()
+    public void Connected_garages_list_the_garages_call_one_and_pin_them_on_the_map()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Connected Garages");
@@ -79,7 +79,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D25_rent_a_car_lists_the_desks_calls_one_and_pins_them_on_the_map()
+    public void Rent_a_car_lists_the_desks_calls_one_and_pins_them_on_the_map()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Rent a Car");
@@ -88,7 +88,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D26_emergency_numbers_call_police_fire_and_ambulance()
+    public void Emergency_numbers_call_police_fire_and_ambulance()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Emergency Contact");
@@ -101,7 +101,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D27_roadside_assistance_shows_the_call_center_and_calls_it()
+    public void Roadside_assistance_shows_the_call_center_and_calls_it()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Roadside Assistance");
@@ -113,7 +113,7 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void D28_promotions_open_the_promotions_web_page()
+    public void Promotions_open_the_promotions_web_page()
     {
         using var run = new DrarovioRun();
         OpenService(run, "Promotions");

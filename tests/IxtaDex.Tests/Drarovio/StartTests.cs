@@ -3,7 +3,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void D1_current_version_goes_from_the_splash_to_login()
+    public void Current_version_goes_from_the_splash_to_login()
     {
         using var run = new DrarovioRun();
         Assert.Equal("LoginPage", run.Screen.Page.GetType().Name);
@@ -11,7 +11,7 @@ public class StartTests
     }
 
     [Fact]
-    public void D1_version_below_the_minimum_alerts_and_does_not_go_on()
+    public void Version_below_the_minimum_alerts_and_does_not_go_on()
     {
         using var run = new DrarovioRun(server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "4", leaveDialogsOpen: true);
         Assert.Contains(run.Platform.Output, line => line.StartsWith("ALERT"));
@@ -19,7 +19,7 @@ public class StartTests
     }
 
     [Fact]
-    public void D1_newer_version_available_alerts_then_goes_to_login()
+    public void Newer_version_available_alerts_then_goes_to_login()
     {
         using var run = new DrarovioRun(server => server.Seed.Versions.Latest = "4");
         Assert.Contains(run.Platform.Output, line => line.StartsWith("ALERT Error: A newer version"));

@@ -15,7 +15,7 @@ using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 public class IxtaDexAccountJobsTests
 {
     [Fact]
-    public void I2_language_popup_on_the_login_page_switches_to_arabic_right_to_left_and_back()
+    public void Language_popup_on_the_login_page_switches_to_arabic_right_to_left_and_back()
     {
         using var run = new IxtaDexRun();
         run.Tap("Skip");
@@ -35,7 +35,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I3_log_in_with_mobile_and_password_joins_the_hub_and_remember_me_keeps_the_details()
+    public void Log_in_with_mobile_and_password_joins_the_hub_and_remember_me_keeps_the_details()
     {
         using var run = new IxtaDexRun(server => AddUser(server));
         run.Tap("Skip");
@@ -58,7 +58,7 @@ public class IxtaDexAccountJobsTests
         Assert.Equal("HomeTabbedPage", ((NavigationPage)run.App.MainPage).CurrentPage.GetType().Name);
         Assert.Equal(FullMobile, run.Server.IxtaTokens[Session.AccessToken]);
         Assert.Equal(FullMobile, Session.ParentMobileNo);
-        Assert.True(Settings.UserLoggedYn);                                     // the next start asks for the OTP (I1, I8)
+        Assert.True(Settings.UserLoggedYn);                                     // the next start asks for the OTP
         Assert.Equal(FullMobile, Settings.UserPhoneNumber);
         Assert.True(run.Platform.RunUntil(() => run.Server.IxtaHubConnections.Values.Contains(Session.ParentCode)));
         Assert.Single(run.Server.Outbox.Sent, m => m.Kind == "EMAIL" && m.To == "ali@mail.example");
@@ -70,7 +70,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I4_fingerprint_logs_in_with_the_stored_password_and_not_when_the_sensor_says_no()
+    public void Fingerprint_logs_in_with_the_stored_password_and_not_when_the_sensor_says_no()
     {
         using var run = LoggedIn();                                            // the password the fingerprint stands for
         run.LogOut();
@@ -93,7 +93,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I5_quick_login_with_an_otp_sent_by_sms_refuses_a_wrong_one_and_resend_replaces_it()
+    public void Quick_login_with_an_otp_sent_by_sms_refuses_a_wrong_one_and_resend_replaces_it()
     {
         using var run = new IxtaDexRun(server => AddUser(server));
         run.Tap("Skip");
@@ -118,7 +118,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I6_forgot_password_checks_the_number_is_registered_then_asks_for_the_otp_sent_to_it()
+    public void Forgot_password_checks_the_number_is_registered_then_asks_for_the_otp_sent_to_it()
     {
         using var run = new IxtaDexRun(server => AddUser(server));
         run.Tap("Skip");
@@ -150,7 +150,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I7_sign_up_with_country_picker_captcha_and_create_account_then_log_in()
+    public void Sign_up_with_country_picker_captcha_and_create_account_then_log_in()
     {
         using var run = new IxtaDexRun();
         run.Tap("Skip");
@@ -175,7 +175,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I8_known_user_at_start_gets_the_otp_check_empty_code_refused_resend_sends_one_continue_logs_in()
+    public void Known_user_at_start_gets_the_otp_check_empty_code_refused_resend_sends_one_continue_logs_in()
     {
         using var run = LoggedIn();
         run.Restart();
@@ -193,7 +193,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I9_new_password_after_the_forgot_password_otp_is_the_one_the_next_login_accepts()
+    public void New_password_after_the_forgot_password_otp_is_the_one_the_next_login_accepts()
     {
         using var run = new IxtaDexRun(server => AddUser(server));
         run.Tap("Skip");
@@ -227,7 +227,7 @@ public class IxtaDexAccountJobsTests
     }
 
     [Fact]
-    public void I10_after_sign_up_the_fingerprint_offer_enables_it_once_the_sensor_agrees_or_skips_to_log_in()
+    public void After_sign_up_the_fingerprint_offer_enables_it_once_the_sensor_agrees_or_skips_to_log_in()
     {
         using var run = new IxtaDexRun();
         run.Tap("Skip");

@@ -74,7 +74,7 @@ public sealed class IxtaDexRun : IDisposable
     public void Type(string target, string text) { Screen.Type(target, text); Platform.Settle(); }
     public string Shown => Screen.Show();
 
-    /// The app after the test user skips the walkthrough and logs in through the login page (I3); configure sets the
+    /// The app after the test user skips the walkthrough and logs in through the login page; configure sets the
     /// server's state first.
     public static IxtaDexRun LoggedIn(Action<Server> configure = null)
     {

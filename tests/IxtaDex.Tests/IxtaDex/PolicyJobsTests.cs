@@ -9,7 +9,7 @@ using HelperMethod = IxtaDexApp::IxtaDex.Helpers.HelperMethod;
 using HomeTabbedPage = IxtaDexApp::IxtaDex.Views.HomeTabbedPage;
 using Session = IxtaDexApp::IxtaDex.Helpers.Session;
 
-/// 001's policy jobs (I11-I20) from the app's start through its pages against the back-end stand-in, then the rules
+/// 001's policy jobs from the app's start through its pages against the back-end stand-in, then the rules
 /// they rest on: a refused policy, periods and dates, plates and drivers.
 public class PolicyJobsTests
 {
@@ -24,7 +24,7 @@ public class PolicyJobsTests
     // ---- the jobs ----
 
     [Fact]
-    public void I11_home_finds_the_users_policies_and_the_search_bar_filters_them()
+    public void Home_finds_the_users_policies_and_the_search_bar_filters_them()
     {
         using var run = WithCamry();
         var issued = BuyPolicy(run);
@@ -45,7 +45,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I12_search_by_plate_needs_a_key_and_finds_the_policies_matching_every_field_it_sets()
+    public void Search_by_plate_needs_a_key_and_finds_the_policies_matching_every_field_it_sets()
     {
         using var run = WithCamry();
         var camry = BuyPolicy(run);
@@ -76,7 +76,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I13_dashboard_shows_the_running_policies_and_its_menu_opens_the_bought_policies()
+    public void Dashboard_shows_the_running_policies_and_its_menu_opens_the_bought_policies()
     {
         using var run = WithCamry();
         ToTabs(run);
@@ -101,7 +101,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I14_policy_list_shows_active_pending_and_expired_policies_and_renew_opens_the_expired_one()
+    public void Policy_list_shows_active_pending_and_expired_policies_and_renew_opens_the_expired_one()
     {
         using var run = WithCamry();
         var active = BuyPolicy(run);
@@ -127,7 +127,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I15_I16_new_motor_policy_is_priced_and_stored_by_the_server_summarised_and_left_unpaid_by_pay()
+    public void New_motor_policy_is_priced_and_stored_by_the_server_summarised_and_left_unpaid_by_pay()
     {
         using var run = WithCamry();
         StartPolicy(run);
@@ -169,7 +169,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I17_download_saves_the_policy_files_as_pdfs_and_opens_them()
+    public void Download_saves_the_policy_files_as_pdfs_and_opens_them()
     {
         using var run = WithCamry();
         var uid = BuyPolicy(run);
@@ -184,7 +184,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I18_certificate_of_a_running_policy_is_saved_as_a_pdf_and_one_of_an_ended_policy_refused_as_expired()
+    public void Certificate_of_a_running_policy_is_saved_as_a_pdf_and_one_of_an_ended_policy_refused_as_expired()
     {
         using var run = WithCamry();
         var uid = BuyPolicy(run);
@@ -222,7 +222,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I19_vehicle_is_looked_up_by_plate_added_edited_listed_and_deleted()
+    public void Vehicle_is_looked_up_by_plate_added_edited_listed_and_deleted()
     {
         using var run = LoggedIn();
         StartPolicy(run);
@@ -247,7 +247,7 @@ public class PolicyJobsTests
     }
 
     [Fact]
-    public void I20_drivers_are_added_updated_and_deleted()
+    public void Drivers_are_added_updated_and_deleted()
     {
         using var run = LoggedIn();
         StartPolicy(run);
@@ -380,8 +380,8 @@ public class PolicyJobsTests
 
     // ---- private helpers ----
 
-    /// The app after the test user logs in and, on a new policy's page, adds the owner as a driver (I20) and the
-    /// owner's Camry made in the year given (last year's by default) with the five photos a policy needs (I19).
+    /// The app after the test user logs in and, on a new policy's page, adds the owner as a driver and the
+    /// owner's Camry made in the year given (last year's by default) with the five photos a policy needs.
     static IxtaDexRun WithCamry(string made = null)
     {
         var run = LoggedIn();

@@ -10,12 +10,12 @@ using static IxtaDexRun;
 using CrossWorker = IxtaDexApp::IxtaDex.Other.CrossWorker;
 using Settings = IxtaDexApp::IxtaDex.Helpers.Settings;
 
-/// 001's profile, settings and information jobs (I21-I29), each from the app's start and a login through the home
+/// 001's profile, settings and information jobs, each from the app's start and a login through the home
 /// tabs and the settings page against the local server; then the rules they rest on.
 public class ProfileJobsTests
 {
     [Fact]
-    public void I21_the_profile_shows_the_user_checks_the_number_and_the_server_saves_the_edit()
+    public void The_profile_shows_the_user_checks_the_number_and_the_server_saves_the_edit()
     {
         using var run = SignedIn(out var user);
         OpenSettings(run);
@@ -49,7 +49,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I21_an_empty_e_mail_or_id_is_stopped_by_the_app_and_nothing_reaches_the_server()
+    public void An_empty_e_mail_or_id_is_stopped_by_the_app_and_nothing_reaches_the_server()
     {
         using var run = SignedIn(out var user);
         OpenSettings(run);
@@ -67,7 +67,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I22_photo_notifications_switches_password_and_logout()
+    public void Photo_notifications_switches_password_and_logout()
     {
         var photo = Path.Combine(Path.GetTempPath(), "ixtadex-photo-" + Guid.NewGuid().ToString("N") + ".png");
         File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
@@ -126,7 +126,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I22_a_cancelled_password_change_keeps_the_password()
+    public void A_cancelled_password_change_keeps_the_password()
     {
         using var run = SignedIn(out _);
         OpenSettings(run);
@@ -143,7 +143,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I23_faq_answers_show_on_a_tap_and_terms_and_privacy_come_from_the_server()
+    public void Faq_answers_show_on_a_tap_and_terms_and_privacy_come_from_the_server()
     {
         using var run = SignedIn(out _);
         OpenSettings(run);
@@ -170,7 +170,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I23_in_arabic_the_texts_are_the_arabic_ones()
+    public void In_arabic_the_texts_are_the_arabic_ones()
     {
         using var run = new IxtaDexRun(server => AddUser(server));
         run.Tap("Skip");
@@ -184,7 +184,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I24_each_contact_entry_opens_its_stand_in()
+    public void Each_contact_entry_opens_its_stand_in()
     {
         using var run = SignedIn(out _);
         OpenSettings(run);
@@ -209,7 +209,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I25_a_rating_is_sent_and_one_made_while_the_server_is_unreachable_is_sent_with_the_next()
+    public void A_rating_is_sent_and_one_made_while_the_server_is_unreachable_is_sent_with_the_next()
     {
         using var run = SignedIn(out var user);
         OpenSettings(run);
@@ -239,7 +239,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I26_the_country_list_puts_the_servers_countries_first_and_picking_one_sets_the_dial_code()
+    public void The_country_list_puts_the_servers_countries_first_and_picking_one_sets_the_dial_code()
     {
         using var run = SignedIn(out var user);
         OpenSettings(run);
@@ -262,7 +262,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I26_a_country_without_a_mobile_code_on_the_server_is_refused_by_the_app()
+    public void A_country_without_a_mobile_code_on_the_server_is_refused_by_the_app()
     {
         using var run = SignedIn(out var user);
         OpenSettings(run);
@@ -278,7 +278,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I26_without_the_server_the_list_is_the_embedded_file()
+    public void Without_the_server_the_list_is_the_embedded_file()
     {
         using var run = SignedIn(out _);
         OpenSettings(run);
@@ -291,7 +291,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I27_a_version_below_the_servers_minimum_opens_the_update_page_with_store_and_exit()
+    public void A_version_below_the_servers_minimum_opens_the_update_page_with_store_and_exit()
     {
         // The app's version (its assembly's, 1.0.0.0) is below the minimum the server now asks.
         using var run = new IxtaDexRun(server => server.Seed.Versions.Latest = server.Seed.Versions.Min = "2");
@@ -305,7 +305,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I28_the_device_location_fills_the_location_fields()
+    public void The_device_location_fills_the_location_fields()
     {
         using var run = SignedIn(out _);
         try
@@ -329,7 +329,7 @@ public class ProfileJobsTests
     }
 
     [Fact]
-    public void I29_the_home_tabs_show_their_pages()
+    public void The_home_tabs_show_their_pages()
     {
         using var run = SignedIn(out _);
         Assert.Equal("HomePage", run.Screen.Page.GetType().Name);
@@ -343,7 +343,7 @@ public class ProfileJobsTests
 
     // ---- helpers ----
 
-    /// The app after the test user logs in through the login page (I3), the user's record, the home page checked.
+    /// The app after the test user logs in through the login page, the user's record, the home page checked.
     static IxtaDexRun SignedIn(out IxtaUser user)
     {
         var run = LoggedIn();
