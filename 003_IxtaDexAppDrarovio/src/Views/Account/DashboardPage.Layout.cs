@@ -42,7 +42,7 @@ namespace IxtaDex.App.Drarovio.Views.Account
             {
                 HeightRequest = 120,
                 ItemsLayout = LinearItemsLayout.Horizontal,
-                ItemTemplate = new DataTemplate(new ff { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new QuoteCardItemTemplate { root = this }.LoadDataTemplate)
             };
             quotes.SetBinding(ItemsView.ItemsSourceProperty, "LstDashActions");
             quotesSection.Children.Add(quotes);

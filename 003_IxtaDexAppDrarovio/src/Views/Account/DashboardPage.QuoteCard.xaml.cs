@@ -9,7 +9,7 @@ namespace IxtaDex.App.Drarovio.Views.Account
 {
     public partial class DashboardPage : ContentPage
     {
-        private sealed partial class ff
+        private sealed partial class QuoteCardItemTemplate
         {
             internal DashboardPage root;
 

@@ -9,7 +9,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 {
   public partial class TravelStep2Page : global::Xamarin.Forms.ContentPage
   {
-    private sealed partial class ck
+    private sealed partial class ProductItemTemplate
     {
       internal TravelStep2Page root;
       internal object[] parentValues;
@@ -225,7 +225,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         // context.
         coverList.SetBinding(ListView.ItemsSourceProperty, "ProductCovers");
 
-        var coverTemplateLoader = new cl { root = root };
+        var coverTemplateLoader = new CoverItemTemplate { root = root };
         var coverTemplate = new DataTemplate(coverTemplateLoader.LoadDataTemplate);
         // The cover template's parent chain puts this card's own objects first, innermost to
         // outermost, followed by the chain inherited from this template. The cover loader reads
@@ -292,7 +292,7 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
       }
     }
 
-    private sealed class cl
+    private sealed class CoverItemTemplate
     {
       internal TravelStep2Page root;
       internal object[] parentValues;
@@ -304,12 +304,12 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
     }
 
     /// <summary>
-    /// The product card of ck, with its select box and cover list, as the item template of the
-    /// products list.
+    /// The product card, with its select box and cover list, as the item template of the products
+    /// list.
     /// </summary>
     private DataTemplate LoadProductTemplate()
     {
-      var loader = new ck { root = this };
+      var loader = new ProductItemTemplate { root = this };
       var template = new DataTemplate(loader.LoadDataTemplate);
       loader.parentValues = new object[] { template, ClvSchemeProducts, this };
       return template;
