@@ -108,7 +108,7 @@ namespace IxtaDex.ViewModels
                 {
                     PhoneNo    = sMobileNosToAdd,
                     Password   = HelperMethod.GetMD5(HelperMethod._ComputeHash(_txtPassword)),
-                    Device     =Fenmeno.FenmenoInstance.DeviceType,
+                    Device     =Device.RuntimePlatform,
                     IsSendWelcomeEmail = 1
                 };
 
@@ -155,34 +155,34 @@ namespace IxtaDex.ViewModels
         }
         private async void ExecuteBackButtonClickedCommand()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             await Helpers.HelperMethod.FadeAnimate();
             if (_navigationService.CanPopPage())
             {
                 await _navigationService.PopAsync();
                 UserDialogs.Instance.Loading().Hide();
-                LoadingInUtilised.Hide();
+                loading.Hide();
             }
         }
 
         private async void ExecuteSignUpButtonClickedCommand()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             await _navigationService.NavigateAsync<RegisterPage>();
             UserDialogs.Instance.Loading().Hide();
-            LoadingInUtilised.Hide();
+            loading.Hide();
         }
 
 
         private async void ExecuteGoToForgetPasswordTapped()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             var actionSheetConfig = new ActionSheetConfig();
             actionSheetConfig.SetTitle("");
             actionSheetConfig.Add("WhatsApp", async () =>
             {
                 UserDialogs.Instance.Loading().Hide();
-                LoadingInUtilised.Hide();
+                loading.Hide();
 
                 ForgetPasswordWhatsAppViewModel.CountryCodeWithMobileNo = null;
                 ForgetPasswordWhatsAppViewModel.MobileNo = null;
@@ -202,12 +202,12 @@ namespace IxtaDex.ViewModels
 
                 await Application.Current.MainPage.Navigation.PushAsync(new ForgotPasswordPage(_ddliSelMobileCode?.Value, _txtMobileNo, null));
                 UserDialogs.Instance.Loading().Hide();
-                LoadingInUtilised.Hide();
+                loading.Hide();
             });
             actionSheetConfig.SetCancel("Cancel", async () =>
             {
                 UserDialogs.Instance.Loading().Hide();
-                LoadingInUtilised.Hide();
+                loading.Hide();
             });
             var selectActionItem = await Acr.UserDialogs.UserDialogs.Instance.ActionSheetAsync(actionSheetConfig);
 
@@ -251,7 +251,7 @@ namespace IxtaDex.ViewModels
 
         private async void ExecuteFingerPrintClickedCommand()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             var objAuthReq = new AuthenticationRequestConfiguration("Fingerprint Authentication", "Cancel")
             {
                 AllowAlternativeAuthentication = true,
@@ -269,7 +269,7 @@ namespace IxtaDex.ViewModels
                     {
                         PhoneNo = _ddliSelMobileCode?.Value + _txtMobileNo,
                         Password = HelperMethod.GetMD5(HelperMethod._ComputeHash(HelperMethod.GetValue(AppConstant.FINGERPRINT_PASSWORD, AppConstant.STORED_STRING))),
-                        Device = Fenmeno.FenmenoInstance.DeviceType,
+                        Device = Device.RuntimePlatform,
                         IsSendWelcomeEmail = 1
                     };
                     ApiResponse<RespValidateLogin> respValidateLogin = await _apiServices.Login(objReqValidateLogin);
@@ -301,14 +301,14 @@ namespace IxtaDex.ViewModels
                     || (result.Status == FingerprintAuthenticationResultStatus.UserCanceled))
                 {
                     UserDialogs.Instance.Loading().Hide();
-                    LoadingInUtilised.Hide();
+                    loading.Hide();
                 }
             }
         }
 
         private async void ExecuteLnkGoToQuickPolicy()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             string sCountryCodeWithMobile = string.Empty;
             sCountryCodeWithMobile = _ddliSelMobileCode?.Value + _txtMobileNo;
             OTPViewModel.IsModalFrom = "Login";
@@ -325,7 +325,7 @@ namespace IxtaDex.ViewModels
                 OTPViewModel.MobileNo    = _txtMobileNo;
                 OTPViewModel.MobileCode  = _ddliSelMobileCode;
                 OTPViewModel.CountryName = _selectedCountry?.Country;
-                LoadingInUtilised.Hide();
+                loading.Hide();
                 if (OTPViewModel.IsModalFrom == "Login")
                 {
                     VerifyOTPViewModel.RetriveForgetOTP    = objResponse.Data;
@@ -336,22 +336,22 @@ namespace IxtaDex.ViewModels
                     VerifyOTPViewModel.OtpMsg           = IxtaDexResources.Use_OTP_To_Login_Message;
                     await Application.Current.MainPage.Navigation.PushAsync(new NewPinPage(1, CommonConstants.SMS, new Shared.Entities.MobmUser { Stkmno = sCountryCodeWithMobile }));
                     UserDialogs.Instance.Loading().Hide();
-                    LoadingInUtilised.Hide();
+                    loading.Hide();
                 }
             }
         }
 
         private async void ExecuteContinueToForgotPasswordClickedCommand()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             await Application.Current.MainPage.Navigation.PushAsync(new ForgotPasswordPage(_ddliSelMobileCode?.Value, _txtMobileNo, null));
             UserDialogs.Instance.Loading().Hide();
-            LoadingInUtilised.Hide();
+            loading.Hide();
         }
 
         public async Task DoLoginConfigurations()
         {
-            IProgressDialog LoadingInUtilised = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
+            IProgressDialog loading = UserDialogs.Instance.Loading(IxtaDexResources.on_process);
             DateTime localDate = DateTime.Now;
             localDate = TimeZoneInfo.ConvertTime(localDate, TimeZoneInfo.FindSystemTimeZoneById("Arabian Standard Time"));
 
@@ -373,7 +373,7 @@ namespace IxtaDex.ViewModels
             AppConstant.IS_REFRESH_PAGE_LIST = 0;
 
             UserDialogs.Instance.Loading().Hide();
-            LoadingInUtilised.Hide();
+            loading.Hide();
 
         }
     }
