@@ -1670,9 +1670,9 @@ namespace IxtaDex.ViewModels
                 builder.AppendLine(AppResources.DeleteVehConfirmationMsg);
 
                 // Nothing is deleted unless the user confirms.
-                bool f = await NavigationService.DisplayConfirmAlert(builder.ToString());
+                bool confirmed = await NavigationService.DisplayConfirmAlert(builder.ToString());
 
-                if (!f)
+                if (!confirmed)
                 {
                     IsBusy = false;
                     if (progressDialog != null) { progressDialog.Dispose(); }
@@ -1763,9 +1763,9 @@ namespace IxtaDex.ViewModels
 
                 builder.AppendLine(AppResources.DeleteDrvConfirmationMsg);
 
-                bool f = await NavigationService.DisplayConfirmAlert(builder.ToString());
+                bool confirmed = await NavigationService.DisplayConfirmAlert(builder.ToString());
 
-                if (!f)
+                if (!confirmed)
                 {
                     IsBusy = false;
                     return;
@@ -2441,14 +2441,14 @@ namespace IxtaDex.ViewModels
                 string userid = "10013579";
                 string day = this.FormatField(Convert.ToString(DateTime.Now.DayOfYear), 3, 'L');
                 string time = DateTime.Now.ToString("HHmmssfff");
-                string inter = "0";
-                string temp = "device";
+                string barcodeSuffix = "0";
+                string deviceSuffix = "device";
 
                 // The barcode concatenates company (5 characters), branch (5), the bar type, user
                 // id (8), product (5), the four-digit year, the day of year from FormatField, the
                 // time as HHmmssfff (9 digits, for example 143015123), and a trailing "0".
-                policy.MobtBarcode.Barcode = compCode + branch + policyType + userid + product + year + day + time + inter;
-                policy.MobtBarcode.DeviceSrlno = "SR" + userName + temp;
+                policy.MobtBarcode.Barcode = compCode + branch + policyType + userid + product + year + day + time + barcodeSuffix;
+                policy.MobtBarcode.DeviceSrlno = "SR" + userName + deviceSuffix;
                 policy.MobtBarcode.BarYear = year;
                 policy.MobtBarcode.UsrId = userid;
             }
@@ -3004,15 +3004,15 @@ namespace IxtaDex.ViewModels
                             // The driver code must parse as a long. A non-numeric code throws, and
                             // the exception is caught and logged. The vehicle is looked up by that
                             // number, first in Vehicles and then in CoreVehicles.
-                            long off = DdliSelectedDriver != null && DdliSelectedDriver.Code != null ? Convert.ToInt64(DdliSelectedDriver.Code) : 0;
+                            long driverCode = DdliSelectedDriver != null && DdliSelectedDriver.Code != null ? Convert.ToInt64(DdliSelectedDriver.Code) : 0;
 
-                            if (CommonVariables.Vehicles != null && CommonVariables.Vehicles.Any(x => Convert.ToInt64(x.Code) == off))
+                            if (CommonVariables.Vehicles != null && CommonVariables.Vehicles.Any(x => Convert.ToInt64(x.Code) == driverCode))
                             {
-                                DdliSelectedVehicle = CommonVariables.Vehicles.FirstOrDefault(x => Convert.ToInt64(x.Code) == off);
+                                DdliSelectedVehicle = CommonVariables.Vehicles.FirstOrDefault(x => Convert.ToInt64(x.Code) == driverCode);
                             }
-                            else if (CommonVariables.CoreVehicles != null && CommonVariables.CoreVehicles.Any(x => Convert.ToInt64(x.Code) == off))
+                            else if (CommonVariables.CoreVehicles != null && CommonVariables.CoreVehicles.Any(x => Convert.ToInt64(x.Code) == driverCode))
                             {
-                                DdliSelectedVehicle = CommonVariables.CoreVehicles.FirstOrDefault(x => Convert.ToInt64(x.Code) == off);
+                                DdliSelectedVehicle = CommonVariables.CoreVehicles.FirstOrDefault(x => Convert.ToInt64(x.Code) == driverCode);
                             }
                             else
                             {
@@ -3589,12 +3589,12 @@ namespace IxtaDex.ViewModels
                             {
                                 var scopeMinMaxVehValue = JsonConvert.DeserializeObject<PolScopeCovDateDis>(result);
                                 
-                                Tuple<(DateTime, DateTime?, DateTime?)> turple;
+                                Tuple<(DateTime, DateTime?, DateTime?)> scopeDates;
 
                                 // The first element is the stored minimum date and needs
                                 // scopeMinVehValue to hold a value. Min and max are null when the
                                 // second reply deserializes to null.
-                                turple = scopeMinMaxVehValue != null
+                                scopeDates = scopeMinMaxVehValue != null
                                     ? new Tuple<(DateTime, DateTime?, DateTime?)>
                                         ((scopeMinVehValue.Value, scopeMinMaxVehValue.MinValue, scopeMinMaxVehValue.MaxValue))
                                     : new Tuple<(DateTime, DateTime?, DateTime?)>
@@ -3603,7 +3603,7 @@ namespace IxtaDex.ViewModels
                                 IsBusy = false;
 
                                 if (progressDialog != null) { progressDialog.Dispose(); }
-                                return turple;
+                                return scopeDates;
                             }
                         }
                     }

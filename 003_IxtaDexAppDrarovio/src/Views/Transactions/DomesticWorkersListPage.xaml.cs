@@ -60,11 +60,11 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
 
         async void View_ClickedAsync(object sender, EventArgs e)
         {
-            var straa = sender as Button;
+            var button = sender as Button;
             // An empty parameter is skipped. A non-numeric one makes Convert.ToInt64 throw.
-            if (!string.IsNullOrEmpty(Convert.ToString(straa.CommandParameter)))
+            if (!string.IsNullOrEmpty(Convert.ToString(button.CommandParameter)))
             {
-                long varPolNo = Convert.ToInt64(straa.CommandParameter);
+                long varPolNo = Convert.ToInt64(button.CommandParameter);
                 await model.FetchPolicyDetails(varPolNo);
             }
         }
