@@ -159,11 +159,11 @@ namespace IxtaDex.ViewModels
                     {
                         is_resendotp_clicked = false;
                         string strotp = Pin1 + Pin2 + Pin3 + Pin4;
-                        ApiResponse<string> ares1 = new ApiResponse<string>();
+                        ApiResponse<string> validateOtpResponse = new ApiResponse<string>();
                         // The phone number and code go into the URL path, so the check is done by
                         // the server alone.
-                        ares1 = await CallApiAsync<string>(Helpers.AppConstants.UrlValidateOtp + "/" + mobuser.Stkmno + "/" + strotp);
-                        if (ares1.IsSuccess)
+                        validateOtpResponse = await CallApiAsync<string>(Helpers.AppConstants.UrlValidateOtp + "/" + mobuser.Stkmno + "/" + strotp);
+                        if (validateOtpResponse.IsSuccess)
                         {
                             string strusername = await m_ExecuteSingUpApi();
                             // "-1" is the value returned by sign-up when it fails.
@@ -276,9 +276,9 @@ namespace IxtaDex.ViewModels
 
             using (var dialog = UserDialogs.Instance.Loading(Resources.pleasewait, null, null, true, MaskType.Black))
             {
-                ApiResponse<string> ares = new ApiResponse<string>();
-                ares = await CallApiAsync<string>(Helpers.AppConstants.UrlSendOtp, HttpMethod.Post, m_arrParams);
-                if (!ares.IsSuccess)
+                ApiResponse<string> sendOtpResponse = new ApiResponse<string>();
+                sendOtpResponse = await CallApiAsync<string>(Helpers.AppConstants.UrlSendOtp, HttpMethod.Post, m_arrParams);
+                if (!sendOtpResponse.IsSuccess)
                 {
                     UserDialogs.Instance.AlertAsync(Resources.FailedToSendOtp, Resources.failure);
                     dialog.Hide();

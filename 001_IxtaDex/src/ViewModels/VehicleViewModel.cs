@@ -1298,13 +1298,13 @@ namespace IxtaDex.ViewModels
                                                 // counts as done and the flow skips the upload.
                                                 if (file!=null)
                                                 {
-                                                    using var progress2 = UserDialogs.Instance.Loading(AppResources.LoadingMessage9, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
+                                                    using var loading = UserDialogs.Instance.Loading(AppResources.LoadingMessage9, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
                                                     {
                                                         try
                                                         {
                                                             ShowAppLoading();
                                                             await UploadVehicleFile(file, item.Item1);
-                                                            using var progres3 = UserDialogs.Instance.Loading(AppResources.LoadingMessage10, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
+                                                            using var reloading = UserDialogs.Instance.Loading(AppResources.LoadingMessage10, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
                                                             {
                                                                 // The list is reloaded before leaving the page, so
                                                                 // the previous screen shows the saved vehicle.
@@ -1805,7 +1805,7 @@ namespace IxtaDex.ViewModels
             // a blank add page is opened with serial 0.
             if (this.SrlNo>0)
             {
-                using var progres3 = UserDialogs.Instance.Loading(AppResources.LoadingMessage30, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
+                using var loading = UserDialogs.Instance.Loading(AppResources.LoadingMessage30, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
                 {
                     await LoadVehicle(this.SrlNo);
                     HideAppLoading();
@@ -1826,10 +1826,10 @@ namespace IxtaDex.ViewModels
 
             if (accept)
             {
-                using var progres3 = UserDialogs.Instance.Loading(AppResources.LoadingMessage29, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
+                using var loading = UserDialogs.Instance.Loading(AppResources.LoadingMessage29, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
                 {
                     await DeleteVehicle(item);
-                    using var progres4 = UserDialogs.Instance.Loading(AppResources.LoadingMessage30, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
+                    using var reloading = UserDialogs.Instance.Loading(AppResources.LoadingMessage30, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
                     {
                         // The list is reloaded after deletion, so the removed vehicle disappears
                         // before the confirmation message.
@@ -1841,7 +1841,7 @@ namespace IxtaDex.ViewModels
         }
         async void ExecuteViewCarTappedCommand(string item)
         {
-            using var progres3 = UserDialogs.Instance.Loading(AppResources.LoadingMessage30, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
+            using var loading = UserDialogs.Instance.Loading(AppResources.LoadingMessage30, cancelText: AppResources.LoadingMessage2, maskType: MaskType.Black);
             {
                 // Convert.ToInt64 turns a null id into 0 and throws on non-numeric text.
                 await LoadVehicle(Convert.ToInt64(item));

@@ -32,15 +32,15 @@ namespace IxtaDex.App.Drarovio.Behaviors
         }
         private void bindable_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var lEnt = sender as FlexEntry;
-            if (lEnt != null)
+            var entry = sender as FlexEntry;
+            if (entry != null)
             {
                 // Checks only when the text changes, so text set before attaching is not checked
                 // until the next change.
                 this.IsValid = !String.IsNullOrWhiteSpace(e.NewTextValue);
                 // Copies the result onto the entry as well, so the control can show its own valid
                 // state.
-                lEnt.IsValid = this.IsValid;
+                entry.IsValid = this.IsValid;
             }
         }
 

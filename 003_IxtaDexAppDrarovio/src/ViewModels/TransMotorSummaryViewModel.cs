@@ -414,8 +414,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         var res = await JsonHelper.ConvertToObjectAsync<ApiResponse<System.Collections.Generic.List<MobtPolicyListItem>>>(response);
                         // The renew button is shown only when this policy id appears in the list
                         // of policies due for renewal. This method never sets it back to false.
-                        MobtPolicyListItem R = res.Data.Where(x => x.PolUid == id).ToList().FirstOrDefault();
-                        if (R != null)
+                        MobtPolicyListItem renewalItem = res.Data.Where(x => x.PolUid == id).ToList().FirstOrDefault();
+                        if (renewalItem != null)
                         {
                             btnRenewvisible = true;
                         }

@@ -945,7 +945,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
                                     foreach (SchemeApplProducts item in result.Data.SchProducts)
                                     {
-                                        SchemeApplProductsList temEle = new SchemeApplProductsList
+                                        SchemeApplProductsList schemeProduct = new SchemeApplProductsList
                                         {
                                             ProdCode = item.ProductCode,
                                             ProductName = item.ProductDesc,
@@ -956,17 +956,17 @@ namespace IxtaDex.App.Drarovio.ViewModels
                                         // A product that matches the product already on the policy
                                         // comes up preselected and keeps the policy's existing net
                                         // premium.
-                                        if (temEle.ProdIsChecked)
+                                        if (schemeProduct.ProdIsChecked)
                                         {
                                             this.NetPremium = PolicyInfo.PolNetLcPrem;
                                         }
 
-                                        temEle.ProductCovers = new ObservableCollection<ProdCover>(item.CoverDetails);
+                                        schemeProduct.ProductCovers = new ObservableCollection<ProdCover>(item.CoverDetails);
 
-                                        foreach (ProdCover item1 in temEle.ProductCovers)
+                                        foreach (ProdCover item1 in schemeProduct.ProductCovers)
                                         {
                                             if (item1.CvrProdHighlight == "Y")
-                                                temEle.ProdIsHighlight = true;
+                                                schemeProduct.ProdIsHighlight = true;
 
                                             // Covers flagged BC, DC, IC or IB are always included
                                             // and locked. OC covers with a positive premium can be
@@ -1001,7 +1001,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                                         }
 
                                         //Add the new element to the Collection
-                                        LstSchemeApplProducts.Add(temEle);
+                                        LstSchemeApplProducts.Add(schemeProduct);
 
 
 
@@ -1294,9 +1294,9 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     });
                 }
 
-                var sqr = new SaveQuoteRequest();
-                sqr.PropMobtImages = objTempMobtImage;
-                sqr.PropMobtPolicy = policyInfo;
+                var saveQuoteRequest = new SaveQuoteRequest();
+                saveQuoteRequest.PropMobtImages = objTempMobtImage;
+                saveQuoteRequest.PropMobtPolicy = policyInfo;
 
                 // Step-4 dropdowns overwrite the vehicle fields only when something is selected,
                 // so a null selection keeps the stored value.
@@ -1322,14 +1322,14 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
 
 
-                sqr.PropMobtImages = objTempMobtImage;
-                sqr.PropMobtVehicle = (MobtVehicle)vehInfo;
+                saveQuoteRequest.PropMobtImages = objTempMobtImage;
+                saveQuoteRequest.PropMobtVehicle = (MobtVehicle)vehInfo;
                 // CoverDetails comes from step 2. A null value here makes the List constructor
                 // throw.
-                sqr.CoverDetails = new List<ProdCover>(CoverDetails);
+                saveQuoteRequest.CoverDetails = new List<ProdCover>(CoverDetails);
 
 
-                using (HttpResponseMessage response = await _httpClient.PostAsJsonAsync(@"/Api/Policy/SaveQuoteDetails", sqr))
+                using (HttpResponseMessage response = await _httpClient.PostAsJsonAsync(@"/Api/Policy/SaveQuoteDetails", saveQuoteRequest))
                 {
                     switch (response.StatusCode)
                     {

@@ -90,20 +90,20 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         // selections matched by code. A code with no match leaves the selection
                         // null. A missing risk date defaults the date of birth to eighteen years
                         // ago.
-                        var objPassengerDetails = objFetchPolicyDetails.PropMobtPassenger.Select(pro => new PassengerEntity
+                        var objPassengerDetails = objFetchPolicyDetails.PropMobtPassenger.Select(passenger => new PassengerEntity
                         {
-                            PasName = pro.PasName,
-                            PasGender = pro.PasGender,
-                            PasNationality = pro.PasNationality,
-                            PasPassportNo = pro.PasPassportNo,
-                            PasQid = pro.PasQid,
-                            PasRelationship = pro.PasRelationship,
-                            PasSrl = pro.PasSrl,
-                            SelectedRelation = objStepViewModel.LstRelationship.FirstOrDefault(c => c.Code == pro.PasRelationship),
-                            SelectedNationality = objStepViewModel.LstNationality.FirstOrDefault(c => c.Code == pro.PasNationality),
+                            PasName = passenger.PasName,
+                            PasGender = passenger.PasGender,
+                            PasNationality = passenger.PasNationality,
+                            PasPassportNo = passenger.PasPassportNo,
+                            PasQid = passenger.PasQid,
+                            PasRelationship = passenger.PasRelationship,
+                            PasSrl = passenger.PasSrl,
+                            SelectedRelation = objStepViewModel.LstRelationship.FirstOrDefault(c => c.Code == passenger.PasRelationship),
+                            SelectedNationality = objStepViewModel.LstNationality.FirstOrDefault(c => c.Code == passenger.PasNationality),
                             LstNationality = objStepViewModel.LstNationality,
                             LstRelationShip = objStepViewModel.LstRelationship,
-                            PasDob = pro.PassRiskDt != null ? Convert.ToDateTime(pro.PassRiskDt) : DateTime.Now.AddYears(-18),
+                            PasDob = passenger.PassRiskDt != null ? Convert.ToDateTime(passenger.PassRiskDt) : DateTime.Now.AddYears(-18),
                         });
                         objStepViewModel.PassengerSummary = objPassengerDetails.ToList();
                         // "Y" makes the travel page open in edit mode with the fetched policy and

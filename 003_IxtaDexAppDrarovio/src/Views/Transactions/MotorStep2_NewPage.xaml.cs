@@ -45,13 +45,13 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         private void Product_CheckedChanged(object sender, Xamarin.Forms.CheckedChangedEventArgs e)
         {
             // Context is the product card from LstSchemeApplProducts.
-            var pdn = (sender as CheckBox).BindingContext as CustomClasses.SchemeApplProductsList;
+            var schemeProduct = (sender as CheckBox).BindingContext as CustomClasses.SchemeApplProductsList;
 
             var trans2VM = this.BindingContext as TransMotorViewModel;
 
-            if (pdn != null && trans2VM != null)
+            if (schemeProduct != null && trans2VM != null)
             {
-                trans2VM.ReCalculatePremium(pdn.ProdCode);
+                trans2VM.ReCalculatePremium(schemeProduct.ProdCode);
             }
         }
     }

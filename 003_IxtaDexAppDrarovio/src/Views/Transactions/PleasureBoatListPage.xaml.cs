@@ -32,10 +32,10 @@ namespace IxtaDex.App.Drarovio.Views.Transactions
         protected async override void OnAppearing()
         {
             base.OnAppearing();
-            List<SearchFilterItems> kv = new List<SearchFilterItems>() { new SearchFilterItems() { SearchKey = "POL_NO", SearchValue = "P/100" }, new SearchFilterItems() { SearchKey = "pQuotetype", SearchValue = _Quotetype } };
+            List<SearchFilterItems> filters = new List<SearchFilterItems>() { new SearchFilterItems() { SearchKey = "POL_NO", SearchValue = "P/100" }, new SearchFilterItems() { SearchKey = "pQuotetype", SearchValue = _Quotetype } };
             // The policy list is fetched again on every appearance, including when returning from
             // the details page.
-            model.PolicyList = await model.GetPolList(kv);
+            model.PolicyList = await model.GetPolList(filters);
             model.pQuoteType = _Quotetype;
 
             // Only "R" shows the Renew button on each card, since the template binds its
