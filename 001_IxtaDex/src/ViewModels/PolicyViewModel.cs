@@ -2688,7 +2688,7 @@ namespace IxtaDex.ViewModels
                                 // This overrides the driver birth date set above whenever the
                                 // user-info reply deserializes. The user's own birth date wins,
                                 // and it can be null.
-                                pol.PolAssrDob = birthdate.MobcUserInfo.BirthDate != null ? birthdate.MobcUserInfo.BirthDate : (DateTime?)null;
+                                pol.PolAssrDob = birthdate.MobcUserInfo.BirthDate;
                             }
                         }
                     }
@@ -2717,7 +2717,7 @@ namespace IxtaDex.ViewModels
 
                     if (CommonVariables.MobPolicyInfo != null)
                     {
-                        pol.AgtUwExp = CommonVariables.MobPolicyInfo.AgtUwExp != null ? CommonVariables.MobPolicyInfo.AgtUwExp.Value : (double?)null;
+                        pol.AgtUwExp = CommonVariables.MobPolicyInfo.AgtUwExp;
                     }
                     else
                     {
@@ -2777,8 +2777,8 @@ namespace IxtaDex.ViewModels
                     }
                     #region Dates
 
-                    pol.MobtBarcode.BarStartDt = DpkrPolFmDt != null ? DpkrPolFmDt : (DateTime?)null;
-                    pol.MobtBarcode.BarEndDt = DpkrPolToDt != null ? DpkrPolToDt : (DateTime?)null;
+                    pol.MobtBarcode.BarStartDt = DpkrPolFmDt;
+                    pol.MobtBarcode.BarEndDt = DpkrPolToDt;
                     pol.MobtBarcode.BarAgent = "Mob";
                     pol.MobtBarcode.UsrId = policy.MobtBarcode != null ? policy.MobtBarcode.UsrId : null;
                     pol.MobtBarcode.BarType = policy.MobtBarcode != null ? policy.MobtBarcode.BarType : "MOT";
@@ -2833,7 +2833,7 @@ namespace IxtaDex.ViewModels
                         pol.PolCoreHolder.OwenerIdReg = CommonVariables.CoreHolderInfo.PolicyHolder.OwenerIdReg != null ? CommonVariables.CoreHolderInfo.PolicyHolder.OwenerIdReg : null;
                         pol.PolCoreHolder.MobileNo = CommonVariables.CoreHolderInfo.PolicyHolder.MobileNo != null ? CommonVariables.CoreHolderInfo.PolicyHolder.MobileNo : null;
                         pol.PolCoreHolder.Email = CommonVariables.CoreHolderInfo.PolicyHolder.Email != null ? CommonVariables.CoreHolderInfo.PolicyHolder.Email : null;
-                        pol.PolCoreHolder.BirthDate = CommonVariables.CoreHolderInfo.PolicyHolder.BirthDate != null ? CommonVariables.CoreHolderInfo.PolicyHolder.BirthDate : (DateTime?)null;
+                        pol.PolCoreHolder.BirthDate = CommonVariables.CoreHolderInfo.PolicyHolder.BirthDate;
                         pol.PolCoreHolder.BirthDateHijri = CommonVariables.CoreHolderInfo.PolicyHolder.BirthDateHijri != null ? CommonVariables.CoreHolderInfo.PolicyHolder.BirthDateHijri : null;
                         pol.PolCoreHolder.CityCode = CommonVariables.CoreHolderInfo.PolicyHolder.CityCode != null ? CommonVariables.CoreHolderInfo.PolicyHolder.CityCode : null;
                         pol.PolCoreHolder.CustomerType = CommonVariables.CoreHolderInfo.PolicyHolder.CustomerType != null ? CommonVariables.CoreHolderInfo.PolicyHolder.CustomerType : null;

@@ -913,7 +913,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                     VehInfo.VehPlateType = SelectedVehPlateType.Code;
                     var objGetQuoteRequest = new GetQuoteRequest();
                     objGetQuoteRequest.PropMobtPolicy = policyInfo;
-                    objGetQuoteRequest.PropMobtVehicle = (MobtVehicle)VehInfo;
+                    objGetQuoteRequest.PropMobtVehicle = VehInfo;
                     // The policy is sent with the session's API token and the fixed department,
                     // scheme and line-of-business codes used for this motor flow.
                     objGetQuoteRequest.PropMobtPolicy.PolSessionId = Session.ApiAuthToken;
@@ -1323,7 +1323,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
 
 
                 saveQuoteRequest.PropMobtImages = objTempMobtImage;
-                saveQuoteRequest.PropMobtVehicle = (MobtVehicle)vehInfo;
+                saveQuoteRequest.PropMobtVehicle = vehInfo;
                 // CoverDetails comes from step 2. A null value here makes the List constructor
                 // throw.
                 saveQuoteRequest.CoverDetails = new List<ProdCover>(CoverDetails);

@@ -22,12 +22,12 @@ namespace IxtaDex.App.Drarovio.Views.General
         {
             // Pushes onto the root page's navigation stack, so MainPage must be a NavigationPage.
             // Each tile passes its own fixed string to ProductsHome: 10, 11, 40, 50 or 20.
-            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome(Convert.ToString("10")));
+            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome("10"));
         }
 
         private void BikerPolicy(object sender, EventArgs e)
         {
-            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome(Convert.ToString("11")));
+            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome("11"));
         }
 
         private void HomePolicy(object sender, EventArgs e)
@@ -42,17 +42,17 @@ namespace IxtaDex.App.Drarovio.Views.General
 
         private void PleasureBoatPolicy(object sender, EventArgs e)
         {
-            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome(Convert.ToString("20")));
+            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome("20"));
         }
 
         private void TravelPolicy(object sender, EventArgs e)
         {
-            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome(Convert.ToString("40")));
+            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome("40"));
         }
 
         private void DomesticWorkersPolicy(object sender, EventArgs e)
         {
-            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome(Convert.ToString("50")));
+            Application.Current.MainPage.Navigation.PushAsync(new ProductsHome("50"));
         }
     }
 }
