@@ -36,13 +36,6 @@ namespace IxtaDex
         internal static string CoveredStatesSeperator => ", ";
 
         /// <summary>
-        /// Page types the vehicle page is opened with: a new vehicle (the same as
-        /// PageTypes.AddVehicle) and an existing one.
-        /// </summary>
-        internal static string LoadingMessage25 => "AddVehicle";
-        internal static string LoadingMessage7 => "EditVehicle";
-
-        /// <summary>
         /// The premium of the policy being edited.
         /// </summary>
         internal static double? DecRateForValueUptoEdit { get; set; }

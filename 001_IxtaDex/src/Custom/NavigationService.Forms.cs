@@ -29,7 +29,7 @@ namespace IxtaDex.Custom
         /// </summary>
         public static Task<object> GoToAddVehicleView(MobtPolicy policy, string schemaName, string compCode, string compBrnchCode, string userName, string item)
         {
-            return PushAndWaitAsync(new EditVehicle("EditVehicle", Convert.ToInt64(item)), VehicleSaved);
+            return PushAndWaitAsync(new EditVehicle(PageTypes.EditVehicle, Convert.ToInt64(item)), VehicleSaved);
         }
 
         /// <summary>

@@ -6,5 +6,6 @@ namespace IxtaDex.Enums
     public static class PageTypes
     {
         public const string AddVehicle = "AddVehicle";
+        public const string EditVehicle = "EditVehicle";
     }
 }

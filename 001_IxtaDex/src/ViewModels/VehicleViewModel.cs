@@ -1810,12 +1810,12 @@ namespace IxtaDex.ViewModels
                     await LoadVehicle(this.SrlNo);
                     HideAppLoading();
 
-                    await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(AppResources.LoadingMessage7, this.SrlNo));
+                    await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(PageTypes.EditVehicle, this.SrlNo));
                 }
             }
             else
             {
-                string pageType = AppResources.LoadingMessage25; long srlNo = 0;
+                string pageType = PageTypes.AddVehicle; long srlNo = 0;
                 await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(pageType, srlNo));
             }
         }
@@ -1847,7 +1847,7 @@ namespace IxtaDex.ViewModels
                 await LoadVehicle(Convert.ToInt64(item));
                 HideAppLoading();
 
-                await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(AppResources.LoadingMessage7, Convert.ToInt64(item)));
+                await Application.Current.MainPage.Navigation.PushAsync(new EditVehicle(PageTypes.EditVehicle, Convert.ToInt64(item)));
             }
         }
         #endregion
