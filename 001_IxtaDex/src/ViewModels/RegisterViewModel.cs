@@ -379,8 +379,8 @@ namespace IxtaDex.ViewModels
                 }
                 else if (NotificationFlag == CommonConstants.EMAIL)
                 {
-                    CommonRegex emailPricing_obj = new CommonRegex();
-                    bool emailRegex = emailPricing_obj.CheckEmailRegex(this.Email);
+                    CommonRegex regex = new CommonRegex();
+                    bool isEmailValid = regex.CheckEmailRegex(this.Email);
 
                     if (string.IsNullOrEmpty(this.Email))
                     {
@@ -388,7 +388,7 @@ namespace IxtaDex.ViewModels
 
                         UserDialogs.Instance.Alert(CommonMethods.GetResourcseValue("please_enter_email"), CommonConstants.ERROR);
                     }
-                    else if (this.Email != CommonConstants.EMAIL && !emailRegex)
+                    else if (this.Email != CommonConstants.EMAIL && !isEmailValid)
                     {
                         UserDialogs.Instance.HideLoading();
 
@@ -448,8 +448,8 @@ namespace IxtaDex.ViewModels
                 }
                 else if (NotificationFlag == CommonConstants.EMAIL)
                 {
-                    CommonRegex emailPricing_obj = new CommonRegex();
-                    bool emailRegex = emailPricing_obj.CheckEmailRegex(this.Email);
+                    CommonRegex regex = new CommonRegex();
+                    bool isEmailValid = regex.CheckEmailRegex(this.Email);
 
                     if (string.IsNullOrEmpty(this.Email))
                     {
@@ -457,7 +457,7 @@ namespace IxtaDex.ViewModels
 
                         UserDialogs.Instance.Alert(CommonMethods.GetResourcseValue("please_enter_email"), CommonConstants.ERROR);
                     }
-                    else if (this.Email != CommonConstants.EMAIL && !emailRegex)
+                    else if (this.Email != CommonConstants.EMAIL && !isEmailValid)
                     {
                         UserDialogs.Instance.HideLoading();
 
@@ -557,8 +557,8 @@ namespace IxtaDex.ViewModels
 
                     UserDialogs.Instance.ShowLoading(CommonMethods.GetResourcseValue("please_wait"), MaskType.Black);
 
-                    CommonRegex emailPricing_obj = new CommonRegex();
-                    bool emailRegex = emailPricing_obj.CheckEmailRegex(this.MobUser.ConPersonEmail);
+                    CommonRegex regex = new CommonRegex();
+                    bool isEmailValid = regex.CheckEmailRegex(this.MobUser.ConPersonEmail);
 
                     if (string.IsNullOrEmpty(this.MobUser.FirstName))
                     {
@@ -575,7 +575,7 @@ namespace IxtaDex.ViewModels
                         UserDialogs.Instance.HideLoading();
                         UserDialogs.Instance.Toast(CommonMethods.GetResourcseValue("email_required"));
                     }
-                    else if (!emailRegex)
+                    else if (!isEmailValid)
                     {
                         UserDialogs.Instance.HideLoading();
                         UserDialogs.Instance.Toast(CommonMethods.GetResourcseValue("not_valid_email"));
