@@ -215,8 +215,7 @@ namespace IxtaDex.ViewModels
                 // user is already on the list while the save is running.
                 Application.Current.MainPage.Navigation.PopPopupAsync();
 
-                var NavPageV = new DriversListPage();
-                await Application.Current.MainPage.Navigation.PushAsync(NavPageV);
+                await Application.Current.MainPage.Navigation.PushAsync(new DriversListPage());
 
                 if (this.srlNum == Definitions.Number.Zero)
                 {
@@ -335,8 +334,7 @@ namespace IxtaDex.ViewModels
 
                     Application.Current.MainPage.Navigation.PopPopupAsync();
 
-                    var NavPageV = new DriversListPage();
-                    await Application.Current.MainPage.Navigation.PushAsync(NavPageV);
+                    await Application.Current.MainPage.Navigation.PushAsync(new DriversListPage());
 
 
                     using (var httpClient = AppUtilities.GetHttpClient())
@@ -368,8 +366,7 @@ namespace IxtaDex.ViewModels
                 {
                     Application.Current.MainPage.Navigation.PopPopupAsync();
 
-                    var NavPageV = new DriversListPage();
-                    await Application.Current.MainPage.Navigation.PushAsync(NavPageV);
+                    await Application.Current.MainPage.Navigation.PushAsync(new DriversListPage());
                 }
 
             }

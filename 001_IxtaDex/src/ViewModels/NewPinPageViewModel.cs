@@ -276,8 +276,7 @@ namespace IxtaDex.ViewModels
 
             using (var dialog = UserDialogs.Instance.Loading(Resources.pleasewait, null, null, true, MaskType.Black))
             {
-                ApiResponse<string> sendOtpResponse = new ApiResponse<string>();
-                sendOtpResponse = await CallApiAsync<string>(Helpers.AppConstants.UrlSendOtp, HttpMethod.Post, m_arrParams);
+                ApiResponse<string> sendOtpResponse = await CallApiAsync<string>(Helpers.AppConstants.UrlSendOtp, HttpMethod.Post, m_arrParams);
                 if (!sendOtpResponse.IsSuccess)
                 {
                     UserDialogs.Instance.AlertAsync(Resources.FailedToSendOtp, Resources.failure);

@@ -49,8 +49,7 @@ namespace IxtaDex.ViewModels
                     client.Timeout = TimeSpan.FromSeconds(15);
 
                     var response = await client.PostAsync(Settings.UrlApi + "/Account", byteContent);
-                    var response_content = await response.Content.ReadAsStringAsync();
-                    return response_content;
+                    return await response.Content.ReadAsStringAsync();
                 }
 
 
@@ -89,8 +88,7 @@ namespace IxtaDex.ViewModels
                     var response = await client.PostAsync(Settings.UrlApi + "/response", byteContent);
                     // ReadAsAsync comes from System.Net.Http.Formatting and reads the body as a
                     // JSON integer; a non-numeric body throws and ends in -99.
-                    int result = await response.Content.ReadAsAsync<int>();
-                    return result;
+                    return await response.Content.ReadAsAsync<int>();
                 }
             }
             catch (Exception ex)

@@ -313,8 +313,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 {
                     if (response.IsSuccessStatusCode)
                     {
-                        System.Collections.Generic.List<QuoteSummaryResponse> res = await response.Content.ReadAsAsync<System.Collections.Generic.List<QuoteSummaryResponse>>();
-                        QuoteSummary = res;
+                        QuoteSummary = await response.Content.ReadAsAsync<System.Collections.Generic.List<QuoteSummaryResponse>>();
                         // Each item overwrites QuoteSummaryDetails, so only the last response
                         // item's Summary is kept. If the list is empty, the details stay as the
                         // empty list created above.
