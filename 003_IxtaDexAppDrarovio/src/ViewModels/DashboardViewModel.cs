@@ -291,8 +291,8 @@ namespace IxtaDex.App.Drarovio.ViewModels
                         if (response.IsSuccessStatusCode)
                         {
                             // Data may be null if the response body holds none; the foreach would
-                            // then throw and the catch raises the change notifications and
-                            // resets IsBusy.
+                            // then throw, and the finally block still raises the change
+                            // notifications and resets IsBusy.
                             var resultDto = await JsonHelper.ConvertToObjectAsync<ApiResponse<List<MobtPolicyListItem>>>(response);
                             var lstPolicies = (resultDto).Data;
 
@@ -331,22 +331,18 @@ namespace IxtaDex.App.Drarovio.ViewModels
                                 
                             }
                         }
-
-                        // Raised even on a non-success status, so bindings show all flags false in
-                        // that case.
-                        OnPropertyChanged(nameof(isMotorPolicy));
-                        OnPropertyChanged(nameof(isDomesticPolicy));
-                        OnPropertyChanged(nameof(isPleasureBoatPolicy));
-                        OnPropertyChanged(nameof(isTravelPolicy));
-                        OnPropertyChanged(nameof(isHomePolicy));
-                        OnPropertyChanged(nameof(isBikePolicy));
-                        IsBusy = false;
                     }
                 }
 
             }
             catch (Exception)
             {
+
+            }
+            finally
+            {
+                // Raised even on a non-success status or an exception, so bindings show all flags
+                // false in that case.
                 OnPropertyChanged(nameof(isMotorPolicy));
                 OnPropertyChanged(nameof(isDomesticPolicy));
                 OnPropertyChanged(nameof(isPleasureBoatPolicy));
