@@ -659,15 +659,15 @@ namespace IxtaDex.ViewModels
                 {
                     // An empty class-of-use value keeps the VehPolicyClassId chosen above. Any
                     // other value except "-1" replaces both the policy class and the class of use.
-                    if (!string.IsNullOrEmpty(DdliSelClassOfUse.ItemValue) && DdliSelClassOfUse.ItemValue != "-1")
+                    if (!string.IsNullOrEmpty(DdliSelClassOfUse?.ItemValue) && DdliSelClassOfUse.ItemValue != "-1")
                     {
                         mobtVehicle.VehPolicyClassId = DdliSelClassOfUse.ItemValue;
                         mobtVehicle.VehClassOfUseId = DdliSelClassOfUse.ItemValue;
                     }
-                    // "-1" is treated as "no class of use chosen" and stops the search for the
-                    // Kuwaiti layout. The return still runs the finally block, so the loading
-                    // dialog is closed.
-                    if (DdliSelClassOfUse.ItemValue == "-1")
+                    // No class of use, or "-1", is treated as "no class of use chosen" and stops
+                    // the search for the Kuwaiti layout. The return still runs the finally block,
+                    // so the loading dialog is closed.
+                    if (DdliSelClassOfUse == null || DdliSelClassOfUse.ItemValue == "-1")
                     {
                         await PageDialogService.DisplaySnackbarAsync(MobResources.General.Search_Errors, MobResources.General.Search_Error_NoClassofUse, AppLinks.ErrorColor);
                         return;
@@ -688,11 +688,11 @@ namespace IxtaDex.ViewModels
 
                 // Unlike the grids above, this layout sends all three plate parts only when the
                 // third part has a value other than "0". The first two are copied even if their
-                // value is "0".
-                if (ShowLeftMidRightSstack == true && !string.IsNullOrEmpty(DdliSelPlate3.ItemValue) && DdliSelPlate3.ItemValue != "0")
+                // value is "0" or unpicked.
+                if (ShowLeftMidRightSstack == true && !string.IsNullOrEmpty(DdliSelPlate3?.ItemValue) && DdliSelPlate3.ItemValue != "0")
                 {
-                    mobtVehicle.VehPlate1 = DdliSelPlate1.ItemValue;
-                    mobtVehicle.VehPlate2 = DdliSelPlate2.ItemValue;
+                    mobtVehicle.VehPlate1 = DdliSelPlate1?.ItemValue;
+                    mobtVehicle.VehPlate2 = DdliSelPlate2?.ItemValue;
                     mobtVehicle.VehPlate3 = DdliSelPlate3.ItemValue;
                 }
 
@@ -708,7 +708,7 @@ namespace IxtaDex.ViewModels
                     if (DdliSelClassOfUse != null && DdliSelClassOfUse.ItemValue != "0") mobtVehicle.VehClassOfUseId = DdliSelClassOfUse.ItemValue;
                     // A search in this layout needs an owner ID or a value in plate part 10 or 12.
                     // Without one of them the error is shown and the search stops.
-                    if (string.IsNullOrEmpty(OwnerId) && string.IsNullOrEmpty(DdliSelPlate10.ItemValue) && string.IsNullOrEmpty(DdliSelPlate12.ItemValue))
+                    if (string.IsNullOrEmpty(OwnerId) && string.IsNullOrEmpty(DdliSelPlate10?.ItemValue) && string.IsNullOrEmpty(DdliSelPlate12?.ItemValue))
                     {
                         await PageDialogService.DisplaySnackbarAsync(MobResources.General.Search_Errors, MobResources.General.Search_Error_NoMainRegNumber, AppLinks.ErrorColor);
                         // The loading dialog is cancelled here and again in finally, so it is
@@ -723,9 +723,9 @@ namespace IxtaDex.ViewModels
                 // can match this layout.
                 if (ShowLeftCustomFrame == true || ShowMidCustomFrame == true || ShowRightCustomFrame == true)
                 {
-                    mobtVehicle.VehCustomPlate1 = DdliSelPlate1.ItemValue;
-                    mobtVehicle.VehCustomPlate2 = DdliSelPlate2.ItemValue;
-                    mobtVehicle.VehCustomPlate3 = DdliSelPlate3.ItemValue;
+                    mobtVehicle.VehCustomPlate1 = DdliSelPlate1?.ItemValue;
+                    mobtVehicle.VehCustomPlate2 = DdliSelPlate2?.ItemValue;
+                    mobtVehicle.VehCustomPlate3 = DdliSelPlate3?.ItemValue;
                 }
                 // The filter holds only the fields set above. Fields left unset are not used as
                 // criteria.
