@@ -246,8 +246,8 @@ namespace IxtaDex.ViewModels
 
         /// <summary>
         /// The pay flow asks the customer to confirm, then requests a payment token, which opens
-        /// the payment web page. It then confirms the payment with the returned payUid. Nothing is
-        /// sent if the customer answers No.
+        /// the payment web page. Once that page is closed it confirms the payment with the returned
+        /// payUid. Nothing is sent if the customer answers No.
         /// </summary>
         async void ExecutePayClickedCommand()
         {
@@ -267,14 +267,17 @@ namespace IxtaDex.ViewModels
                     bool answer = await App.Current.MainPage.DisplayAlert(Strings.lblConfirmAlert, Strings.lblSkResetNo_AlertConfirmMessage, Strings.lblYes, Strings.lblNo);
                     if (answer == true)
                     {
-                        // The dialog stays up for the whole payment sequence and is only closed by
-                        // the Dismiss call after the calls finish.
+                        // The dialog stays up for the payment sequence, hidden while the payment
+                        // call and its page run, and is only closed by the Dismiss call after the
+                        // calls finish.
                         checkStatusDialog.AutoHide = false;
                         checkStatusDialog.Title = Strings.iMsgpleaseWaitTitle;
 
                         // A null result means the call failed or the server returned no body. In
                         // that case the confirm step is skipped.
+                        checkStatusDialog.Hide();
                         var objApiResult = await ExecuteMakePaymentWebApi(pPolUid);
+                        checkStatusDialog.Show();
                         if (objApiResult != null)
                         {
                             string payUid = objApiResult.payUid;
@@ -423,7 +426,7 @@ namespace IxtaDex.ViewModels
         }
         /// <summary>
         /// This asks the server to start a payment for the policy. On success it opens the payment
-        /// web page and returns a copy of the token response. It returns null when the status is
+        /// web page and, once the page is closed, returns a copy of the token response. It returns null when the status is
         /// not success, when the body deserializes to null, or when an exception is thrown.
         /// </summary>
         async Task<PaymentTokenResponse> ExecuteMakePaymentWebApi(long polUid)
@@ -492,10 +495,14 @@ namespace IxtaDex.ViewModels
                         var redirectUrl = returnResult.threeDsToken;
 
                         var redirectPage = new IxtaDex.Pages.OpenWebsitePage(redirectUrl, payModel.payUid);
-                        // The page is pushed on top of this one, and this method waits only for
-                        // the push itself. The confirm call in the pay flow is therefore made once
-                        // the page has been pushed, not after the web page is closed.
+                        // The page is pushed on top of this one, and this method returns once the
+                        // customer has closed it, so the confirm call in the pay flow follows the
+                        // payment. The dialogs are hidden while the page is open.
+                        var pageClosed = new TaskCompletionSource<bool>();
+                        redirectPage.Disappearing += (s, e) => pageClosed.TrySetResult(true);
                         await Application.Current.MainPage.Navigation.PushAsync(redirectPage);
+                        makePaymentDialog.Hide();
+                        await pageClosed.Task;
                     }
                 }
 
