@@ -32,22 +32,22 @@ namespace IxtaDex.ViewModels
         #region Data elements
 
         private bool showAssrNationalityList;
-        public bool ShowAssrNationalityList { get { return this.showAssrNationalityList; } set { this.showAssrNationalityList = value; } }
+        public bool ShowAssrNationalityList { get { return this.showAssrNationalityList; } set { this.showAssrNationalityList = value; OnPropertyChanged(); } }
 
         private int assrNationalityDownArrowRotation;
         public int AssrNationalityDownArrowRotation { get { return this.assrNationalityDownArrowRotation; } set { this.assrNationalityDownArrowRotation = value; } }
 
         private string assrNationalityLbl;
-        public string AssrNationalityLbl { get { return this.assrNationalityLbl; } set { this.assrNationalityLbl = value; } }
+        public string AssrNationalityLbl { get { return this.assrNationalityLbl; } set { this.assrNationalityLbl = value; OnPropertyChanged(); } }
 
         private string nationality;
         public string AssrNationality { get { return this.nationality; } set { this.nationality = value; } }
 
         private bool chkMale;
-        public bool ChkMale { get { return this.chkMale; } set { this.chkMale = value; } }
+        public bool ChkMale { get { return this.chkMale; } set { this.chkMale = value; OnPropertyChanged(); } }
 
         private bool chkFemale;
-        public bool ChkFemale { get { return this.chkFemale; } set { this.chkFemale = value; } }
+        public bool ChkFemale { get { return this.chkFemale; } set { this.chkFemale = value; OnPropertyChanged(); } }
 
 
         private bool gotoDriverList;
@@ -60,10 +60,10 @@ namespace IxtaDex.ViewModels
         public MobtDriver mobtDriver { get { return this.mobilityDriver; } set { this.mobilityDriver = value; OnPropertyChanged(); } }
 
         private DropDownListItem selDrvrNat;
-        public DropDownListItem DdliSelDrvrNation { get { return this.selDrvrNat; } set { this.selDrvrNat = value; } }
+        public DropDownListItem DdliSelDrvrNation { get { return this.selDrvrNat; } set { this.selDrvrNat = value; OnPropertyChanged(); } }
 
         private DropDownListItem selMobCode;
-        public DropDownListItem DdliSelMobileCode { get { return this.selMobCode; } set { this.selMobCode = value; } }
+        public DropDownListItem DdliSelMobileCode { get { return this.selMobCode; } set { this.selMobCode = value; OnPropertyChanged(); } }
 
         private List<DropDownListItem> listAssrNationality;
         public List<DropDownListItem> ListAssrNationality { get { return this.listAssrNationality; } set { this.listAssrNationality = value; OnPropertyChanged(); } }
