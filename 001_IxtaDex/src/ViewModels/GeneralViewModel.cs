@@ -529,7 +529,7 @@ namespace IxtaDex.ViewModels
             AlertData data = IxtaDex.Shared.XBaseCore.AlertSettings.ChangePasswordFormData(GlobalSettings.Language);
             string ChangeFormDataResult = await Application.Current.MainPage.DisplayActionSheet(data.Message, data.Cancel, null, data.Buttons);
 
-            if (ChangeFormDataResult != null)
+            if (ChangeFormDataResult != null && ChangeFormDataResult != data.Cancel)
             {
                 MobmLogin mobmlogin = CrossWorker.IxtaDexEntity.MobmLogins.Where(t => t.CompCode == GlobalSettings.CompCode && t.MemID == GlobalSettings.ClientCode).FirstOrDefault();
 
@@ -666,6 +666,8 @@ namespace IxtaDex.ViewModels
 
                 Application.Current.MainPage = new SplashScreen();
             }
+            else
+                progress.Dispose();
         }
 
     }
