@@ -162,7 +162,7 @@ namespace IxtaDex.ViewModels
         {
             var progressDialog = Acr.UserDialogs.UserDialogs.Instance.Loading(AppResources.Please_Wait, null, null, true, Acr.UserDialogs.MaskType.Clear);
 
-            var fetchPolicyResponse = await Services.FetchPolicyAsync("PU-29322");
+            var fetchPolicyResponse = await Services.FetchPolicyAsync(Convert.ToString(Helpers.Settings.UserId));
             // On failure the lists from any earlier fetch remain unchanged, and the dialog is
             // hidden before returning.
             if (!fetchPolicyResponse.Successful)
