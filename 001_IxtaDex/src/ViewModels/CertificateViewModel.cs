@@ -100,14 +100,16 @@ namespace IxtaDex.ViewModels
             }
 
 
+            // Without documents there is nothing to number or save.
+            if (documentList == null)
+                return;
+
             #region D20220523
 
             // Renumbers the entries 1, 2, 3… after the loop gave each SrlNo 1; with two identical
             // entries IndexOf returns the first, so both would get 1.
             foreach (var doc in documentList)
             {
-                // When no documents came back documentList is still null here and this loop
-                // throws.
                 doc.SrlNo = documentList.IndexOf(doc) + 1;
             }
 
