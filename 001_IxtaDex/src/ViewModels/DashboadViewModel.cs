@@ -85,15 +85,15 @@ namespace IxtaDex.ViewModels
         }
 
         /// <summary>
-        /// Android loads the image by file name. Other platforms treat the value as an absolute
-        /// URI, and a null or relative value makes System.Uri throw.
+        /// Android loads the image by file name, as does any platform before a value is set. Other
+        /// platforms treat a value as an absolute URI, and a relative value makes System.Uri throw.
         /// </summary>
         public ImageSource NoActivePolicyPlaceHolderSrc
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                if (Device.RuntimePlatform == Device.Android)
+                if (Device.RuntimePlatform == Device.Android || NoActivePolicyPlaceHolder == null)
                     return ImageSource.FromFile(NoActivePolicyPlaceHolder);
 
                 return ImageSource.FromUri(new System.Uri(NoActivePolicyPlaceHolder));
@@ -105,7 +105,7 @@ namespace IxtaDex.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                if (Device.RuntimePlatform == Device.Android)
+                if (Device.RuntimePlatform == Device.Android || AdsPlaceHolder == null)
                 {
                     return ImageSource.FromFile(AdsPlaceHolder);
                 }
@@ -138,19 +138,19 @@ namespace IxtaDex.ViewModels
         {
             get => imgSource;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => SetProperty(ref imgSource, value);
+            set => SetProperty(ref imgSource, value, onChanged: () => OnPropertyChanged(nameof(PreviewImgSrc)));
         }
 
         /// <summary>
         /// This follows the same platform rule as the placeholder sources: a file name on Android
-        /// and an absolute URI elsewhere.
+        /// and an absolute URI elsewhere. ImgSource is the path of the advert's image file.
         /// </summary>
         public ImageSource PreviewImgSrc
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                if (Device.RuntimePlatform == Device.Android)
+                if (Device.RuntimePlatform == Device.Android || ImgSource == null)
                     return ImageSource.FromFile(ImgSource);
 
                 return ImageSource.FromUri(new System.Uri(ImgSource));
@@ -191,14 +191,16 @@ namespace IxtaDex.ViewModels
                         AdsPlaceHolder = x.AdsPlaceHolder;
                     });
 
-                    // Decoding runs only when an image string is present. Malformed base64 makes
-                    // FromBase64String throw a FormatException, which the await passes to the
-                    // catch below.
+                    // Decoding runs only when an image string is present, and the image is kept as a
+                    // file for the preview. Malformed base64 makes FromBase64String throw a
+                    // FormatException, which the await passes to the catch below.
                     if (!string.IsNullOrEmpty(ImgByte))
                     {
                         var sourceBuilder = ImageSource.FromStream(() => new System.IO.MemoryStream(System.Convert.FromBase64String(ImgByte)));
-                        ImgSource = ((System.IO.MemoryStream)((StreamImageSource)sourceBuilder).Stream.Invoke(System.Threading.CancellationToken.None)
-                                                                        .Result).ToArray().ToString();
+                        var advertFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "advert");
+                        System.IO.File.WriteAllBytes(advertFile, ((System.IO.MemoryStream)((StreamImageSource)sourceBuilder).Stream.Invoke(System.Threading.CancellationToken.None)
+                                                                        .Result).ToArray());
+                        ImgSource = advertFile;
                     }
 
                     // A null policy result becomes an empty collection, so the Count check below
