@@ -77,8 +77,6 @@ namespace IxtaDex.App.Drarovio.ViewModels
             LstDashProducts.Add(new DashProducts { DpLobCode = "50", DpProdName = DomesticProdTitle, DpProdIcon = "Product_DomesticWorker.png" });
             LstDashProducts.Add(new DashProducts { DpLobCode = "20", DpProdName = BoatProdTitle, DpProdIcon = "Product_PleasureBoat.png" });
             LstDashProducts.Add(new DashProducts { DpLobCode = "30", DpProdName = HomeProdTitle, DpProdIcon = "Product_Home.png" });
-            // Code "11" has a tile and a held-policy flag, but opening a recent quote with code
-            // "11" falls to the default case and navigates nowhere.
             LstDashProducts.Add(new DashProducts { DpLobCode = "11", DpProdName = BikeProdTitle, DpProdIcon = "Product_Byke.png" });
 
             CmdLangChange = new Command((object parameter) =>
@@ -148,6 +146,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                 switch (Convert.ToString(resultDash.DaLobCode))
                 {
                     
+                    case "11": // BIKE
                     case "10": // MOTOR
 
                         TransMotorSummaryViewModel objTransMotorSummaryViewModel = new TransMotorSummaryViewModel();
@@ -173,7 +172,7 @@ namespace IxtaDex.App.Drarovio.ViewModels
                                 var responseObj = new RenewPolicyResponse();
 
                                 // The renewal request is always sent with line-of-business "10",
-                                // since only the motor case reaches here.
+                                // since only the motor and bike case reaches here.
                                 requestObj.pPolSysId = Convert.ToString(id);
                                 requestObj.pSessionId = Session.ApiAuthToken;
                                 requestObj.pLang = Session.Language;
