@@ -99,9 +99,7 @@ namespace IxtaDex.App.Drarovio.Views.General
             if (!string.IsNullOrEmpty(varLocCode))
             {
                 model = BindingContext as OfficeBranchViewModel;
-                var varRentACarLoc = model.Locations.Where(x => x.LocCode == varLocCode && x.LocType == "NW_GARAGE").FirstOrDefault(); ;
-                // The chosen location must be an "NW_GARAGE" entry, but the pins below come from
-                // "RENT_CAR" entries, so the centre need not be one of the pins.
+                var varRentACarLoc = model.Locations.Where(x => x.LocCode == varLocCode && x.LocType == "RENT_CAR").FirstOrDefault(); ;
                 if (varRentACarLoc != null)
                 {
                     //Create list bracnh locations as list of pins
