@@ -49,8 +49,9 @@ public class MotorJobsTests
     [Fact]
     public void Bike_quote_offers_third_party_only_and_is_saved()
     {
-        using var run = new DrarovioRun();
-        Guest(run, "Bike Insurance");
+        using var run = new DrarovioRun(server => AddUser(server));
+        run.LogIn();
+        run.Tap("Product_Byke.png");
         Step1(run, "Yamaha", "MT-07", Year(5), null, Qid);
         var shown = run.Shown;
         Assert.Contains("QAR 250.00", shown);                       // a bike's third party
@@ -61,6 +62,11 @@ public class MotorJobsTests
         Assert.Contains("Motorcycle", run.Shown);
         Assert.Contains("QAR 350.00", run.Shown);
         Assert.Equal("11", run.Server.QuotesOf(Qid).Single().LobCode);
+
+        BackTo(run, "DashboardPage");                               // the dashboard's recent quote opens it
+        run.Tap("VIEW");
+        Assert.Equal("MotorSummaryPage", run.Screen.Page.GetType().Name);
+        Assert.Contains("QAR 350.00", run.Shown);
     }
 
     [Fact]

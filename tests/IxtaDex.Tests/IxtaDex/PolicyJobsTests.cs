@@ -73,6 +73,20 @@ public class PolicyJobsTests
         run.Tap("Search");
         var found = run.Screen.Lines().Where(l => l.Text.StartsWith("- ")).Select(l => l.Text[2..]).ToList();
         Assert.Equal(new[] { Quotation(run, camry) }, found);
+
+        run.Screen.Back();                                                  // a plate layout whose parts are unpicked
+        run.Platform.Settle();
+        run.Tap("Saudi Arabia");
+        run.Tap("Gulf (GCC)");
+        run.Tap("Search");
+        Assert.Equal("SearchPolicyResultsPage", PageName(run));
+        run.Screen.Back();
+        run.Platform.Settle();
+        run.Tap("Gulf (GCC)");
+        run.Tap("Kuwait");
+        run.Tap("Search");
+        Assert.Contains(run.Platform.Output, l => l == "TOAST Search error Please select the class of use.");
+        Assert.Equal("SearchPolicyPage", PageName(run));
     }
 
     [Fact]
@@ -162,6 +176,9 @@ public class PolicyJobsTests
         Assert.Equal("Unpaid", After(run, "Status"));
 
         run.Tap("Pay");
+        Assert.Equal("OpenWebsitePage", PageName(run));                    // confirmed once the gateway page is closed
+        run.Screen.Back();
+        run.Platform.Settle();
         Assert.Equal("PayStatusPage", PageName(run));
         Assert.Contains("Payment status: UNPAID", run.Shown);
         var payment = Assert.Single(run.Server.IxtaDexPayments);
@@ -253,6 +270,7 @@ public class PolicyJobsTests
         StartPolicy(run);
         Choose(run, "Driver", "Add driver");
         Assert.Equal("AddingDriverPage", PageName(run));
+        Assert.Contains("Select nationality", run.Shown);                  // the new driver's defaults, loaded after the page binds
         run.Type("Name", "Omar Al-Haddad");
         run.Type("Driver's ID", "1012345678");
         run.Type("Mobile number", "501234567");
