@@ -426,8 +426,9 @@ namespace IxtaDex.ViewModels
         }
         /// <summary>
         /// This asks the server to start a payment for the policy. On success it opens the payment
-        /// web page and, once the page is closed, returns a copy of the token response. It returns null when the status is
-        /// not success, when the body deserializes to null, or when an exception is thrown.
+        /// web page and, once the page is closed, returns a copy of the token response. It returns
+        /// null when the status is not success, when the body deserializes to null, or when an
+        /// exception is thrown.
         /// </summary>
         async Task<PaymentTokenResponse> ExecuteMakePaymentWebApi(long polUid)
         {
